@@ -1,7 +1,7 @@
 // Stand-in for the maker's WebProtocol.Client library (not served by any registry). A request handler queues
 // each command with its payload on its client; the client POSTs {"Command": name, "Data": payload} as JSON to the
 // URL given by SetUrl, and Update() hands each reply ({"Command": name, "Data": payload}) to the notify handler
-// on the calling thread. The game server stand-in (stubs/Player/GameServer.cs) reads and writes the same format.
+// on the calling thread. The game server stand-in (stubs/Server/GameServer.cs) reads and writes the same format.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
