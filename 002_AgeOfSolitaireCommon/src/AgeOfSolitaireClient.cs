@@ -85,14 +85,15 @@ public class AgeOfSolitaireClient : BaseWebClient
 
     public override void Update()
     {
+        base.Update();
     }
 
     private ESTORE_TYPE GetStoreType()
     {
         #if UNITY_ANDROID
-            return ESTORE_TYPE.GOOGLE_PLAY;
+            return ESTORE_TYPE.eStoreType_Android;
         #elif UNITY_IOS
-            return ESTORE_TYPE.APP_STORE;
+            return ESTORE_TYPE.eStoreType_IOS;
         #else
             return ESTORE_TYPE.ETC;
         #endif

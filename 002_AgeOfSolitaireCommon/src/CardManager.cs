@@ -239,7 +239,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
         SetCardProcessing(false);
         SetClickCardIndex();
         SingletonMonoBehaviour<StageManager>.Instance.SetGameGiveUp();
-        SingletonMonoBehaviour<IngameUIController>.Instance.SwitchGameButtons(open: true, onlyBalloon: true);
+        SingletonMonoBehaviour<IngameUIController>.Instance.SwitchGameButtons(true, true);
         SingletonMonoBehaviour<IngameUIController>.Instance.SwitchBestScore();
         SingletonMonoBehaviour<IngameUIController>.Instance.SwitchBottomButtons();
         GameSaveData gameSaveData = SingletonMonoBehaviour<StageManager>.Instance._gameSaveData;
@@ -282,7 +282,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
             // A card resting on an empty tableau base or a foundation slot is parented to that
             // base instead. The saved line value is the base index.
             if (savedInfo._basePosLine != CARD_LINE.NONE)
-                card.SetParent(_botBase[FastEnumConvert.ToInt32(savedInfo._basePosLine)]);
+                card.SetParent(_botBase[FastEnumConvert.ToInt32(savedInfo._basePosLine)], CARD_POSITION.BOTTOM);
 
             if (savedInfo._resultPosLine != CARD_LINE.NONE)
                 card.SetParent(_upBase[FastEnumConvert.ToInt32(savedInfo._resultPosLine)], CARD_POSITION.RESULT);
@@ -707,7 +707,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
         SingletonMonoBehaviour<IngameUIController>.Instance.InitScore();
         SingletonMonoBehaviour<IngameUIController>.Instance.InitTime();
 
-        SingletonMonoBehaviour<IngameUIController>.Instance.SwitchGameButtons(open: true, onlyBalloon: true);
+        SingletonMonoBehaviour<IngameUIController>.Instance.SwitchGameButtons(true, true);
         SingletonMonoBehaviour<IngameUIController>.Instance.SwitchBestScore();
         SingletonMonoBehaviour<IngameUIController>.Instance.SwitchBottomButtons();
 
@@ -849,7 +849,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
             {
                 card = (CCard)SingletonMonoBehaviour<ObjectPool>.Instance.GetObject(POOL_NAME.CARD);
                 card.SetPosition(_backCardPos.localPosition, count, completeDeckInfo._dataList[count]._cardNum, completeDeckInfo._dataList[count]._poolName);
-                card.SetStatus(CARD_STATUS.BACK, CARD_POSITION.TOP, line: CARD_LINE.ONE);
+                card.SetStatus(CARD_STATUS.BACK, CARD_POSITION.TOP, cardline: CARD_LINE.ONE);
                 card.SetActiveCard(false);
                 card.SetDepth((j + 1) * 4);
                 _appearCardList.Add(card);
@@ -1056,7 +1056,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
                 }
 
                 card.SetPosition(_backCardPos.localPosition, spaceCount, cardNum + 1, poolname);
-                card.SetStatus(CARD_STATUS.BACK, CARD_POSITION.TOP, line: CARD_LINE.ONE);
+                card.SetStatus(CARD_STATUS.BACK, CARD_POSITION.TOP, cardline: CARD_LINE.ONE);
                 card.SetActiveCard(false);
                 card.SetDepth((i + 1) * 4);
                 _appearCardList.Add(card);
@@ -1710,7 +1710,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
             card = (CCard)SingletonMonoBehaviour<ObjectPool>.Instance.GetObject(POOL_NAME.CARD);
 
             card.SetPosition(_backCardPos.localPosition, retryInfo._index, retryInfo._cardNum, retryInfo._poolName);
-            card.SetStatus(CARD_STATUS.BACK, CARD_POSITION.TOP, line: CARD_LINE.ONE);
+            card.SetStatus(CARD_STATUS.BACK, CARD_POSITION.TOP, cardline: CARD_LINE.ONE);
             card.SetActiveCard(false);
             card.SetDepth(retryInfo._depth);
             _appearCardList.Add(card);
@@ -1847,7 +1847,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
             _appearThreeCardCount = 1;
             PushAppearThreePoses(1);
             AppearCardOne();
-            _appearCardList[currentIndex].CardAppearThree(); AddAppearCard(_appearCardList[currentIndex], 1);
+            _appearCardList[currentIndex].CardAppearThree(0, 0); AddAppearCard(_appearCardList[currentIndex], 1);
         }
     }
 
@@ -2059,68 +2059,68 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
             }
                 break;
             // D to J are the seven tableau bases; the card returns to the base it left.
-            case (int)INDEX_KIND.D:
+            case (int)INDEX_KIND.BOT_1:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[0]);
             }
             break;
-            case (int)INDEX_KIND.E:
+            case (int)INDEX_KIND.BOT_2:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[1]);
             }
             break;
-            case (int)INDEX_KIND.F:
+            case (int)INDEX_KIND.BOT_3:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[2]);
             }
             break;
-            case (int)INDEX_KIND.G:
+            case (int)INDEX_KIND.BOT_4:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[3]);
             }
             break;
-            case (int)INDEX_KIND.H:
+            case (int)INDEX_KIND.BOT_5:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[4]);
             }
             break;
-            case (int)INDEX_KIND.I:
+            case (int)INDEX_KIND.BOT_6:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[5]);
             }
             break;
-            case (int)INDEX_KIND.J:
+            case (int)INDEX_KIND.BOT_7:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[6]);
             }
             break;
             // RESULTD to RESULTG are the four foundation bases.
-            case (int)INDEX_KIND.RESULTD:
+            case (int)INDEX_KIND.RESULT_1:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.RESULT, info, null, _upBase[0]);
             }
             break;
-            case (int)INDEX_KIND.RESULTE:
+            case (int)INDEX_KIND.RESULT_2:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.RESULT, info, null, _upBase[1]);
             }
             break;
-            case (int)INDEX_KIND.RESULTF:
+            case (int)INDEX_KIND.RESULT_3:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.RESULT, info, null, _upBase[2]);
             }
             break;
-            case (int)INDEX_KIND.RESULTG:
+            case (int)INDEX_KIND.RESULT_4:
             {
                 ++_canUndoCount;
                 _undoCard.UndoCard(UNDO_KIND.RESULT, info, null, _upBase[3]);

@@ -34,6 +34,7 @@ public enum AGE_KIND
     ICE_AGE,
     USA_AGE,
     CHINA_AGE
+    , COPPER = STONE_AGE // alias used by UIDailyMission (default label colour)
 }
 public enum APPSFLYER_EVENT
 {
@@ -178,6 +179,10 @@ public enum BUTTON_KIND
     NO = 0x02,
     OK = 0x04,
     RETRY = 0x08,
+    // Kinds the callers name: the bits of the buttons whose actions they pass.
+    YESNO = YES | NO, OKCANCLE = YES | NO, OK_CANCEL = YES | NO, USE_BUY = YES | NO,
+    OK_RETRY = NO | RETRY, RETRYCANCEL = NO | RETRY, YESNORETRY = NO | RETRY, YESNORETRYBACK = NO | RETRY,
+    _2_RETRY = NO | RETRY, ADMOB_RETRY = NO | RETRY, CONFIRM_RETRY = NO | RETRY,
     OFFLINE = 0x10
 }
 public enum CALL_SCENE_KIND
@@ -260,6 +265,7 @@ public enum GAME_KIND
 {
     ONE,
     THREE,
+    SOLITAIRE = ONE, // alias used by AgeOfSolitaireClient
 }
 public enum GAME_RESULT_STATUS
 {

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using AgeOfSolitaireCommon;
 
+#if false
 public enum LANGUAGE
 {
     KOR = 0,
@@ -30,6 +31,7 @@ public enum DEBUG_COLOR
     GREEN,
     BLUE
 }
+#endif
 
 public class GameManager : SingletonMonoBehaviour<GameManager>
 {
@@ -241,15 +243,15 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
         if (EncryptedPlayerPrefs.HasKey(UNDO))
         {
-            dict.Add(EITEM_TYPE.CBI1_BACK_DOOR, -EncryptedPlayerPrefs.GetInt(UNDO));
+            dict.Add(EITEM_TYPE.eItem_Undo, -EncryptedPlayerPrefs.GetInt(UNDO));
         }
         if (EncryptedPlayerPrefs.HasKey(HINT))
         {
-            dict.Add(EITEM_TYPE.CBI2_HELPME, -EncryptedPlayerPrefs.GetInt(HINT));
+            dict.Add(EITEM_TYPE.eItem_Hint, -EncryptedPlayerPrefs.GetInt(HINT));
         }
         if (EncryptedPlayerPrefs.HasKey(SHUFFLE))
         {
-            dict.Add(EITEM_TYPE.CBI3_SHUFFLE, -EncryptedPlayerPrefs.GetInt(SHUFFLE));
+            dict.Add(EITEM_TYPE.eItem_Shuffle, -EncryptedPlayerPrefs.GetInt(SHUFFLE));
         }
 
         if (dict.Count == 0)
@@ -264,7 +266,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
     {
         switch(kind)
         {
-            case EITEM_TYPE.CBI1_BACK_DOOR:
+            case EITEM_TYPE.eItem_Undo:
                 if (EncryptedPlayerPrefs.HasKey(UNDO))
                 {
                     EncryptedPlayerPrefs.SetInt(UNDO, EncryptedPlayerPrefs.GetInt(UNDO) + 1);
@@ -275,7 +277,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 break;
 
-            case EITEM_TYPE.CBI2_HELPME:
+            case EITEM_TYPE.eItem_Hint:
                 if (EncryptedPlayerPrefs.HasKey(HINT))
                 {
                     EncryptedPlayerPrefs.SetInt(HINT, EncryptedPlayerPrefs.GetInt(HINT) + 1);
@@ -286,7 +288,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
                 }
                 break;
 
-            case EITEM_TYPE.CBI3_SHUFFLE:
+            case EITEM_TYPE.eItem_Shuffle:
                 if (EncryptedPlayerPrefs.HasKey(SHUFFLE))
                 {
                     EncryptedPlayerPrefs.SetInt(SHUFFLE, EncryptedPlayerPrefs.GetInt(SHUFFLE) + 1);
@@ -425,7 +427,7 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
         _isGetTime = true;
         _utcDateTime = System.DateTime.UtcNow;
 
-        while(!SingletonMonoBehaviour<NetworkManager>.Instance._getGameInfo)
+        while(!SingletonMonoBehaviour<FireBaseDatabaseManager>.Instance._getGameInfo)
         {
 			yield return null;
         }

@@ -985,7 +985,7 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
         _eventHintObj.SetActive(false);
     }
 
-    public void SwitchBestScore(bool value)
+    public void SwitchBestScore(bool value = false)
     {
         _bestScoreObj.SetActive(value);
         _adsPointButton.SetActive(!value);
@@ -1132,7 +1132,7 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
         _resultPanel.Refresh();
     }
 
-    public void SwitchLobbyUI(bool value)
+    public void SwitchLobbyUI(bool value = false)
     {
         _tapToPlay.SetActive(value);
     }
@@ -1239,12 +1239,12 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
         _autoCompleteObj.SetActive(value);
     }
 
-    public void SwitchEventIcon(bool value)
+    public void SwitchEventIcon(bool value = false)
     {
         _eventObj.SetActive(value);
     }
 
-    public void SwitchDoublePoint(bool value)
+    public void SwitchDoublePoint(bool value = false)
     {
         _doublePointTimeObj.SetActive(value);
     }
@@ -1349,7 +1349,7 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
     /// While the selected age is beyond the unlocked _ageKind, the ads-point button stays hidden no
     /// matter what value is.
     /// </summary>
-    public void SwitchBottomButtons(bool value)
+    public void SwitchBottomButtons(bool value = false)
     {
         _configObj.SetActive(value);
         if (null != SingletonMonoBehaviour<UIVillage>.Instance._selectedAge && SingletonMonoBehaviour<UIVillage>.Instance._selectedAge._id > SingletonMonoBehaviour<GameManager>.Instance._playData._ageKind.ToInt())
@@ -1599,7 +1599,7 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
             }
         }
 
-        SingletonMonoBehaviour<CardManager>.Instance.SwitchWinningCount(false);
+        SingletonMonoBehaviour<CardManager>.Instance.SwitchWinningCount(false, false);
         _winningStreakAniObj.SetActive(false);
 
         bool isClearAge = SingletonMonoBehaviour<UIVillage>.Instance.IsClearAge();

@@ -6,7 +6,7 @@ using WebProtocol.Common;
 
 /// <summary>
 /// Singleton gateway between game code and the server client; every public request method calls
-/// Init() first when _isInit is false, and Init() sets nothing here.
+/// Init() first when _isInit is false, and Init() makes the client, which Update pumps.
 /// </summary>
 public class NetworkManager : SingletonMonoBehaviour<NetworkManager>
 {
@@ -45,13 +45,25 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager>
         base.Awake();
 
         // Endpoint all requests go to; it is set in Awake, so reading _url before Awake runs gives
-        // null.
-        _url = "http://solitaire-server.example:3001/HandlingMsg.aspx";
+        // null. The AOS_SERVER_URL setting points it at another server.
+        _url = Environment.GetEnvironmentVariable("AOS_SERVER_URL") ?? "http://solitaire-server.example:3001/HandlingMsg.aspx";
 
     }
 
     public void Init()
     {
+        _client = new AgeOfSolitaireClient();
+        _isInit = true;
+    }
+
+    void Update()
+    {
+        // Replies are handed to their handlers every _dispatchTime seconds.
+        if (_client != null && UnityEngine.Time.unscaledTime - _preTime >= _dispatchTime)
+        {
+            _preTime = UnityEngine.Time.unscaledTime;
+            _client.DispatcherTimer_Tick();
+        }
     }
 
     public void SetGetGameInfo()
@@ -160,7 +172,7 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager>
             bool preCanBtn = GameManager.Instance.CAN_CLICK;
             GameManager.Instance.SetCanClick(true);
             MessagePopupManager.Instance.PopupMessage(MessageManager.Instance.GetMessage(44), MessageManager.Instance.GetMessage(3), BUTTON_KIND.RETRY,
-                systemKind: SYSTEM_KIND.RECONNECT_NETWORK, action: (ok) =>
+                retryAction: (ok) =>
                 {
                     GameManager.Instance.SetCanClick(preCanBtn);
                     // Retry calls this method again with the same arguments, so each offline retry
@@ -226,7 +238,7 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager>
             bool preCanBtn = GameManager.Instance.CAN_CLICK;
             GameManager.Instance.SetCanClick(true);
             MessagePopupManager.Instance.PopupMessage(MessageManager.Instance.GetMessage(44), MessageManager.Instance.GetMessage(3), BUTTON_KIND.RETRY,
-                systemKind: SYSTEM_KIND.RECONNECT_NETWORK, action: (ok) =>
+                retryAction: (ok) =>
                 {
                     GameManager.Instance.SetCanClick(preCanBtn);
                     Migration(action, kind);
@@ -290,7 +302,7 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager>
             bool preCanBtn = GameManager.Instance.CAN_CLICK;
             GameManager.Instance.SetCanClick(true);
             MessagePopupManager.Instance.PopupMessage(MessageManager.Instance.GetMessage(44), MessageManager.Instance.GetMessage(3), BUTTON_KIND.RETRY,
-                systemKind: SYSTEM_KIND.RECONNECT_NETWORK, action: (ok) =>
+                retryAction: (ok) =>
                 {
                     GameManager.Instance.SetCanClick(preCanBtn);
                     Login(action, kind);
@@ -412,7 +424,7 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager>
             bool preCanBtn = GameManager.Instance.CAN_CLICK;
             GameManager.Instance.SetCanClick(true);
             MessagePopupManager.Instance.PopupMessage(MessageManager.Instance.GetMessage(44), MessageManager.Instance.GetMessage(3), BUTTON_KIND.RETRY,
-                systemKind: SYSTEM_KIND.RECONNECT_NETWORK, action: (ok) =>
+                retryAction: (ok) =>
                 {
                     GameManager.Instance.SetCanClick(preCanBtn);
                     Synchronization(action);

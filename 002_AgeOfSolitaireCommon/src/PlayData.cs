@@ -833,13 +833,13 @@ public class PlayData
             AgeOfSolitaireCommon.EITEM_TYPE type = _keys.Current;
             switch (type)
             {
-                case AgeOfSolitaireCommon.EITEM_TYPE.EK_ITEM_UNDO:
+                case AgeOfSolitaireCommon.EITEM_TYPE.eItem_Undo:
                     _undoItemCount = info[type];
                     break;
-                case AgeOfSolitaireCommon.EITEM_TYPE.EK_ITEM_HINT:
+                case AgeOfSolitaireCommon.EITEM_TYPE.eItem_Hint:
                     _hintItemCount = info[type];
                     break;
-                case AgeOfSolitaireCommon.EITEM_TYPE.EK_ITEM_SHUFFLE:
+                case AgeOfSolitaireCommon.EITEM_TYPE.eItem_Shuffle:
                     _shuffleItemCount = info[type];
                     break;
             }

@@ -6,6 +6,7 @@ using System.Text;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 
+#if false
 /// <summary>
 /// The order matters to the Update switch below. Lobby, shop and popup run the coin, event and
 /// double-point timers, PLAY runs the game clock, and RESULT moves on to END by itself.
@@ -22,6 +23,7 @@ public enum GAME_STATUS
     END,
     EVENT
 }
+#endif
 
 
 /// <summary>
@@ -187,7 +189,7 @@ public class StageManager : SingletonMonoBehaviour< StageManager >
         CheckFreeCoinCharge();
     }
 
-    public void SetGameGiveUp(bool value)
+    public void SetGameGiveUp(bool value = false)
     {
         _gameGiveUp = value;
     }
@@ -455,7 +457,7 @@ public class StageManager : SingletonMonoBehaviour< StageManager >
         }
     }
 
-    public void SetStartTime(float time)
+    public void SetStartTime(float time = 0f)
     {
         _gameTime = time;
     }
@@ -474,7 +476,7 @@ public class StageManager : SingletonMonoBehaviour< StageManager >
         _point = point;
         SingletonMonoBehaviour<IngameUIController>.Instance.SetScore(_point);
     }
-    public void SetUndoScore(int point)
+    public void SetUndoScore(int point = 0)
     {
         _point = point;
         SingletonMonoBehaviour<IngameUIController>.Instance.SetScore(_point);
@@ -511,7 +513,7 @@ public class StageManager : SingletonMonoBehaviour< StageManager >
     {
         _gameStatus = status;
     }
-    public void SetPause(bool value)
+    public void SetPause(bool value = false)
     {
         _isPause = value;
         if (_isPause)
@@ -700,7 +702,7 @@ void OnApplicationFocus(bool value)
         // popups start.
         yield return null;
                 
-		SingletonMonoBehaviour<NetworkManager>.Instance.RecvReward (ERECVEREWARD_TYPE.ERE_SHARE_POINT, delegate(bool result, CRecvRewardNotify value) {
+		SingletonMonoBehaviour<NetworkManager>.Instance.RecvReward (ERECVEREWARD_TYPE.eRecvReward_ShareCoin, delegate(bool result, CRecvRewardNotify value) {
     	    if (result) {
                 if (null == value)
                 {
@@ -930,7 +932,7 @@ void OnApplicationFocus(bool value)
     /// </summary>
     void OkAdsPoint(bool returnValue)
     {
-        SingletonMonoBehaviour<NetworkManager>.Instance.RecvReward(ERECVEREWARD_TYPE.ERE_ADS_COIN_POINT,
+        SingletonMonoBehaviour<NetworkManager>.Instance.RecvReward(ERECVEREWARD_TYPE.eRecvReward_FreeCoin,
             delegate(bool result, CRecvRewardNotify callBackValue)
             {
                 if (result == true)

@@ -99,7 +99,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 		float fs = 0f;
 		// Keeps the title on screen at least 2 seconds and until both game info and sound are
 		// ready, whichever comes last.
-		while (fs < 2f || !NetworkManager.Instance._getGameInfo || !SoundManager.Instance._isInit) {
+		while (fs < 2f || !FireBaseDatabaseManager.Instance._getGameInfo || !SoundManager.Instance._isInit) {
 			fs += Time.deltaTime;
 			yield return null;
 		}
@@ -125,7 +125,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 
 		//ServerTimeCheck 후 APP Version Check
 		float fs = 0f;
-		while (fs < 2f || !NetworkManager.Instance._getGameInfo || !SoundManager.Instance._isInit) {
+		while (fs < 2f || !FireBaseDatabaseManager.Instance._getGameInfo || !SoundManager.Instance._isInit) {
 			fs += Time.deltaTime;
 			yield return null;
 		}
@@ -195,7 +195,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 
 						MessagePopupManager.Instance.PopupMessage(
 						MessageManager.Instance.GetMessage(44),
-						MessageManager.Instance.GetErrorMessage(ErrorType.FAILED),
+						MessageManager.Instance.GetErrorMessage((int)ErrorType.FAILED),
 						BUTTON_KIND._2_RETRY,
 						null,
 						(bool no) => {
@@ -214,7 +214,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 
 						Migration();
 						break;
-					case EUSER_TYPE.USER://로그인
+					case EUSER_TYPE.eUserType_Existing://로그인
 						LoginServer();
 						break;
 				}

@@ -559,11 +559,11 @@ public class UIConfig : SingletonMonoBehaviour<UIConfig>
                 // logged in; a REGISTERD account logs in directly.
                 switch((EUSER_TYPE)userType)
                 {
-                    case EUSER_TYPE.NEW: // 유저 정보 이전
+                    case EUSER_TYPE.eUserType_New: // 유저 정보 이전
                         Migration(); 
                         break;
                     
-                    case EUSER_TYPE.REGISTERD: // 로그인
+                    case EUSER_TYPE.eUserType_Existing: // 로그인
                         LoginServer(); 
                         break;
 

@@ -613,7 +613,7 @@ public class UIDaily : SingletonMonoBehaviour<UIDaily> {
 
     private void ClickRecv(string param) {
 
-        SingletonMonoBehaviour<NetworkManager>.Instance.RecvReward(ERECVEREWARD_TYPE.DAILY, (result, dailyNotify) => {
+        SingletonMonoBehaviour<NetworkManager>.Instance.RecvReward(ERECVEREWARD_TYPE.eRecvReward_DailyReward, (result, dailyNotify) => {
             if (result) {
                 SingletonMonoBehaviour<UIVillage>.Instance.SwitchParticleEffectAllAge(true);
 
@@ -632,24 +632,24 @@ public class UIDaily : SingletonMonoBehaviour<UIDaily> {
                             SingletonMonoBehaviour<GameManager>.Instance._playData.SetHintItem(itemCount);
                             SingletonMonoBehaviour<GameManager>.Instance._playData.SetShuffleItem(itemCount);
 
-                            SetOffsetItem(EITEM_TYPE.HINT, itemCount);
-                            SetOffsetItem(EITEM_TYPE.SHUFFLE, itemCount);
-                            SetOffsetItem(EITEM_TYPE.UNDO, itemCount);
+                            SetOffsetItem(EITEM_TYPE.eItem_Hint, itemCount);
+                            SetOffsetItem(EITEM_TYPE.eItem_Shuffle, itemCount);
+                            SetOffsetItem(EITEM_TYPE.eItem_Undo, itemCount);
                             break;
                         case DAILY_KIND.HINT1:
                         case DAILY_KIND.HINT2:
                             SingletonMonoBehaviour<GameManager>.Instance._playData.SetHintItem(itemCount);
-                            SetOffsetItem(EITEM_TYPE.HINT, itemCount);
+                            SetOffsetItem(EITEM_TYPE.eItem_Hint, itemCount);
                             break;
                         case DAILY_KIND.UNDO1:
                         case DAILY_KIND.UNDO2:
                             SingletonMonoBehaviour<GameManager>.Instance._playData.SetUndoItem(itemCount);
-                            SetOffsetItem(EITEM_TYPE.UNDO, itemCount);
+                            SetOffsetItem(EITEM_TYPE.eItem_Undo, itemCount);
                             break;
                         case DAILY_KIND.SHUFFLE1:
                         case DAILY_KIND.SHUFFLE2:
                             SingletonMonoBehaviour<GameManager>.Instance._playData.SetShuffleItem(itemCount);
-                            SetOffsetItem(EITEM_TYPE.SHUFFLE, itemCount);
+                            SetOffsetItem(EITEM_TYPE.eItem_Shuffle, itemCount);
                             break;
                         case DAILY_KIND.POINT:
                             isPoint = true;
@@ -704,24 +704,24 @@ public class UIDaily : SingletonMonoBehaviour<UIDaily> {
                                 SingletonMonoBehaviour<GameManager>.Instance._playData.SetHintItem(itemCount);
                                 SingletonMonoBehaviour<GameManager>.Instance._playData.SetShuffleItem(itemCount);
 
-                                SetOffsetItem(EITEM_TYPE.HINT, itemCount);
-                                SetOffsetItem(EITEM_TYPE.SHUFFLE, itemCount);
-                                SetOffsetItem(EITEM_TYPE.UNDO, itemCount);
+                                SetOffsetItem(EITEM_TYPE.eItem_Hint, itemCount);
+                                SetOffsetItem(EITEM_TYPE.eItem_Shuffle, itemCount);
+                                SetOffsetItem(EITEM_TYPE.eItem_Undo, itemCount);
                                 break;
                             case DAILY_KIND.HINT1:
                             case DAILY_KIND.HINT2:
                                 SingletonMonoBehaviour<GameManager>.Instance._playData.SetHintItem(itemCount);
-                                SetOffsetItem(EITEM_TYPE.HINT, itemCount);
+                                SetOffsetItem(EITEM_TYPE.eItem_Hint, itemCount);
                                 break;
                             case DAILY_KIND.UNDO1:
                             case DAILY_KIND.UNDO2:
                                 SingletonMonoBehaviour<GameManager>.Instance._playData.SetUndoItem(itemCount);
-                                SetOffsetItem(EITEM_TYPE.UNDO, itemCount);
+                                SetOffsetItem(EITEM_TYPE.eItem_Undo, itemCount);
                                 break;
                             case DAILY_KIND.SHUFFLE1:
                             case DAILY_KIND.SHUFFLE2:
                                 SingletonMonoBehaviour<GameManager>.Instance._playData.SetShuffleItem(itemCount);
-                                SetOffsetItem(EITEM_TYPE.SHUFFLE, itemCount);
+                                SetOffsetItem(EITEM_TYPE.eItem_Shuffle, itemCount);
                                 break;
                             case DAILY_KIND.POINT:
                                 isPoint = true;
