@@ -116,6 +116,7 @@ namespace UnityEngine
             foreach (var g in _objects.ToArray())
                 if (g._transform._parent == null && g._scene > KeptScene) DestroyNow(g);
             _activeScene = name;
+            Debug.Log("[Scene] " + name + " loaded at frame " + FrameCount);
             _building = ++_sceneId;
             Action build;
             if (SceneTable.TryGetValue(name, out build))
