@@ -52,6 +52,13 @@ public static class GameRun
 
 	public static void Frames(int n) { EngineLoop.RunFrames(n); }
 
+	/// <summary>Runs frames until done, 1 ms apart, so replies of the server stand-in have real time to arrive.</summary>
+	public static bool Until(Func<bool> done, int maxFrames = 3000)
+	{
+		for (int i = 0; i < maxFrames && !done(); i++) { EngineLoop.Frame(); System.Threading.Thread.Sleep(1); }
+		return done();
+	}
+
 	/// <summary>A tap on a scene button: its UIButtonClick sends the handler's name and parameter to the target.</summary>
 	public static void Tap(Component target, string handler, object param = null)
 	{

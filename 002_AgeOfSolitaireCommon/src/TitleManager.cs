@@ -149,10 +149,11 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 	/// 페이스북으로 진행하기
 	/// </summary>
 	private void FacebookPlay() {
-		// Goes on only if no app update is pending and Facebook is already logged in; otherwise
-		// nothing follows here.
+		// Goes on only if no app update is pending; without a Facebook session it logs in first.
 		if(!GameManager.Instance._isUpdate && FacebookManager.Instance._isFacebookLogedIn) {
 		    FacebookManager.Instance.GetUserProfile(GetUserProfileCallBack);
+		} else if(!GameManager.Instance._isUpdate) {
+			FacebookManager.Instance.Login(FacebookLoginCallBack);
 		}
 	}
 
@@ -420,8 +421,8 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 	/// </summary>
 	void GoStage() {
 		// Several paths can call this; each call starts its own wait, and the scene load is
-		// requested once per call.
-		StartCoroutine(DelayGoStage());
+		// requested once per call. Started by name so a tap on a start button can stop it.
+		StartCoroutine("DelayGoStage");
 	}
 
 	IEnumerator DelayGoStage() {
@@ -462,6 +463,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 		// turns them back on.
 		_facebookUiBtn.SetActive(false);
 		_guestUiBtn.SetActive(false);
+		StopCoroutine("DelayGoStage");
 		StartCoroutine("FacebookPlayProc");
 	}
 
@@ -472,6 +474,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 	private void ClickGuest(string param) {
 		_facebookUiBtn.SetActive(false);
 		_guestUiBtn.SetActive(false);
+		StopCoroutine("DelayGoStage");
 		StartCoroutine("GuestPlayProc");
 	}
 	override protected void OnDestroy() {

@@ -1,0 +1,72 @@
+using System;
+using System.Linq;
+using AgeOfSolitaireServerStandIn;
+using Facebook.Unity;
+using UnityEngine;
+using Xunit;
+
+public class ServerTests
+{
+	/// <summary>The server stand-in for one test, its URL in AOS_SERVER_URL (NetworkManager reads it in Awake);
+	/// closed: the URL of a port nothing listens on. No Facebook session before or after.</summary>
+	sealed class ServerRun : IDisposable
+	{
+		public readonly GameServer Server = new GameServer();
+		readonly string _old = Environment.GetEnvironmentVariable("AOS_SERVER_URL");
+
+		public ServerRun(bool closed = false)
+		{
+			FB.LogOut();
+			Environment.SetEnvironmentVariable("AOS_SERVER_URL", Server.Start());
+			if (closed) Server.Stop();
+		}
+
+		public string Commands { get { lock (Server.Received) return string.Join(",", Server.Received.Select(r => r.Command)); } }
+		public AgeOfSolitaireCommon.CLoginNotify Profile { get { return Server.Profiles["1000001"]; } }
+
+		public void Dispose()
+		{
+			Server.Stop();
+			Environment.SetEnvironmentVariable("AOS_SERVER_URL", _old);
+			FB.LogOut();
+		}
+	}
+
+	/// <summary>Starts the player and taps a title button as soon as the Title shows.</summary>
+	static string TapOnTitle(string handler, string data = null)
+	{
+		data = data ?? GameRun.NewData();
+		Program.Start(data);
+		Assert.True(EngineLoop.RunUntil(() => GameRun.SceneName == "Title", 10));
+		GameRun.Tap(TitleManager.Instance, handler, "");
+		return data;
+	}
+
+	static void UntilStage()
+	{
+		Assert.True(GameRun.Until(() => GameRun.SceneName == "Stage" && StageManager.Instance != null && GameRun.Status != GAME_STATUS.PREPLAY), "Stage not reached");
+	}
+
+	static GameObject PopupButton(string name) { return GameManager.Instance.transform.Find("SystemUIRoot/MessagePanel/" + name).gameObject; }
+
+	[Fact]
+	public void FacebookEntryOnTheTitleMigratesANewUserAndLogsInAnExistingOne()
+	{
+		using (var s = new ServerRun())
+		{
+			string data = TapOnTitle("ClickFacebookLogin");
+			UntilStage();
+			Assert.Equal("CheckUserType,Migration,Login", s.Commands);
+			Assert.Equal(1, NetworkManager.Instance._userPid);
+			Assert.Equal(GameRun.Play._hintItemCount, s.Profile.cItemInfo.i32HintCnt);
+
+			// Another device changed the items: the existing user's server profile is applied.
+			s.Profile.cItemInfo.i32HintCnt = 42;
+			TapOnTitle("ClickFacebookLogin", data);
+			UntilStage();
+			Assert.Equal("CheckUserType,Migration,Login,CheckUserType,Login", s.Commands);
+			Assert.Equal(42, GameRun.Play._hintItemCount);
+			GameRun.NoExceptions();
+		}
+	}
+}
