@@ -69,4 +69,43 @@ public class ServerTests
 			GameRun.NoExceptions();
 		}
 	}
+
+	[Fact]
+	public void SettingsLinkTheFacebookSessionAndTheDataChoiceKeepsLocalOrTakesServer()
+	{
+		using (var s = new ServerRun())
+		{
+			FB.LogInWithReadPermissions(null, null); // a Facebook session kept from an earlier launch
+			string data = GameRun.ToLobby();
+			GameRun.Tap(UIConfig.Instance, "Open", "");
+			Assert.True(GameRun.Until(() => MessagePopupManager.Instance.IsPop()), "no sync notice");
+			Assert.Equal("CheckUserType,Migration,Login", s.Commands);
+			Assert.Equal(1, NetworkManager.Instance._userPid);
+
+			// Another device has more points: the choice opens; keeping local sends it to the server.
+			s.Profile.cAgeInfo.i32AgePoint = 500;
+			ChooseInSettings(data, "ClickLocalData");
+			Assert.EndsWith("CheckUserType,Login,Synchronization", s.Commands);
+			Assert.Equal(GameRun.Play._ageLevelAddedPoint, s.Profile.cAgeInfo.i32AgePoint);
+
+			s.Profile.cAgeInfo.i32AgePoint = 700;
+			ChooseInSettings(data, "ClickServerData");
+			Assert.Equal(700, GameRun.Play._ageLevelAddedPoint);
+			GameRun.NoExceptions();
+		}
+	}
+
+	/// <summary>A new start; settings open, the data choice shows, the choice is tapped, then the notice's Ok reloads the Stage.</summary>
+	static void ChooseInSettings(string data, string choice)
+	{
+		GameRun.ToLobby(data);
+		var stage = StageManager.Instance;
+		GameRun.Tap(UIConfig.Instance, "Open", "");
+		Assert.True(GameRun.Until(() => DataSelectManager.Instance._popup.activeSelf), "no data choice");
+		GameRun.Tap(DataSelectManager.Instance, choice, "");
+		Assert.True(GameRun.Until(() => MessagePopupManager.Instance.IsPop()), "no sync notice");
+		GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+		UntilStage();
+		Assert.NotSame(stage, StageManager.Instance);
+	}
 }

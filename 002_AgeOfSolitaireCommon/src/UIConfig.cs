@@ -717,6 +717,9 @@ public class UIConfig : SingletonMonoBehaviour<UIConfig>
 
     private void FacebookLoginCheck()
     {
+        // A Facebook session not yet linked to a server account is linked when settings open.
+        if (SingletonMonoBehaviour<FacebookManager>.Instance._isFacebookLogedIn && !SingletonMonoBehaviour<NetworkManager>.Instance.IsServerLoggedIn)
+            FacebookLoginCallBack(true);
     }
 
     private void FacebookLogOut()
