@@ -95,6 +95,28 @@ public class ServerTests
 		}
 	}
 
+	[Fact]
+	public void AFailedRequestShowsTheRetryPopupAndGuestEntryStillReachesTheStage()
+	{
+		using (var s = new ServerRun(closed: true))
+		{
+			TapOnTitle("ClickFacebookLogin");
+			Assert.True(GameRun.Until(() => MessagePopupManager.Instance.IsPop()), "no retry popup");
+			Assert.True(PopupButton("ReTry").activeSelf);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickRetry", "");
+			Assert.True(GameRun.Until(() => MessagePopupManager.Instance.IsPop()), "no retry popup after retry");
+
+			// No: the title's buttons come back, logged out; the guest entry does no server login.
+			GameRun.Tap(MessagePopupManager.Instance, "ClickNo", "");
+			Assert.Equal("Title", GameRun.SceneName);
+			Assert.False(FacebookManager.Instance._isFacebookLogedIn);
+			GameRun.Tap(TitleManager.Instance, "ClickGuest", "");
+			UntilStage();
+			Assert.True(NetworkManager.Instance._userPid <= 0);
+			GameRun.NoExceptions();
+		}
+	}
+
 	/// <summary>A new start; settings open, the data choice shows, the choice is tapped, then the notice's Ok reloads the Stage.</summary>
 	static void ChooseInSettings(string data, string choice)
 	{
