@@ -1,0 +1,89 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Audio;
+using Xunit;
+
+public class SettingsTests
+{
+	static float Mixer(int i, string name)
+	{
+		var mixers = (AudioMixer[])typeof(SoundManager).GetField("_audioMixer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SoundManager.Instance);
+		mixers[i].GetFloat(name, out float v);
+		return v;
+	}
+
+	[Fact]
+	public void SettingsSwitchSoundLanguageAndCardSideAndSaveThem()
+	{
+		string data = GameRun.ToLobby();
+		var config = UIConfig.Instance;
+		GameRun.Tap(config, "Open", "0");
+		Assert.True(config._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.POPUP, GameRun.Status);
+		Assert.Equal("ENGLISH", config._languagelabel.text);
+
+		GameRun.Tap(config, "ClickBgm", "0");
+		GameRun.Tap(config, "ClickEffect", "0");
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("BGM"));
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("Effect"));
+		Assert.Equal(-80f, Mixer(0, "BGM"));
+		Assert.Equal(-80f, Mixer(1, "Effect"));
+
+		GameRun.Tap(config, "ClickLanguageRight", "0");    // ENG -> JPN
+		Assert.Equal(LANGUAGE.JPN, MessageManager.Instance._language);
+		Assert.Equal("日本語", config._languagelabel.text);
+		var title = config._titleReplace.GetComponent<UILabel>();
+		Assert.Same(MessageManager.Instance._fonts[2], title.bitmapFont);
+		Assert.Equal("タップしてプレイ", GameObject.Find("UI Root").transform.Find("CenterPanel/TapToPlay").GetComponent<UILabel>().text);
+		Assert.Equal(SystemLanguage.Japanese.ToInt(), EncryptedPlayerPrefs.GetInt("language"));
+
+		var side = GameRun.Play._cardPos;
+		var back = CardManager.Instance._backCardPos.localPosition;
+		GameRun.Tap(config, "ClickDirectionRight", "0");
+		Assert.NotEqual(side, GameRun.Play._cardPos);
+		Assert.NotEqual(back, CardManager.Instance._backCardPos.localPosition);
+
+		GameRun.Tap(config, "Close", "0");
+		Assert.False(config._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
+		GameRun.Tap(IngameUIController.Instance, "ClickHelp", "0");
+		Assert.True(UIHelp.Instance._popup.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		GameRun.Tap(UIHelp.Instance, "Close", "0");
+		Assert.False(UIHelp.Instance._popup.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		GameRun.NoExceptions();
+
+		GameRun.Start(data);
+		Assert.Equal(LANGUAGE.JPN, MessageManager.Instance._language);
+		Assert.False(GameManager.Instance.isBgm);
+		Assert.NotEqual(side, GameRun.Play._cardPos);
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void LanguageArrowsVisitEveryLanguageAndEachOneSurvivesARestart()
+	{
+		string data = GameRun.ToLobby();
+		var seen = new System.Collections.Generic.List<LANGUAGE>();
+		foreach (var arrow in new[] { "ClickLanguageRight", "ClickLanguageLeft" })
+			for (int i = 0; i < 12; i++)
+			{
+				GameRun.Tap(UIConfig.Instance, "Open", "0");
+				GameRun.Tap(UIConfig.Instance, arrow, "0");
+				GameRun.Tap(UIConfig.Instance, "Close", "0");
+				var lang = MessageManager.Instance._language;
+				seen.Add(lang);
+				if (i % 4 == 3 || lang == LANGUAGE.TAI || lang == LANGUAGE.CHI)
+				{
+					GameRun.Start(data);
+					Assert.Equal(lang, MessageManager.Instance._language);
+				}
+			}
+		Assert.Equal(12, new System.Collections.Generic.HashSet<LANGUAGE>(seen).Count);
+		Assert.Equal(LANGUAGE.ENG, seen[11]);
+		Assert.Equal(LANGUAGE.ENG, seen[23]);
+		for (int i = 0; i < 11; i++) Assert.Equal(seen[10 - i], seen[12 + i]);
+		GameRun.NoExceptions();
+	}
+}
