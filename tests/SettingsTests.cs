@@ -86,4 +86,24 @@ public class SettingsTests
 		for (int i = 0; i < 11; i++) Assert.Equal(seen[10 - i], seen[12 + i]);
 		GameRun.NoExceptions();
 	}
+
+	[Fact]
+	public void MessagesComeFromTheDeviceLanguageColumnOnFirstStartAndFromTheSavedOneAfter()
+	{
+		string data = GameRun.NewData();
+		Program.Start(data);
+		Application.systemLanguage = SystemLanguage.Korean;
+		Assert.True(EngineLoop.RunUntil(() => StageManager.Instance != null && GameRun.Status != GAME_STATUS.PREPLAY, 3000));
+		var messages = MessageManager.Instance;
+		Assert.Equal(LANGUAGE.KOR, messages._language);
+		Assert.Equal("탭하여 플레이", GameObject.Find("UI Root").transform.Find("CenterPanel/TapToPlay").GetComponent<UILabel>().text);
+		Assert.Equal("왼쪽", messages.GetMessage(TEXT.BUTTON_DIRECTION_LEFT));
+		Assert.Equal("오류가 발생했습니다.\ncode : 7", messages.GetErrorMessage(7));
+		Assert.Equal("", messages.GetMessage(100000));
+
+		GameRun.Start(data);    // the device is English now: the saved language wins
+		Assert.Equal(LANGUAGE.KOR, MessageManager.Instance._language);
+		Assert.Equal("오른쪽", MessageManager.Instance.GetMessage(TEXT.BUTTON_DIRECTION_RIGHT));
+		GameRun.NoExceptions();
+	}
 }

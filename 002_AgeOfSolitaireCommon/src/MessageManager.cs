@@ -35,8 +35,8 @@ public class MessageManager : SingletonMonoBehaviour<MessageManager>
     }
 
     /// <summary>
-    /// The stored "language" value is a SystemLanguage number, not a LANGUAGE value; a stored
-    /// ChineseTraditional is TAI, as the settings save it. Anything unmapped falls back to English.
+    /// The stored "language" value is a SystemLanguage number, not a LANGUAGE value, so both
+    /// branches map it the same way; anything unmapped falls back to English.
     /// </summary>
     public void SetLanguage()
     {
@@ -80,8 +80,7 @@ public class MessageManager : SingletonMonoBehaviour<MessageManager>
                 case SystemLanguage.French: _language = LANGUAGE.FRA; break;
                 case SystemLanguage.Portuguese: _language = LANGUAGE.POR; break;
                 case SystemLanguage.Thai: _language = LANGUAGE.TAI; break;
-                case SystemLanguage.ChineseSimplified: _language = LANGUAGE.CHI; break;
-                case SystemLanguage.ChineseTraditional: _language = LANGUAGE.TAI; break;    // the value the settings store for TAI
+                case SystemLanguage.ChineseSimplified: case SystemLanguage.ChineseTraditional: _language = LANGUAGE.CHI; break;
                 case SystemLanguage.Russian: _language = LANGUAGE.RUS; break;
                 case SystemLanguage.Italian: _language = LANGUAGE.ITA; break;
                 case SystemLanguage.Indonesian: _language = LANGUAGE.IND; break;

@@ -784,7 +784,7 @@ public class PlayData
                 EncryptedPlayerPrefs.SetInt("language", UnityEngine.SystemLanguage.Portuguese.ToInt());
                 break;
             case LANGUAGE.TAI:
-                EncryptedPlayerPrefs.SetInt("language", UnityEngine.SystemLanguage.ChineseTraditional.ToInt());
+                EncryptedPlayerPrefs.SetInt("language", UnityEngine.SystemLanguage.Thai.ToInt());
                 break;
             case LANGUAGE.CHI:
                 EncryptedPlayerPrefs.SetInt("language", UnityEngine.SystemLanguage.ChineseSimplified.ToInt());

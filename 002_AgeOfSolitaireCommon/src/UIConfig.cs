@@ -269,7 +269,7 @@ public class UIConfig : SingletonMonoBehaviour<UIConfig>
                 break;
 
             case LANGUAGE.TAI:
-                EncryptedPlayerPrefs.SetInt("language", SystemLanguage.ChineseTraditional.ToInt());
+                EncryptedPlayerPrefs.SetInt("language", SystemLanguage.Thai.ToInt());
                 _languagelabel.text = "中文(简体)";
                 break;
 
@@ -338,7 +338,7 @@ public class UIConfig : SingletonMonoBehaviour<UIConfig>
                 break;
 
             case LANGUAGE.POR:
-                EncryptedPlayerPrefs.SetInt("language", SystemLanguage.ChineseTraditional.ToInt());
+                EncryptedPlayerPrefs.SetInt("language", SystemLanguage.Thai.ToInt());
                 _languagelabel.text = "中文(简体)";
                 break;
 
@@ -433,7 +433,7 @@ public class UIConfig : SingletonMonoBehaviour<UIConfig>
                 break;
 
             case LANGUAGE.CHI:
-                EncryptedPlayerPrefs.SetInt("language", SystemLanguage.ChineseTraditional.ToInt());
+                EncryptedPlayerPrefs.SetInt("language", SystemLanguage.Thai.ToInt());
                 _languagelabel.text = "中文(简体)";
                 break;
 
