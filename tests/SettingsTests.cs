@@ -106,4 +106,57 @@ public class SettingsTests
 		Assert.Equal("오른쪽", MessageManager.Instance.GetMessage(TEXT.BUTTON_DIRECTION_RIGHT));
 		GameRun.NoExceptions();
 	}
+
+	static void Escape()
+	{
+		Input.PressKey(KeyCode.Escape);
+		GameRun.Frames(3);
+	}
+
+	[Fact]
+	public void BackKeyClosesTheNewestWindowOrAsksToQuitInTheLobby()
+	{
+		GameRun.ToLobby();
+		var popups = MessagePopupManager.Instance;
+		var panel = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel");
+		GameRun.Tap(UIConfig.Instance, "Open", "0");
+		Escape();    // the newest window, the settings, closes
+		Assert.False(UIConfig.Instance._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
+
+		Escape();    // nothing open in the lobby: asks to quit
+		Assert.True(popups.IsPop());
+		Assert.Equal("Do you want to quit the game?", panel.Find("Message").GetComponent<UILabel>().text);
+		Assert.True(panel.Find("Yes").gameObject.activeSelf && panel.Find("No").gameObject.activeSelf);
+		Assert.False(panel.Find("Ok").gameObject.activeSelf);
+		Escape();    // closes the question
+		Assert.False(popups.IsPop());
+		Assert.False(EngineLoop.IsQuit);
+
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void PopupsQueueAndTheirButtonsAnswerAndTheLobbyQuitQuestionQuits()
+	{
+		GameRun.ToLobby();
+		var popups = MessagePopupManager.Instance;
+		var message = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>();
+		var answers = new System.Collections.Generic.List<string>();
+		popups.PopupMessage("t", "first", BUTTON_KIND.OK, okAction: v => answers.Add("ok1"));
+		popups.PopupMessage("t", "second", BUTTON_KIND.YES | BUTTON_KIND.NO, v => answers.Add("yes2"), v => answers.Add("no2"));
+		GameRun.Frames(2);
+		Assert.Equal("first", message.text);
+		GameRun.Tap(popups, "ClickOk", "");
+		Assert.Equal("second", message.text);
+		Assert.True(popups.IsPop());
+		Escape();    // the back key answers no
+		Assert.Equal(new[] { "ok1", "no2" }, answers);
+		Assert.False(popups.IsPop());
+
+		Escape();
+		GameRun.Tap(popups, "ClickYes", "");
+		Assert.True(EngineLoop.IsQuit);
+		GameRun.NoExceptions();
+	}
 }

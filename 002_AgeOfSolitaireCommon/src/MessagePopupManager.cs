@@ -98,7 +98,7 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager>
     {
         _messageQueue.Enqueue(new MESSAGE_POPUP_INFO(title, msg, kind, yesAction, noAction, okAction, retryAction, offlineAction));
 
-        if(_messageQueue.Count == 1)
+        if(_messageQueue.Count == 1 && !_isMessagePopup)
         {
             // Started by method name, so renaming MessagePopupProc breaks this call and the one in
             // the loop below.
@@ -140,8 +140,8 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager>
         AddCloseFunc(CloseMessagePopup);
         _isMessagePopup = true;
 
-        // Waits until CloseProc clears the flag before moving on to the next queued dialog.
-        while (_isMessagePopup == true)
+        // Waits until the dialog is closed (hidden) before moving on to the next queued dialog.
+        while (_isMessagePopup == true && _gameObject.activeSelf)
         {
             yield return null;
         }
