@@ -159,4 +159,27 @@ public class SettingsTests
 		Assert.True(EngineLoop.IsQuit);
 		GameRun.NoExceptions();
 	}
+
+	[Fact]
+	public void TheLobbyPlaysItsAgeMusicTrackAfterTrackAndEffectsAndTheMixersFollowTheSavedSwitches()
+	{
+		string data = GameRun.ToLobby();
+		var log = AudioSource.PlayLog;
+		Assert.StartsWith("STONEAGE_", log.FindLast(n => n.Contains("AGE_")));
+		int tracks = log.FindAll(n => n.StartsWith("STONEAGE_")).Count;
+		GameRun.Frames(200);    // a track ends: the next one of the age follows
+		Assert.True(log.FindAll(n => n.StartsWith("STONEAGE_")).Count > tracks);
+		Assert.True(log.FindAll(n => n.Contains("AGE_")).TrueForAll(n => n.StartsWith("STONEAGE_")));
+
+		log.Clear();
+		GameRun.Tap(UIConfig.Instance, "Open", "0");
+		Assert.Equal("popup", log[0]);
+		GameRun.Tap(UIConfig.Instance, "ClickEffect", "0");
+		GameRun.Tap(UIConfig.Instance, "Close", "0");
+		Assert.Equal(-80f, Mixer(1, "Effect"));
+		GameRun.Start(data);
+		Assert.Equal(-80f, Mixer(1, "Effect"));
+		Assert.Equal(0f, Mixer(0, "BGM"));
+		GameRun.NoExceptions();
+	}
 }
