@@ -211,4 +211,38 @@ public class SettingsTests
 		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
 		GameRun.NoExceptions();
 	}
+
+	[Fact]
+	public void PrivacyConsentIsSavedAndThePolicyLinksOpen()
+	{
+		System.Environment.SetEnvironmentVariable("AOS_COUNTRY", "DE");
+		try
+		{
+			string data = GameRun.ToLobby();
+			GameRun.Tap(UIConfig.Instance, "Open", "0");
+			Assert.True(UIConfig.Instance._dataPrivacyPolicy.activeSelf);    // an EU country shows the policy row
+			GameRun.Tap(UIConfig.Instance, "ClickDataPrivacyPolicy", "0");
+			var privacy = UIPopupDataPrivacy.Instance;
+			Assert.True(privacy._popup.activeSelf);
+			GameRun.Tap(privacy, "ClickStickyPolicy", "0");
+			GameRun.Tap(privacy._popup.transform.Find("UnityDataPrivacy"), "OnClickPrivacy", "0");
+			Assert.Equal(new[] { "http://caltetec.kr/privacy-policy/", "http://127.0.0.1/privacy" }, Application.OpenedUrls);
+			GameRun.Tap(privacy, "OnClickClose", "0");
+			Assert.False(privacy._popup.activeSelf);
+			Assert.True(UIConfig.Instance._popup.activeSelf);
+
+			var gdpr = UIGdpr.Instance;
+			gdpr.Open();    // nothing in the game opens it: see the report
+			GameRun.Tap(gdpr, "OnClickAccept", "0");
+			Assert.True(gdpr._confirmClick.gameObject.activeSelf);
+			GameRun.Tap(gdpr, "OnClickLink", "0");
+			Assert.Equal("http://studio.example/privacy-policy/", Application.OpenedUrls[2]);
+			GameRun.Tap(gdpr, "OnClickConfirm", "0");
+			Assert.False(gdpr._popup.activeSelf);
+			GameRun.NoExceptions();
+			GameRun.Start(data);
+			Assert.True(GameRun.Play._isConfirmPolicy);
+		}
+		finally { System.Environment.SetEnvironmentVariable("AOS_COUNTRY", null); }
+	}
 }

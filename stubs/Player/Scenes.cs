@@ -117,7 +117,8 @@ public static class Scenes
 			Sub<ReplaceWordForLanguage>(config, f);
 		Add<UIPlatform>("UIPlatform");
 		Arr(Add<UIDataSync>("UIDataSync"), "_fontChanges", 1);
-		Add<UIPopupDataPrivacy>("UIPopupDataPrivacy");
+		var privacy = Add<UIPopupDataPrivacy>("UIPopupDataPrivacy");
+		Add<UnityEngine.Analytics.UnityDataPrivacyCustom>("UnityDataPrivacy", privacy._popup.transform);
 		Add<UIHelp>("UIHelp");
 		Add<UIReview>("UIReview");
 		var ev = Add<UIEvent>("UIEvent");
