@@ -245,4 +245,29 @@ public class SettingsTests
 		}
 		finally { System.Environment.SetEnvironmentVariable("AOS_COUNTRY", null); }
 	}
+
+	[Fact]
+	public void RecordKeysFlipTheCardsInTurnAndStopThemFaceUp()
+	{
+		GameRun.ToLobby();
+		var cards = RecordManager.Instance._cards;
+		Input.PressKey(KeyCode.Alpha1);
+		GameRun.Frames(2);
+		Assert.Equal(101, cards[0]._back.depth);
+		Input.PressKey(KeyCode.Alpha2);
+		GameRun.Frames(4);
+		Assert.True(cards[0]._ani.isPlaying);
+		Assert.False(cards[4]._ani.isPlaying);    // one card after the other
+		GameRun.Frames(26);
+		Assert.Equal(99, cards[0]._back.depth);    // turned over
+		Assert.True(cards[4]._ani.isPlaying);
+		Input.PressKey(KeyCode.Alpha3);
+		GameRun.Frames(2);
+		foreach (var c in cards)
+		{
+			Assert.False(c._ani.isPlaying);
+			Assert.Equal(101, c._back.depth);
+		}
+		GameRun.NoExceptions();
+	}
 }
