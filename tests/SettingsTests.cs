@@ -270,4 +270,70 @@ public class SettingsTests
 		}
 		GameRun.NoExceptions();
 	}
+
+	// Settings -> data sync -> a sign-in on the platform popup -> the sync popup, its download done.
+	static UIDataSync OpenDataSync(string platform)
+	{
+		GameRun.Tap(UIConfig.Instance, "Open", "0");
+		GameRun.Tap(UIConfig.Instance, "ClickDataSync", "0");
+		Assert.True(UIPlatform.Instance._popup.activeSelf);
+		GameRun.Tap(UIPlatform.Instance, platform, "0");
+		Assert.True(EngineLoop.RunUntil(() => !GameManager._isOnLoading, 500), "FTP did not answer");
+		GameRun.Frames(2);
+		return UIDataSync.Instance;
+	}
+
+	[Fact]
+	public void CloudSaveUploadsTheProfileOverFtpAndAnotherDeviceLoadsIt()
+	{
+		System.Environment.SetEnvironmentVariable("AOS_SOCIAL_ID", "player-" + System.Guid.NewGuid().ToString("N"));
+		try
+		{
+			GameRun.ToLobby();
+			GameRun.Tap(UIConfig.Instance, "Open", "0");
+			GameRun.Tap(UIConfig.Instance, "ClickDirectionRight", "0");
+			GameRun.Tap(UIConfig.Instance, "Close", "0");
+			var side = GameRun.Play._cardPos;
+			var sync = OpenDataSync("OnClickGooglePlay");
+			Assert.False(MessagePopupManager.Instance.IsPop(), "FTP download failed: is the server of .ci/ftp running?");
+			Assert.Equal("No data", sync._serverAge.text);    // nothing stored for this player yet
+			GameRun.Tap(sync, "OnClickSave", "0");
+			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
+			Assert.True(EngineLoop.RunUntil(() => !GameManager._isOnLoading, 500), "FTP did not answer");
+			GameRun.Frames(2);
+			Assert.Equal("Your data has been synced.", GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+
+			GameRun.ToLobby();    // another device, the same player
+			Assert.NotEqual(side, GameRun.Play._cardPos);
+			sync = OpenDataSync("OnClickGooglePlay");
+			Assert.Equal("Stone Age (1)", sync._serverAge.text);
+			GameRun.Tap(sync, "OnClickLoad", "0");
+			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
+			Assert.Equal(side, GameRun.Play._cardPos);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+			Assert.True(EngineLoop.RunUntil(() => StageManager.Instance != null && GameRun.Status == GAME_STATUS.LOBBY, 3000), "Stage not reloaded");
+			Assert.Equal(side, GameRun.Play._cardPos);
+			Assert.Equal(PLATFORM_KIND.GoogleGames, GameRun.Play._syncPlatform);
+			GameRun.NoExceptions();
+		}
+		finally { System.Environment.SetEnvironmentVariable("AOS_SOCIAL_ID", null); }
+	}
+
+	[Fact]
+	public void ACloudSaveWithoutItsServerShowsTheErrorAndClosesTheSyncPopup()
+	{
+		System.Environment.SetEnvironmentVariable("AOS_FTP_URL", "ftp://127.0.0.1:1/");
+		try
+		{
+			GameRun.ToLobby();
+			var sync = OpenDataSync("OnClickFacebook");
+			Assert.Equal("Cloud save failed. Please try again.", GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+			Assert.False(sync._popup.activeSelf);
+			Assert.Equal(PLATFORM_KIND.FACEBOOK, GameRun.Play._syncPlatform);
+			GameRun.NoExceptions();
+		}
+		finally { System.Environment.SetEnvironmentVariable("AOS_FTP_URL", null); }
+	}
 }

@@ -22,6 +22,8 @@ public class FtpManager : SingletonMonoBehaviour<FtpManager>
                 result.userInfo = JsonUtility.FromJson<CPlayerData>(Encoding.UTF8.GetString(bytes));
                 result.is_success = null != result.userInfo;
             }
+            else    // no profile stored yet: a success without userInfo (UIDataSync shows "No data")
+                result.is_success = result.ftpClient.ResponseCode == System.Net.FtpStatusCode.ActionNotTakenFileUnavailable;
         }, result, onResult);
     }
 
