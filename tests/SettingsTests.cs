@@ -1,0 +1,339 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Audio;
+using Xunit;
+
+public class SettingsTests
+{
+	static float Mixer(int i, string name)
+	{
+		var mixers = (AudioMixer[])typeof(SoundManager).GetField("_audioMixer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SoundManager.Instance);
+		mixers[i].GetFloat(name, out float v);
+		return v;
+	}
+
+	[Fact]
+	public void SettingsSwitchSoundLanguageAndCardSideAndSaveThem()
+	{
+		string data = GameRun.ToLobby();
+		var config = UIConfig.Instance;
+		GameRun.Tap(config, "Open", "0");
+		Assert.True(config._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.POPUP, GameRun.Status);
+		Assert.Equal("ENGLISH", config._languagelabel.text);
+
+		GameRun.Tap(config, "ClickBgm", "0");
+		GameRun.Tap(config, "ClickEffect", "0");
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("BGM"));
+		Assert.Equal(0, EncryptedPlayerPrefs.GetInt("Effect"));
+		Assert.Equal(-80f, Mixer(0, "BGM"));
+		Assert.Equal(-80f, Mixer(1, "Effect"));
+
+		GameRun.Tap(config, "ClickLanguageRight", "0");    // ENG -> JPN
+		Assert.Equal(LANGUAGE.JPN, MessageManager.Instance._language);
+		Assert.Equal("日本語", config._languagelabel.text);
+		var title = config._titleReplace.GetComponent<UILabel>();
+		Assert.Same(MessageManager.Instance._fonts[2], title.bitmapFont);
+		Assert.Equal("タップしてプレイ", GameObject.Find("UI Root").transform.Find("CenterPanel/TapToPlay").GetComponent<UILabel>().text);
+		Assert.Equal(SystemLanguage.Japanese.ToInt(), EncryptedPlayerPrefs.GetInt("language"));
+
+		var side = GameRun.Play._cardPos;
+		var back = CardManager.Instance._backCardPos.localPosition;
+		GameRun.Tap(config, "ClickDirectionRight", "0");
+		Assert.NotEqual(side, GameRun.Play._cardPos);
+		Assert.NotEqual(back, CardManager.Instance._backCardPos.localPosition);
+
+		GameRun.Tap(config, "Close", "0");
+		Assert.False(config._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
+		GameRun.Tap(IngameUIController.Instance, "ClickHelp", "0");
+		Assert.True(UIHelp.Instance._popup.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+		GameRun.Tap(UIHelp.Instance, "Close", "0");
+		Assert.False(UIHelp.Instance._popup.activeSelf);
+		Assert.Equal(1f, Time.timeScale);
+		GameRun.NoExceptions();
+
+		GameRun.Start(data);
+		Assert.Equal(LANGUAGE.JPN, MessageManager.Instance._language);
+		Assert.False(GameManager.Instance.isBgm);
+		Assert.NotEqual(side, GameRun.Play._cardPos);
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void LanguageArrowsVisitEveryLanguageAndEachOneSurvivesARestart()
+	{
+		string data = GameRun.ToLobby();
+		var seen = new System.Collections.Generic.List<LANGUAGE>();
+		foreach (var arrow in new[] { "ClickLanguageRight", "ClickLanguageLeft" })
+			for (int i = 0; i < 12; i++)
+			{
+				GameRun.Tap(UIConfig.Instance, "Open", "0");
+				GameRun.Tap(UIConfig.Instance, arrow, "0");
+				GameRun.Tap(UIConfig.Instance, "Close", "0");
+				var lang = MessageManager.Instance._language;
+				seen.Add(lang);
+				if (i % 4 == 3 || lang == LANGUAGE.TAI || lang == LANGUAGE.CHI)
+				{
+					GameRun.Start(data);
+					Assert.Equal(lang, MessageManager.Instance._language);
+				}
+			}
+		Assert.Equal(12, new System.Collections.Generic.HashSet<LANGUAGE>(seen).Count);
+		Assert.Equal(LANGUAGE.ENG, seen[11]);
+		Assert.Equal(LANGUAGE.ENG, seen[23]);
+		for (int i = 0; i < 11; i++) Assert.Equal(seen[10 - i], seen[12 + i]);
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void MessagesComeFromTheDeviceLanguageColumnOnFirstStartAndFromTheSavedOneAfter()
+	{
+		string data = GameRun.NewData();
+		Program.Start(data);
+		Application.systemLanguage = SystemLanguage.Korean;
+		Assert.True(EngineLoop.RunUntil(() => StageManager.Instance != null && GameRun.Status != GAME_STATUS.PREPLAY, 3000));
+		var messages = MessageManager.Instance;
+		Assert.Equal(LANGUAGE.KOR, messages._language);
+		Assert.Equal("탭하여 플레이", GameObject.Find("UI Root").transform.Find("CenterPanel/TapToPlay").GetComponent<UILabel>().text);
+		Assert.Equal("왼쪽", messages.GetMessage(TEXT.BUTTON_DIRECTION_LEFT));
+		Assert.Equal("오류가 발생했습니다.\ncode : 7", messages.GetErrorMessage(7));
+		Assert.Equal("", messages.GetMessage(100000));
+
+		GameRun.Start(data);    // the device is English now: the saved language wins
+		Assert.Equal(LANGUAGE.KOR, MessageManager.Instance._language);
+		Assert.Equal("오른쪽", MessageManager.Instance.GetMessage(TEXT.BUTTON_DIRECTION_RIGHT));
+		GameRun.NoExceptions();
+	}
+
+	static void Escape()
+	{
+		Input.PressKey(KeyCode.Escape);
+		GameRun.Frames(3);
+	}
+
+	[Fact]
+	public void BackKeyClosesTheNewestWindowOrAsksToQuitInTheLobby()
+	{
+		GameRun.ToLobby();
+		var popups = MessagePopupManager.Instance;
+		var panel = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel");
+		GameRun.Tap(UIConfig.Instance, "Open", "0");
+		Escape();    // the newest window, the settings, closes
+		Assert.False(UIConfig.Instance._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
+
+		Escape();    // nothing open in the lobby: asks to quit
+		Assert.True(popups.IsPop());
+		Assert.Equal("Do you want to quit the game?", panel.Find("Message").GetComponent<UILabel>().text);
+		Assert.True(panel.Find("Yes").gameObject.activeSelf && panel.Find("No").gameObject.activeSelf);
+		Assert.False(panel.Find("Ok").gameObject.activeSelf);
+		Escape();    // closes the question
+		Assert.False(popups.IsPop());
+		Assert.False(EngineLoop.IsQuit);
+
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void PopupsQueueAndTheirButtonsAnswerAndTheLobbyQuitQuestionQuits()
+	{
+		GameRun.ToLobby();
+		var popups = MessagePopupManager.Instance;
+		var message = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>();
+		var answers = new System.Collections.Generic.List<string>();
+		popups.PopupMessage("t", "first", BUTTON_KIND.OK, okAction: v => answers.Add("ok1"));
+		popups.PopupMessage("t", "second", BUTTON_KIND.YES | BUTTON_KIND.NO, v => answers.Add("yes2"), v => answers.Add("no2"));
+		GameRun.Frames(2);
+		Assert.Equal("first", message.text);
+		GameRun.Tap(popups, "ClickOk", "");
+		Assert.Equal("second", message.text);
+		Assert.True(popups.IsPop());
+		Escape();    // the back key answers no
+		Assert.Equal(new[] { "ok1", "no2" }, answers);
+		Assert.False(popups.IsPop());
+
+		Escape();
+		GameRun.Tap(popups, "ClickYes", "");
+		Assert.True(EngineLoop.IsQuit);
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void TheLobbyPlaysItsAgeMusicTrackAfterTrackAndEffectsAndTheMixersFollowTheSavedSwitches()
+	{
+		string data = GameRun.ToLobby();
+		var log = AudioSource.PlayLog;
+		Assert.StartsWith("STONEAGE_", log.FindLast(n => n.Contains("AGE_")));
+		int tracks = log.FindAll(n => n.StartsWith("STONEAGE_")).Count;
+		GameRun.Frames(200);    // a track ends: the next one of the age follows
+		Assert.True(log.FindAll(n => n.StartsWith("STONEAGE_")).Count > tracks);
+		Assert.True(log.FindAll(n => n.Contains("AGE_")).TrueForAll(n => n.StartsWith("STONEAGE_")));
+
+		log.Clear();
+		GameRun.Tap(UIConfig.Instance, "Open", "0");
+		Assert.Equal("popup", log[0]);
+		GameRun.Tap(UIConfig.Instance, "ClickEffect", "0");
+		GameRun.Tap(UIConfig.Instance, "Close", "0");
+		Assert.Equal(-80f, Mixer(1, "Effect"));
+		GameRun.Start(data);
+		Assert.Equal(-80f, Mixer(1, "Effect"));
+		Assert.Equal(0f, Mixer(0, "BGM"));
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void TheShopListsPricesAndAPurchaseGoesToTheStoreWhichAnswersUnpaid()
+	{
+		GameRun.ToLobby();
+		var shop = UIShop.Instance;
+		var play = GameRun.Play;
+		int hints = play._hintItemCount;
+		GameRun.Tap(StageManager.Instance, "ClickShop", "");
+		Assert.True(shop._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.SHOP, GameRun.Status);
+		Assert.Equal("KRW 1,000", shop._priceLabel[0].text);
+		Assert.Equal("KRW 5,000", shop._noadsPriceLabel.text);
+
+		GameRun.Tap(shop, "ClickPurchase", ((int)PURCHASE_KIND.HINT25).ToString());
+		var panel = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel");
+		Assert.Equal(string.Format("Buy {0} hints?", FireBaseDatabaseManager.Instance._hint25Count), panel.Find("Message").GetComponent<UILabel>().text);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
+		Assert.Equal(new[] { PURCHASE_KIND.HINT25 }, InappManager.Instance._unpaidPurchases);
+		GameRun.Tap(shop, "ClickRestore", "");
+		GameRun.Frames(50);
+		Assert.Equal(hints, play._hintItemCount);
+		Assert.False(play._isNoBanner);
+
+		GameRun.Tap(shop, "Close", "");
+		Assert.False(shop._popup.activeSelf);
+		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void PrivacyConsentIsSavedAndThePolicyLinksOpen()
+	{
+		System.Environment.SetEnvironmentVariable("AOS_COUNTRY", "DE");
+		try
+		{
+			string data = GameRun.ToLobby();
+			GameRun.Tap(UIConfig.Instance, "Open", "0");
+			Assert.True(UIConfig.Instance._dataPrivacyPolicy.activeSelf);    // an EU country shows the policy row
+			GameRun.Tap(UIConfig.Instance, "ClickDataPrivacyPolicy", "0");
+			var privacy = UIPopupDataPrivacy.Instance;
+			Assert.True(privacy._popup.activeSelf);
+			GameRun.Tap(privacy, "ClickStickyPolicy", "0");
+			GameRun.Tap(privacy._popup.transform.Find("UnityDataPrivacy"), "OnClickPrivacy", "0");
+			Assert.Equal(new[] { "http://caltetec.kr/privacy-policy/", "http://127.0.0.1/privacy" }, Application.OpenedUrls);
+			GameRun.Tap(privacy, "OnClickClose", "0");
+			Assert.False(privacy._popup.activeSelf);
+			Assert.True(UIConfig.Instance._popup.activeSelf);
+
+			var gdpr = UIGdpr.Instance;
+			gdpr.Open();    // nothing in the game opens it: see the report
+			GameRun.Tap(gdpr, "OnClickAccept", "0");
+			Assert.True(gdpr._confirmClick.gameObject.activeSelf);
+			GameRun.Tap(gdpr, "OnClickLink", "0");
+			Assert.Equal("http://studio.example/privacy-policy/", Application.OpenedUrls[2]);
+			GameRun.Tap(gdpr, "OnClickConfirm", "0");
+			Assert.False(gdpr._popup.activeSelf);
+			GameRun.NoExceptions();
+			GameRun.Start(data);
+			Assert.True(GameRun.Play._isConfirmPolicy);
+		}
+		finally { System.Environment.SetEnvironmentVariable("AOS_COUNTRY", null); }
+	}
+
+	[Fact]
+	public void RecordKeysFlipTheCardsInTurnAndStopThemFaceUp()
+	{
+		GameRun.ToLobby();
+		var cards = RecordManager.Instance._cards;
+		Input.PressKey(KeyCode.Alpha1);
+		GameRun.Frames(2);
+		Assert.Equal(101, cards[0]._back.depth);
+		Input.PressKey(KeyCode.Alpha2);
+		GameRun.Frames(4);
+		Assert.True(cards[0]._ani.isPlaying);
+		Assert.False(cards[4]._ani.isPlaying);    // one card after the other
+		GameRun.Frames(26);
+		Assert.Equal(99, cards[0]._back.depth);    // turned over
+		Assert.True(cards[4]._ani.isPlaying);
+		Input.PressKey(KeyCode.Alpha3);
+		GameRun.Frames(2);
+		foreach (var c in cards)
+		{
+			Assert.False(c._ani.isPlaying);
+			Assert.Equal(101, c._back.depth);
+		}
+		GameRun.NoExceptions();
+	}
+
+	// Settings -> data sync -> a sign-in on the platform popup -> the sync popup, its download done.
+	static UIDataSync OpenDataSync(string platform)
+	{
+		GameRun.Tap(UIConfig.Instance, "Open", "0");
+		GameRun.Tap(UIConfig.Instance, "ClickDataSync", "0");
+		Assert.True(UIPlatform.Instance._popup.activeSelf);
+		GameRun.Tap(UIPlatform.Instance, platform, "0");
+		Assert.True(EngineLoop.RunUntil(() => !GameManager._isOnLoading, 500), "FTP did not answer");
+		GameRun.Frames(2);
+		return UIDataSync.Instance;
+	}
+
+	[Fact]
+	public void CloudSaveUploadsTheProfileOverFtpAndAnotherDeviceLoadsIt()
+	{
+		System.Environment.SetEnvironmentVariable("AOS_SOCIAL_ID", "player-" + System.Guid.NewGuid().ToString("N"));
+		try
+		{
+			GameRun.ToLobby();
+			GameRun.Tap(UIConfig.Instance, "Open", "0");
+			GameRun.Tap(UIConfig.Instance, "ClickDirectionRight", "0");
+			GameRun.Tap(UIConfig.Instance, "Close", "0");
+			var side = GameRun.Play._cardPos;
+			var sync = OpenDataSync("OnClickGooglePlay");
+			Assert.False(MessagePopupManager.Instance.IsPop(), "FTP download failed: is the server of .ci/ftp running?");
+			Assert.Equal("No data", sync._serverAge.text);    // nothing stored for this player yet
+			GameRun.Tap(sync, "OnClickSave", "0");
+			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
+			Assert.True(EngineLoop.RunUntil(() => !GameManager._isOnLoading, 500), "FTP did not answer");
+			GameRun.Frames(2);
+			Assert.Equal("Your data has been synced.", GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+
+			GameRun.ToLobby();    // another device, the same player
+			Assert.NotEqual(side, GameRun.Play._cardPos);
+			sync = OpenDataSync("OnClickGooglePlay");
+			Assert.Equal("Stone Age (1)", sync._serverAge.text);
+			GameRun.Tap(sync, "OnClickLoad", "0");
+			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
+			Assert.Equal(side, GameRun.Play._cardPos);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+			Assert.True(EngineLoop.RunUntil(() => StageManager.Instance != null && GameRun.Status == GAME_STATUS.LOBBY, 3000), "Stage not reloaded");
+			Assert.Equal(side, GameRun.Play._cardPos);
+			Assert.Equal(PLATFORM_KIND.GoogleGames, GameRun.Play._syncPlatform);
+			GameRun.NoExceptions();
+		}
+		finally { System.Environment.SetEnvironmentVariable("AOS_SOCIAL_ID", null); }
+	}
+
+	[Fact]
+	public void ACloudSaveWithoutItsServerShowsTheErrorAndClosesTheSyncPopup()
+	{
+		System.Environment.SetEnvironmentVariable("AOS_FTP_URL", "ftp://127.0.0.1:1/");
+		try
+		{
+			GameRun.ToLobby();
+			var sync = OpenDataSync("OnClickFacebook");
+			Assert.Equal("Cloud save failed. Please try again.", GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+			Assert.False(sync._popup.activeSelf);
+			Assert.Equal(PLATFORM_KIND.FACEBOOK, GameRun.Play._syncPlatform);
+			GameRun.NoExceptions();
+		}
+		finally { System.Environment.SetEnvironmentVariable("AOS_FTP_URL", null); }
+	}
+}
