@@ -278,7 +278,7 @@ public class SettingsTests
 		GameRun.Tap(UIConfig.Instance, "ClickDataSync", "0");
 		Assert.True(UIPlatform.Instance._popup.activeSelf);
 		GameRun.Tap(UIPlatform.Instance, platform, "0");
-		Assert.True(EngineLoop.RunUntil(() => !GameManager._isOnLoading, 500), "FTP did not answer");
+		Assert.True(GameRun.Until(() => !GameManager._isOnLoading), "FTP did not answer");
 		GameRun.Frames(2);
 		return UIDataSync.Instance;
 	}
@@ -299,7 +299,7 @@ public class SettingsTests
 			Assert.Equal("No data", sync._serverAge.text);    // nothing stored for this player yet
 			GameRun.Tap(sync, "OnClickSave", "0");
 			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
-			Assert.True(EngineLoop.RunUntil(() => !GameManager._isOnLoading, 500), "FTP did not answer");
+			Assert.True(GameRun.Until(() => !GameManager._isOnLoading), "FTP did not answer");
 			GameRun.Frames(2);
 			Assert.Equal("Your data has been synced.", GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
 			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
@@ -309,6 +309,7 @@ public class SettingsTests
 			sync = OpenDataSync("OnClickGooglePlay");
 			Assert.Equal("Stone Age (1)", sync._serverAge.text);
 			GameRun.Tap(sync, "OnClickLoad", "0");
+			Assert.True(GameRun.Until(() => MessagePopupManager.Instance.IsPop()), "no confirmation");
 			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
 			Assert.Equal(side, GameRun.Play._cardPos);
 			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
@@ -334,6 +335,6 @@ public class SettingsTests
 			Assert.Equal(PLATFORM_KIND.FACEBOOK, GameRun.Play._syncPlatform);
 			GameRun.NoExceptions();
 		}
-		finally { System.Environment.SetEnvironmentVariable("AOS_FTP_URL", null); }
+		finally { System.Environment.SetEnvironmentVariable("AOS_FTP_URL", null); Facebook.Unity.FB.LogOut(); }
 	}
 }
