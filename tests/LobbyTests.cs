@@ -6,6 +6,8 @@ public class LobbyTests
 {
 	static GameManager Gm { get { return GameManager.Instance; } }
 
+	static GameObject Ui(string path) { return GameObject.Find("UI Root").transform.Find(path).gameObject; }
+
 	// Saves the profile as the game does and starts again on the same data folder.
 	static void Restart(string data)
 	{
@@ -55,5 +57,69 @@ public class LobbyTests
 			Assert.Equal(GAME_STATUS.POPUP, GameRun.Status);
 		}
 		GameRun.NoExceptions();
+	}
+
+	// The Firebase database the stand-in reads: Config/AOS tunables, Config/COMMON/MailBoxCheck, Config/MailBox.
+	static void Firebase(string data, string mails)
+	{
+		string file = System.IO.Path.Combine(data, "firebase.json");
+		System.IO.File.WriteAllText(file, "{\"Config\":{\"AOS\":{\"Version\":\"1.0.0\",\"CookingTowerBannerCount\":\"3\"," +
+			"\"FocusAdmobNewDelay\":\"0.5\",\"FullBannerCheckCount\":\"3\",\"MarketUrl\":\"http://127.0.0.1/market/new\"," +
+			"\"CookingTowerBanner\":\"1\",\"CookingTowerUrl\":\"http://127.0.0.1/t.png\",\"BalloonDelay\":\"90\",\"BalloonWait\":\"15\"," +
+			"\"FreePointTime\":\"5\",\"EventStart\":\"2020-01-01 00:00:00\",\"EventEnd\":\"2099-01-01 00:00:00\"}," +
+			"\"COMMON\":{\"MailBoxCheck\":\"True\"},\"MailBox\":[" + mails + "]}}");
+		Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", file);
+	}
+
+	static string Mail(int id, string users, string end = "2099-01-01") =>
+		"{\"DtStart\":\"2020-01-01\",\"DtEnd\":\"" + end + "\",\"MailBoxId\":" + id + ",\"UserIds\":[" + users + "],\"ItemIds\":[1,2],\"ItemCnt\":[7,4]}";
+
+	[Fact]
+	public void J26_RemoteConfigAndMailboxFromFirebaseChangeTheGame()
+	{
+		string data = GameRun.NewData();
+		Firebase(data, Mail(3, "\"All\""));
+		try
+		{
+			GameRun.ToLobby(data);
+			var fb = FireBaseDatabaseManager.Instance;
+			Assert.Equal(5, fb._freePointTime);
+			Assert.Equal("http://127.0.0.1/market/new", Gm._marketUrl);
+			Assert.True(Ui("VillagePanel/Object/Event").activeSelf);    // the event window is open
+			var popup = UIRewardItemPopup.Instance.transform.Find("popup");
+			Assert.True(popup.gameObject.activeSelf);
+			Assert.Equal("X 7", popup.Find("Item1/Label").GetComponent<UILabel>().text);
+			int hint = GameRun.Play._hintItemCount, shuffle = GameRun.Play._shuffleItemCount;
+			GameRun.Tap(UIRewardItemPopup.Instance, "ClickReward", "");
+			Assert.Equal(hint + 7, GameRun.Play._hintItemCount);
+			Assert.Equal(shuffle + 4, GameRun.Play._shuffleItemCount);
+			Assert.Equal(3, GameRun.Play._mailBoxId);
+			GameRun.NoExceptions();
+		}
+		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
+	}
+
+	[Fact]
+	public void FirebaseDefaultsHoldWithoutDataAndOnlyNewMailForThisPlayerInItsDatesIsGiven()
+	{
+		string data = GameRun.ToLobby();
+		Assert.Equal(30, FireBaseDatabaseManager.Instance._freePointTime);
+		Assert.False(Ui("VillagePanel/Object/Event").activeSelf);
+		Assert.False(UIRewardItemPopup.Instance.transform.Find("popup").gameObject.activeSelf);
+
+		// another player's mail, an expired one, and one for this player (the sign-in's local_player)
+		Firebase(data, Mail(6, "\"someone\"") + "," + Mail(7, "\"All\"", "2021-01-01") + "," + Mail(4, "\"x\",\"local_player\""));
+		try
+		{
+			int hint = GameRun.Play._hintItemCount;
+			Restart(data);
+			GameRun.Tap(UIRewardItemPopup.Instance, "ClickReward", "");
+			Assert.Equal(hint + 7, GameRun.Play._hintItemCount);
+			Assert.Equal(4, GameRun.Play._mailBoxId);
+			Restart(data);    // read once
+			Assert.False(UIRewardItemPopup.Instance.transform.Find("popup").gameObject.activeSelf);
+			GameRun.NoExceptions();
+		}
+		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
 	}
 }

@@ -139,7 +139,7 @@ public static class Scenes
 		Arr(Add<FontChangeManager>("FontChangeManager"), "_fontChangeObjects", 1);
 		DataSelect();
 		Sub<UIButtonClick>(Add<UIGdpr>("UIGdpr"), "_confirmClick");
-		Add<UIRewardItemPopup>("UIRewardItemPopup");
+		Add<UIRewardItemPopup>("UIRewardItemPopup").transform.Find("popup").gameObject.SetActive(false);
 		Add<LayerManager>("LayerManager");
 		Add<FeedBackUI>("FeedBackUI");
 		Arr(Add<RecordManager>("RecordManager"), "_cards", 5);
