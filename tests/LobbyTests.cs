@@ -122,4 +122,64 @@ public class LobbyTests
 		}
 		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
 	}
+
+	// The lobby's free points (a rewarded ad, its cooldown taken as passed) banked into the building by
+	// EarlyPointProc, the path a give-up's points take.
+	static void FreePoints()
+	{
+		GameRun.Play.SetFreeCoinDelay(0);
+		GameRun.Tap(StageManager.Instance, "ClickAdsPoint", "");
+		GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");    // watch the ad
+		GameRun.Frames(10);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");    // "you received ... points"
+		GameRun.Frames(100);
+		GameRun.Tap(IngameUIController.Instance, "ClickEalryPointOk", "");
+		GameRun.Frames(300);
+	}
+
+	static void TapBuilding()
+	{
+		GameRun.Tap(UIVillage.Instance._currentAge._building, "ClickComplete", "");
+		GameRun.Frames(400);
+	}
+
+	[Fact]
+	public void J14_PointsRaiseTheBuildingAFinishedAgeUnlocksTheNextAndArrowsBrowseAges()
+	{
+		string data = GameRun.ToLobby();
+		var play = GameRun.Play;
+		FreePoints();    // 2000 points fill the first building (2000, age table)
+		Assert.Equal((0, 2000, 0), (play._ageLevel, play._ageLevelAddedPoint, StageManager.Instance._point));
+		FreePoints();    // the next points wait for a tap on the finished building
+		Assert.Equal((1, 0), (play._ageLevel, play._ageLevelAddedPoint));
+		TapBuilding();
+		Assert.Equal((1, 2000), (play._ageLevel, play._ageLevelAddedPoint));    // carried into level 1 (needs 2500)
+		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
+		GameRun.NoExceptions();
+
+		play.SetAgeLevel(8);    // the last building (6000), 1000 short
+		play.SetAgeLevelAddedPoint(5000);
+		Restart(data);
+		play = GameRun.Play;
+		Assert.Equal((8, 5000), (play._ageLevel, play._ageLevelAddedPoint));
+		FreePoints();
+		TapBuilding();
+		GameRun.Tap(IngameUIController.Instance, "ClickEalryAgeCompleteOk", "");
+		GameRun.Frames(400);
+		Assert.Equal((AGE_KIND.MIDDLE_AGE, AGE_KIND.MIDDLE_AGE, -1, 0), (play._ageKind, play._selectedAgeKind, play._ageLevel, play._ageLevelAddedPoint));
+		Assert.Equal("1_A", CardManager.Instance._aSpr[0].spriteName);    // the new age's card skin
+		Assert.StartsWith("MIDDLEAGE", AudioSource.PlayLog[AudioSource.PlayLog.Count - 1]);
+		Assert.Contains(APPSFLYER_EVENT.AGE_1, AppsFlyerManager.Instance._events);
+
+		GameRun.Tap(UIVillage.Instance, "ClickLeftArrow", "");    // back to the cleared age's theme
+		GameRun.Frames(100);
+		Assert.Equal((AGE_KIND.MIDDLE_AGE, AGE_KIND.STONE_AGE, "0_A"), (play._ageKind, play._selectedAgeKind, CardManager.Instance._aSpr[0].spriteName));
+		Assert.StartsWith("STONEAGE", AudioSource.PlayLog[AudioSource.PlayLog.Count - 1]);
+		GameRun.Tap(UIVillage.Instance, "ClickRightArrow", "");
+		GameRun.Frames(100);
+		Assert.Equal(AGE_KIND.MIDDLE_AGE, play._selectedAgeKind);
+		Restart(data);
+		Assert.Equal((AGE_KIND.MIDDLE_AGE, -1), (GameRun.Play._ageKind, GameRun.Play._ageLevel));
+		GameRun.NoExceptions();
+	}
 }

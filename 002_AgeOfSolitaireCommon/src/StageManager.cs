@@ -1041,7 +1041,7 @@ void OnApplicationFocus(bool value)
                 return;
             }
             SingletonMonoBehaviour<MessagePopupManager>.Instance.PopupMessage(SingletonMonoBehaviour<MessageManager>.Instance.GetMessage(44),
-                     SingletonMonoBehaviour<MessageManager>.Instance.GetMessage(155), BUTTON_KIND.OK, OkAdsPoint, null, null, null, null);
+                     SingletonMonoBehaviour<MessageManager>.Instance.GetMessage(155), BUTTON_KIND.OK, null, null, OkAdsPoint, null, null);
         }
         else
         {
