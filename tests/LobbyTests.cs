@@ -182,4 +182,29 @@ public class LobbyTests
 		Assert.Equal((AGE_KIND.MIDDLE_AGE, -1), (GameRun.Play._ageKind, GameRun.Play._ageLevel));
 		GameRun.NoExceptions();
 	}
+
+	[Fact]
+	public void J17_LobbyFreePointsForAnAdThenWaitTheirCooldown()
+	{
+		string data = GameRun.ToLobby();
+		int ads = AdsManager.Instance._rewardedShown;
+		var lockObj = Ui("BottomPanel/AdsPoint/Lock");
+		Assert.False(lockObj.activeSelf);
+		FreePoints();
+		var play = GameRun.Play;
+		Assert.Equal(ads + 1, AdsManager.Instance._rewardedShown);
+		Assert.Equal(2000, play._ageLevelAddedPoint);    // the Stone Age's free points, banked into the building
+		Assert.InRange(new DateTime(play._freeCoinDelay) - DateTime.Now, TimeSpan.FromMinutes(29), TimeSpan.FromMinutes(30));
+		Assert.True(lockObj.activeSelf);
+		Assert.Contains(APPSFLYER_EVENT.ADS_POINT, AppsFlyerManager.Instance._events);
+		GameRun.NoExceptions();
+
+		Restart(data);    // the cooldown is saved; once it has passed the button opens again
+		Assert.True(Ui("BottomPanel/AdsPoint/Lock").activeSelf);
+		GameRun.Play.SetFreeCoinDelay(DateTime.Now.AddSeconds(-1).Ticks);
+		Restart(data);
+		GameRun.Frames(60);
+		Assert.False(Ui("BottomPanel/AdsPoint/Lock").activeSelf);
+		GameRun.NoExceptions();
+	}
 }
