@@ -207,4 +207,52 @@ public class LobbyTests
 		Assert.False(Ui("BottomPanel/AdsPoint/Lock").activeSelf);
 		GameRun.NoExceptions();
 	}
+
+	[Fact]
+	public void J20_J21_J27_ShareLeaderboardLinksReviewAndAnalyticsGoThroughTheirStandIns()
+	{
+		string data = GameRun.ToLobby();
+		var play = GameRun.Play;
+		var stage = StageManager.Instance;
+		Assert.Contains("event login", global::Firebase.Analytics.FirebaseAnalytics.Logged);    // J27: the Title's analytics
+		Assert.Contains("property sign_up_method=Google", global::Firebase.Analytics.FirebaseAnalytics.Logged);
+
+		GameRun.Tap(stage, "ClickShare", "");    // J20: the screenshot goes to the share sheet
+		GameRun.Frames(10);
+		Assert.Single(GeneralShare.Instance._sharedFiles);
+		Assert.True(System.IO.File.Exists(GeneralShare.Instance._sharedFiles[0]));
+		EngineLoop.SetFocus(false);    // back from the share sheet: 500 share points, once a day
+		EngineLoop.SetFocus(true);
+		GameRun.Frames(5);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+		GameRun.Frames(300);
+		Assert.Equal(500, play._ageLevelAddedPoint);
+		Assert.InRange(new DateTime(play._shareCoinDelay) - DateTime.Now.AddDays(1), TimeSpan.FromMinutes(-1), TimeSpan.Zero);
+		GameRun.Tap(stage, "ClickShare", "");
+		GameRun.Frames(10);
+		EngineLoop.SetFocus(false);
+		EngineLoop.SetFocus(true);
+		GameRun.Frames(300);
+		Assert.Equal(2, GeneralShare.Instance._sharedFiles.Count);
+		Assert.Equal(500, play._ageLevelAddedPoint);
+
+		// J21: leaderboard, achievements, the Facebook page and the review link
+		GameRun.Tap(stage, "ClickRanking", "");
+		GameRun.Tap(stage, "ClickAchieve", "");
+		Assert.Contains("ShowLeaderBoard", SocialManager.Instance._calls);
+		Assert.Contains("ShowAchivement", SocialManager.Instance._calls);
+		GameRun.Tap(stage, "ClickFacebook", "");
+		GameRun.Tap(stage, "ClickReview", "");
+		Assert.Equal(new[] { Gm.CALTETEC_FACEBOOK_URL, "http://dl.shortlink.example/review" }, Application.OpenedUrls);
+		for (int i = 0; i < 3; i++)    // the review prompt on every third result, as the result flow calls it
+		{
+			Assert.False(UIReview.Instance._popup.activeSelf);
+			stage.CheckReview();
+		}
+		Assert.True(UIReview.Instance._popup.activeSelf);
+		GameRun.Tap(UIReview.Instance, "ClickButton", "0");    // rate now: the store page, never asked again
+		Assert.True(play._isRating);
+		Assert.Equal(Gm._marketUrl, Application.OpenedUrls[2]);
+		GameRun.NoExceptions();
+	}
 }
