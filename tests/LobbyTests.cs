@@ -255,4 +255,40 @@ public class LobbyTests
 		Assert.Equal(Gm._marketUrl, Application.OpenedUrls[2]);
 		GameRun.NoExceptions();
 	}
+
+	[Fact]
+	public void J16_DailyMissionsComeAtMidnightProgressFromGiveUpsAndResultsAndRewardOnceAllAreMet()
+	{
+		string data = GameRun.ToLobby();
+		var play = GameRun.Play;
+		var mission = UIDailyMission.Instance;
+		Assert.Equal(DateTime.Today.AddDays(1).Ticks, play._dailyMissionTime);
+		// seed 7 picks: 3,000 points, 2 wins, 2 wins in a row (mission table, level 1)
+		Assert.Equal("Earn 3,000 points|Win 2 games|Win 2 games in a row", string.Join("|", mission._title[0].text, mission._title[1].text, mission._title[2].text));
+		FreePoints();    // points banked as a give-up banks them count toward the point mission
+		Assert.Equal("2,000 / 3,000", mission._pointsLabel[0].text);
+		for (int i = 0; i < 2; i++)    // two wins, as OpenResult and ResultProc count them
+		{
+			play.SetDailyWiningStreakPoint(play._dailyMissionWinningStreakPoint + 1);
+			mission.RefreshDailyMissionValue(1500, 120f);
+		}
+		Assert.Equal("3,000 / 3,000|2 / 2|2 / 2", string.Join("|", mission._pointsLabel[0].text, mission._pointsLabel[1].text, mission._pointsLabel[2].text));
+		UINotice.Instance.OpenPopup();    // back in the lobby the reward is offered
+		Assert.True(mission._popup.activeSelf && mission._getBtn.gameObject.activeSelf);
+		int hint = play._hintItemCount, undo = play._undoItemCount, shuffle = play._shuffleItemCount;
+		GameRun.Tap(mission, "GetReward", "");
+		GameRun.Tap(UIReward.Instance, "ClickReward", "");
+		Assert.Equal((hint + 5, undo + 5, shuffle + 5), (play._hintItemCount, play._undoItemCount, play._shuffleItemCount));
+		Assert.True(play._isGetRewardDailyMission);
+		Assert.Contains(APPSFLYER_EVENT.DAILYMISSION, AppsFlyerManager.Instance._events);
+		GameRun.NoExceptions();
+
+		play.SetDailyMissionTime(DateTime.Now.AddMinutes(-1).Ticks);    // past midnight: new missions
+		Restart(data);
+		play = GameRun.Play;
+		Assert.True(UIDailyMission.Instance._popup.activeSelf);
+		Assert.Equal(DateTime.Today.AddDays(1).Ticks, play._dailyMissionTime);
+		Assert.Equal((0, false), (play._currentDailyPoint, play._isGetRewardDailyMission));
+		GameRun.NoExceptions();
+	}
 }
