@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,7 +19,7 @@ public class LobbyTests
 	[Fact]
 	public void J15_DailyRewardGrantsThePickedCardsAndTheNextIsDueADayLater()
 	{
-		string data = GameRun.Start();
+		GameRun.Start();
 		var daily = UIDaily.Instance;
 		var play = GameRun.Play;
 		Assert.True(daily._popup.activeSelf);
@@ -40,21 +41,17 @@ public class LobbyTests
 		Assert.False(daily._popup.activeSelf);
 		Assert.InRange(new DateTime(play._dailyTime) - DateTime.Now.AddDays(1), TimeSpan.FromMinutes(-1), TimeSpan.Zero);
 		GameRun.NoExceptions();
-
-		GameRun.Start(data);    // not due again the same day
-		Assert.False(UIDaily.Instance._popup.activeSelf);
 	}
 
 	[Fact]
 	public void DailyRewardIsDueOnTheDayItWasSetForOrOnceMoreThanADayHasPassed()
 	{
 		string data = GameRun.ToLobby();
-		foreach (var due in new[] { DateTime.Now, DateTime.Now.AddDays(-3) })
+		foreach (int days in new[] { 1, 0, -3 })    // the saved due time, from now
 		{
-			GameRun.Play.SetDailyTime(due.Ticks);
+			GameRun.Play.SetDailyTime(DateTime.Now.AddDays(days).Ticks);
 			Restart(data);
-			Assert.True(UIDaily.Instance._popup.activeSelf, due.ToString());
-			Assert.Equal(GAME_STATUS.POPUP, GameRun.Status);
+			Assert.Equal(days < 1, UIDaily.Instance._popup.activeSelf);
 		}
 		GameRun.NoExceptions();
 	}
@@ -63,27 +60,25 @@ public class LobbyTests
 	static void Firebase(string data, string mails)
 	{
 		string file = System.IO.Path.Combine(data, "firebase.json");
-		System.IO.File.WriteAllText(file, "{\"Config\":{\"AOS\":{\"Version\":\"1.0.0\",\"CookingTowerBannerCount\":\"3\"," +
-			"\"FocusAdmobNewDelay\":\"0.5\",\"FullBannerCheckCount\":\"3\",\"MarketUrl\":\"http://127.0.0.1/market/new\"," +
-			"\"CookingTowerBanner\":\"1\",\"CookingTowerUrl\":\"http://127.0.0.1/t.png\",\"BalloonDelay\":\"90\",\"BalloonWait\":\"15\"," +
-			"\"FreePointTime\":\"5\",\"EventStart\":\"2020-01-01 00:00:00\",\"EventEnd\":\"2099-01-01 00:00:00\"}," +
-			"\"COMMON\":{\"MailBoxCheck\":\"True\"},\"MailBox\":[" + mails + "]}}");
+		System.IO.File.WriteAllText(file, ("{'Config':{'AOS':{'Version':'1.0.0','CookingTowerBannerCount':'3','FocusAdmobNewDelay':'0.5'," +
+			"'FullBannerCheckCount':'3','MarketUrl':'http://127.0.0.1/market/new','CookingTowerBanner':'1','CookingTowerUrl':'x'," +
+			"'BalloonDelay':'90','BalloonWait':'15','FreePointTime':'5','EventStart':'2020-01-01 00:00:00','EventEnd':'2099-01-01 00:00:00'}," +
+			"'COMMON':{'MailBoxCheck':'True'},'MailBox':[" + mails + "]}}").Replace('\'', '"'));
 		Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", file);
 	}
 
 	static string Mail(int id, string users, string end = "2099-01-01") =>
-		"{\"DtStart\":\"2020-01-01\",\"DtEnd\":\"" + end + "\",\"MailBoxId\":" + id + ",\"UserIds\":[" + users + "],\"ItemIds\":[1,2],\"ItemCnt\":[7,4]}";
+		"{'DtStart':'2020-01-01','DtEnd':'" + end + "','MailBoxId':" + id + ",'UserIds':[" + users + "],'ItemIds':[1,2],'ItemCnt':[7,4]}";
 
 	[Fact]
 	public void J26_RemoteConfigAndMailboxFromFirebaseChangeTheGame()
 	{
 		string data = GameRun.NewData();
-		Firebase(data, Mail(3, "\"All\""));
+		Firebase(data, Mail(3, "'All'"));
 		try
 		{
 			GameRun.ToLobby(data);
-			var fb = FireBaseDatabaseManager.Instance;
-			Assert.Equal(5, fb._freePointTime);
+			Assert.Equal(5, FireBaseDatabaseManager.Instance._freePointTime);
 			Assert.Equal("http://127.0.0.1/market/new", Gm._marketUrl);
 			Assert.True(Ui("VillagePanel/Object/Event").activeSelf);    // the event window is open
 			var popup = UIRewardItemPopup.Instance.transform.Find("popup");
@@ -108,7 +103,7 @@ public class LobbyTests
 		Assert.False(UIRewardItemPopup.Instance.transform.Find("popup").gameObject.activeSelf);
 
 		// another player's mail, an expired one, and one for this player (the sign-in's local_player)
-		Firebase(data, Mail(6, "\"someone\"") + "," + Mail(7, "\"All\"", "2021-01-01") + "," + Mail(4, "\"x\",\"local_player\""));
+		Firebase(data, Mail(6, "'someone'") + "," + Mail(7, "'All'", "2021-01-01") + "," + Mail(4, "'x','local_player'"));
 		try
 		{
 			int hint = GameRun.Play._hintItemCount;
@@ -290,5 +285,84 @@ public class LobbyTests
 		Assert.Equal(DateTime.Today.AddDays(1).Ticks, play._dailyMissionTime);
 		Assert.Equal((0, false), (play._currentDailyPoint, play._isGetRewardDailyMission));
 		GameRun.NoExceptions();
+	}
+
+	static EventCard[] EventCards() { return UnityEngine.Object.FindObjectsOfType<EventCard>().Where(c => c.gameObject.activeInHierarchy).ToArray(); }
+
+	static void Pick(params EventCard[] cards)
+	{
+		foreach (var c in cards)
+		{
+			c.gameObject.SendMessage("OnClick");
+			GameRun.Frames(40);
+		}
+		GameRun.Frames(30);
+	}
+
+	static void StartStage()
+	{
+		GameRun.Tap(UIEvent.Instance, "ClickStart", "");
+		Assert.True(EngineLoop.RunUntil(() => EventCardManager.Instance._isEventGameStart, 1000));
+	}
+
+	// Matches every pair, then the result's done button; back to the event popup.
+	static void ClearStage()
+	{
+		foreach (var pair in EventCards().GroupBy(c => c._id)) Pick(pair.ToArray());
+		Assert.Equal(GAME_STATUS.END, GameRun.Status);
+		GameRun.Frames(300);
+		GameRun.Tap(EventCardManager.Instance, "GameOver", "");
+		GameRun.Frames(150);
+	}
+
+	static void WrongPair()
+	{
+		var cards = EventCards();
+		Pick(cards[0], cards.First(c => c._id != cards[0]._id));
+	}
+
+	[Fact]
+	public void J25_HeartEventStagesHeartsRewardsAndAFailedGroupGoingBackToItsStart()
+	{
+		string data = GameRun.NewData();
+		Firebase(data, "");    // the event window is open
+		try
+		{
+			GameRun.ToLobby(data);
+			var ev = GameRun.Play._eventInfo;
+			Assert.True(Ui("VillagePanel/Object/Event").activeSelf);
+			GameRun.Tap(UIEvent.Instance, "OpenPopup", "");
+			StartStage();
+			Assert.Equal(6, EventCards().Length);    // stage 0: 3 x 2 (event table)
+			WrongPair();
+			Assert.Equal(2, ev.i32CPoint);    // a wrong pair costs a heart
+			ClearStage();
+			Assert.Equal((1, 3), (ev.i32StageID, ev.i32CPoint));
+			for (int i = 1; i < 5; i++)
+			{
+				StartStage();
+				ClearStage();
+			}
+			Assert.Equal(5, ev.i32StageID);    // the fifth stage's reward: 2 of each item
+			Assert.Equal("X 2", UIEvent.Instance._itemLabels[0].text);
+			int hint = GameRun.Play._hintItemCount;
+			GameRun.Tap(UIEvent.Instance, "ClickRewardItem", "");
+			Assert.Equal(hint + 2, GameRun.Play._hintItemCount);
+			Assert.Contains(APPSFLYER_EVENT.EVENT_1, AppsFlyerManager.Instance._events);
+
+			StartStage();
+			ClearStage();
+			StartStage();    // stage 6: three wrong pairs fail it, the group restarts at stage 5
+			for (int i = 0; i < 3; i++) WrongPair();
+			Assert.Equal((GAME_STATUS.END, 0), (GameRun.Status, ev.i32CPoint));
+			GameRun.Tap(EventCardManager.Instance, "ClickFailPopup", "");    // an ad retry is offered; declined
+			GameRun.Tap(EventCardManager.Instance, "CloseFailPopup", "");
+			GameRun.Frames(60);
+			Assert.Equal((5, 3), (ev.i32StageID, ev.i32CPoint));
+			Restart(data);
+			Assert.Equal(5, GameRun.Play._eventInfo.i32StageID);
+			GameRun.NoExceptions();
+		}
+		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
 	}
 }

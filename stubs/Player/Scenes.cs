@@ -130,7 +130,10 @@ public static class Scenes
 		Arr(ev, "_itemTrs", 4);
 		Arr(ev, "_itemLabels", 4);
 		Sub<UIButtonClick>(ev, "_playBtn");
-		Sub<UIButtonClick>(Add<EventCardManager>("EventCardManager"), "_adsOneMoreBtn");
+		var eventCards = Add<EventCardManager>("EventCardManager");
+		Sub<UIButtonClick>(eventCards, "_adsOneMoreBtn");
+		Sub<Transform>(eventCards, "_center");    // [NonSerialized] and set by no code: the board's objects
+		Sub<Transform>(eventCards, "_flyingPos");
 		Add<UIBalloonBonus>("UIBalloonBonus");
 		Add<UIDoublePointChance>("UIDoublePointChance");
 		Sub<UIButtonClick>(Add<UINewGameCardChange>("UINewGameCardChange"), "_newGameAdBtn");
