@@ -163,8 +163,9 @@ public class SettingsTests
 	[Fact]
 	public void TheLobbyPlaysItsAgeMusicTrackAfterTrackAndEffectsAndTheMixersFollowTheSavedSwitches()
 	{
-		string data = GameRun.ToLobby();
 		var log = AudioSource.PlayLog;
+		log.Clear();
+		string data = GameRun.ToLobby();
 		Assert.StartsWith("STONEAGE_", log.FindLast(n => n.Contains("AGE_")));
 		int tracks = log.FindAll(n => n.StartsWith("STONEAGE_")).Count;
 		GameRun.Frames(200);    // a track ends: the next one of the age follows
