@@ -211,7 +211,7 @@ public class CCard : CObject
     /// Updates this card and, recursively, every card stacked on it; the manager's lists are moved
     /// before the fields change, since they are looked up by the old position.
     /// </summary>
-    public void SetStatus(CARD_STATUS status, CARD_POSITION position, CARD_LINE cardLine, bool moveList = true)
+    public void SetStatus(CARD_STATUS status, CARD_POSITION position, CARD_LINE cardLine, bool moveList = false)
     {
         if (moveList)
         {
@@ -232,7 +232,7 @@ public class CCard : CObject
     /// Single-card variant: the child chain's line lists are moved only when checkCard is set,
     /// while the fields change only on this card.
     /// </summary>
-    public void SetStatus(CARD_STATUS status, CARD_POSITION position, bool moveList = true, bool checkCard = false, CARD_LINE cardline = CARD_LINE.ONE)
+    public void SetStatus(CARD_STATUS status, CARD_POSITION position, bool moveList = false, bool checkCard = false, CARD_LINE cardline = CARD_LINE.ONE)
     {
         if (checkCard)
         {
@@ -2538,7 +2538,7 @@ public class CCard : CObject
             SingletonMonoBehaviour<CardManager>.Instance.CardLineCalc(FastEnumConvert.ToInt32<CARD_LINE>(_cardLine), -GetCardCountInChildren());
 
         // This overload also moves the card's children in the manager's lists.
-        SetStatus(info._status, info._position, parent._cardLine);
+        SetStatus(info._status, info._position, parent._cardLine, true);
 
         SetDepth(info._depth);
 
