@@ -10,14 +10,16 @@ public class PlayTests
 	/// <summary>Waits until the cards stand still and input is open again.</summary>
 	static void Settle()
 	{
-		Assert.True(EngineLoop.RunUntil(() => !Cards._isCardShuffle && !Cards._isCardProcessing && GameManager.Instance.CAN_CLICK, 3000), "cards still moving");
+		Assert.True(EngineLoop.RunUntil(() => !Cards._isCardShuffle && !Cards._isCardProcessing && Cards._appearThreeCardCount == 0 && GameManager.Instance.CAN_CLICK, 3000), "cards still moving");
 		GameRun.Frames(30);
 		GameRun.NoExceptions();
 	}
 
-	/// <summary>Lobby -> tap to play -> the deal is laid out.</summary>
-	static void Deal()
+	/// <summary>Lobby -> tap to play -> the deal is laid out. Seed 1 deals the columns' tops C6 D2 H7 D10 H13 C3 S4
+	/// and the stock draws D4 H11 H3, then D7 S1 D1; seed 2 deals the deck file's other deal.</summary>
+	static void Deal(int seed = 1)
 	{
+		Random.InitState(seed);
 		GameObject.Find("TapToPlay").SendMessage("OnClick");
 		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
 		Settle();
@@ -28,6 +30,29 @@ public class PlayTests
 	{
 		card.gameObject.SendMessage("OnPress", true);
 		card.gameObject.SendMessage("OnPress", false);
+		Settle();
+	}
+
+	/// <summary>A drag: press, move the pointer until the card lies on the target, touch it, release.</summary>
+	static void Drag(CCard card, Component target)
+	{
+		card.gameObject.SendMessage("OnPress", true);
+		Input.mousePosition += (target.transform.position - card.transform.position) * (Screen.height / 2f);
+		card.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
+		card.gameObject.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
+		card.gameObject.SendMessage("OnPress", false);
+		Settle();
+	}
+
+	static CCard Top(int column) { return Cards.LineCardList[column].Last(); }
+	static string Name(CCard c) { return c._poolName.ToString()[0] + "" + c._cardNum; }
+
+	/// <summary>Draws until the stock is empty, then taps the empty stock to turn the waste over.</summary>
+	static void Recycle()
+	{
+		while (Cards.AppearCardList.Any(c => c._status == CARD_STATUS.BACK))
+			Click(Stock);
+		Cards.gameObject.SendMessage("ResetAppearCard", false);
 		Settle();
 	}
 
@@ -60,5 +85,51 @@ public class PlayTests
 		Assert.Equal(layout, Layout());
 		Assert.Equal(checks + 1, AdmobManager.Instance._fullBannerChecks);
 		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+	}
+
+	[Fact]
+	public void J6_DragsTapsDrawsAndRecycleMoveTheCards()
+	{
+		GameRun.ToLobby();
+		Deal();
+		Drag(Top(0), Top(2));                          // C6 on H7
+		Assert.Empty(Cards.LineCardList[0]);
+		Drag(Top(5), Top(2));                          // C3 on C6: same colour, goes back
+		Assert.Equal("C3", Name(Top(5)));
+		Drag(Top(4), Cards._botBase[0]);               // H13 to the empty column, C1 turns face up
+		Assert.Equal("H13", Name(Top(0)));
+		Click(Top(4));                                 // C1 taps to a foundation, H2 turns face up
+		Assert.Equal("C1", Name(Cards.ResultCardList.Single(l => l.Count > 0)[0]));
+		Click(Stock);                                  // draws three: D4 H11 H3, H3 playable
+		Assert.Equal(3, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.FRONT));
+		Drag(Cards._appear1Card, Top(6));              // H3 on S4
+		Assert.Equal("H3", Name(Top(6)));
+		Assert.Equal(120, Stage._point);               // two cards turned (+10 each), one to a foundation (+100)
+		Recycle();                                     // a card was played from this pass: no penalty
+		Assert.All(Cards.AppearCardList, c => Assert.Equal(CARD_STATUS.BACK, c._status));
+		Assert.Equal(23, Cards.AppearCardList.Count);
+		Assert.Equal(120, Stage._point);
+	}
+
+	[Fact]
+	public void ScoringOfFoundationsFlipsAndRecycles()
+	{
+		GameRun.ToLobby();
+		Deal();
+		Click(Stock);
+		Click(Stock);                                  // D7 S1 D1
+		Click(Cards._appear1Card);                     // D1 to an empty foundation
+		Click(Cards._appear1Card);                     // S1 too
+		Assert.Equal(200, Stage._point);
+		Drag(Top(1), Top(5));                          // D2 on C3, D6 turns face up
+		Drag(Top(5), Cards.ResultCardList.First(l => l.Count > 0 && l[0]._poolName == POOL_NAME.DIAMOND)[0]);
+		Assert.Equal(310, Stage._point);               // D2 on D1
+		Drag(Cards.ResultCardList.First(l => l.Count == 2)[1], Top(5));
+		Assert.Equal("D2", Name(Top(5)));
+		Assert.Equal(210, Stage._point);               // back from a foundation
+		Recycle();
+		Assert.Equal(210, Stage._point);
+		Recycle();                                     // a pass without a play
+		Assert.Equal(170, Stage._point);
 	}
 }

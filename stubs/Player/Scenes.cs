@@ -155,7 +155,7 @@ public static class Scenes
 			var c = go.AddComponent(PoolType(p));
 			if (c is StructureEffect e) e._poolName = p;
 			if (c is CHintCard h) h._poolName = p;
-			if (c is CCard) go.AddComponent<BoxCollider>();
+			if (c is CCard) { go.AddComponent<BoxCollider>(); go.tag = "Card"; }
 		}
 	}
 
