@@ -56,6 +56,12 @@ public class PlayTests
 		Settle();
 	}
 
+	/// <summary>The profile as saved in the prefs, read the way the game loads it.</summary>
+	static CPlayerData Saved()
+	{
+		return JsonUtility.FromJson<CPlayerData>(ConvertData.LoadData(EncryptedPlayerPrefs.GetString(GameManager.Instance.FILENAME)));
+	}
+
 	static CCard Stock { get { return Cards.AppearCardList.Last(c => c._status == CARD_STATUS.BACK); } }
 
 	static string Layout()
@@ -127,9 +133,35 @@ public class PlayTests
 		Drag(Cards.ResultCardList.First(l => l.Count == 2)[1], Top(5));
 		Assert.Equal("D2", Name(Top(5)));
 		Assert.Equal(210, Stage._point);               // back from a foundation
+		GameRun.Tap(Cards, "ClickUndo", "0");
+		Settle();
+		Assert.Equal(2, Cards.ResultCardList.Max(l => l.Count));
+		Assert.Equal(310, Stage._point);               // undo restores the score, scoring nothing itself
 		Recycle();
-		Assert.Equal(210, Stage._point);
+		Assert.Equal(310, Stage._point);
 		Recycle();                                     // a pass without a play
-		Assert.Equal(170, Stage._point);
+		Assert.Equal(270, Stage._point);
+	}
+
+	[Fact]
+	public void J7_UndoTakesBackTheMovesAndTheirScoreAndSpendsItems()
+	{
+		GameRun.ToLobby();
+		Deal();
+		int undo = GameRun.Play._undoItemCount;
+		Drag(Top(1), Top(5));                          // D2 on C3, D6 turns face up
+		Assert.Equal(10, Stage._point);
+		Click(Stock);
+		GameRun.Tap(Cards, "ClickUndo", "0");          // the three drawn cards go back
+		Settle();
+		Assert.All(Cards.AppearCardList, c => Assert.Equal(CARD_STATUS.BACK, c._status));
+		GameRun.Tap(Cards, "ClickUndo", "0");
+		Settle();
+		Assert.Equal("D2", Name(Top(1)));
+		Assert.Equal(CARD_STATUS.BACK, Cards.LineCardList[1][0]._status);
+		Assert.Equal("C3", Name(Top(5)));
+		Assert.Equal(0, Stage._point);
+		Assert.Equal(undo - 2, GameRun.Play._undoItemCount);
+		Assert.Equal(undo - 2, Saved()._undoItemCount);
 	}
 }
