@@ -164,4 +164,85 @@ public class PlayTests
 		Assert.Equal(undo - 2, GameRun.Play._undoItemCount);
 		Assert.Equal(undo - 2, Saved()._undoItemCount);
 	}
+
+	static POOL_NAME[] Hints() { return Object.FindObjectsOfType<CHintCard>().Where(h => h.gameObject.activeSelf).Select(h => h._poolName).ToArray(); }
+
+	[Fact]
+	public void J8_HintShowsAMoveOrNoMoreHint()
+	{
+		GameRun.ToLobby();
+		Deal(2);                                       // no move on the table and nothing drawn yet
+		int hint = GameRun.Play._hintItemCount;
+		Assert.Null(GameObject.Find("NoMoreHint/Label"));
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.NotNull(GameObject.Find("NoMoreHint/Label"));
+		Assert.Empty(Hints());
+		Assert.Equal(hint, GameRun.Play._hintItemCount);
+		Click(Stock);                                  // S2 H8 C5: C5 goes on H6
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.True(Cards._isHIntPlay);
+		Assert.Equal(POOL_NAME.CLOVERHINT, Hints().Single());
+		Assert.Equal(hint - 1, Saved()._hintItemCount);
+		Drag(Cards._appear1Card, Top(0));              // a move ends the hint
+		Assert.False(Cards._isHIntPlay);
+	}
+
+	[Fact]
+	public void HintOrderPutsAWasteAceBeforeColumnMoves()
+	{
+		GameRun.ToLobby();
+		Deal();
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.Equal(POOL_NAME.CLOVERHINT, Hints().Single());    // C6 on H7, the first column's move
+		Click(Stock);
+		Click(Stock);                                            // D1 drawn
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.Equal(POOL_NAME.DIAMONDHINT, Hints().Single());
+	}
+
+	[Fact]
+	public void J9_ShuffleKeepsTheCardsAndPutsAPlayableCardNext()
+	{
+		GameRun.ToLobby();
+		Deal();
+		int shuffle = GameRun.Play._shuffleItemCount;
+		Drag(Top(0), Top(2));                                    // C6 on H7: one move to forget
+		var tops = Cards.LineCardList.Skip(1).Select(l => Name(l.Last())).ToArray();
+		string stock = string.Join(" ", Cards.AppearCardList.Select(Name));
+		GameRun.Tap(Cards, "ClickShuffle", "0");
+		Settle();
+		Assert.Equal(52, Cards.WholeCardList.Select(Name).Distinct().Count());
+		Assert.Equal(24, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.BACK));
+		Assert.Equal(tops, Cards.LineCardList.Skip(1).Select(l => Name(l.Last())));
+		Assert.NotEqual(stock, string.Join(" ", Cards.AppearCardList.Select(Name)));
+		Assert.Empty(Cards.MoveInfoStack);
+		Assert.Equal(shuffle - 1, Saved()._shuffleItemCount);
+		Click(Stock);
+		var drawn = Cards._appear1Card;
+		Click(drawn);                                            // the drawn card has somewhere to go
+		Assert.NotEqual(CARD_POSITION.TOP, drawn._position);
+	}
+
+	[Fact]
+	public void WithNoItemLeftUndoHintAndShuffleOfferTheShop()
+	{
+		GameRun.ToLobby();
+		Deal();
+		var play = GameRun.Play;
+		play.SetUndoItem(-play._undoItemCount);
+		play.SetHintItem(-play._hintItemCount);
+		play.SetShuffleItem(-play._shuffleItemCount);
+		Drag(Top(0), Top(2));
+		foreach (var button in new[] { "ClickUndo", "ClickHint", "ClickShuffle" })
+		{
+			GameRun.Tap(Cards, button, "0");
+			Assert.True(MessagePopupManager.Instance._isMessagePopup, button);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
+			Assert.Equal(GAME_STATUS.SHOP, GameRun.Status);
+			GameRun.Tap(UIShop.Instance, "Close", "0");
+			Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+		}
+		Assert.Equal("C6", Name(Top(2)));
+		GameRun.NoExceptions();
+	}
 }

@@ -68,6 +68,7 @@ public static class Scenes
 		Add<ParticleSystem>("colorPaper");
 		Add<FireWorksSoundManager>("FireWork");
 		for (int i = 1; i <= 3; i++) root.Find("TopInfoPanel/EventHeart/" + i + "/In");
+		root.Find("VillagePanel/Object/NoMoreHint/Label").gameObject.SetActive(false);    // shown by a hint that finds no move
 		Add<StartCheck>("TapToPlay", root.Find("CenterPanel")).gameObject.AddComponent<BoxCollider>();
 
 		Add<StageManager>("StageManager");
