@@ -245,4 +245,31 @@ public class PlayTests
 		Assert.Equal("C6", Name(Top(2)));
 		GameRun.NoExceptions();
 	}
+
+	[Fact]
+	public void J12_BackKeyPausesAndGivingUpBanksThePoints()
+	{
+		GameRun.ToLobby();
+		Deal();
+		Drag(Top(1), Top(5));                                    // 10 points
+		Input.PressKey(KeyCode.Escape);
+		GameRun.Frames(2);
+		Assert.Equal(GAME_STATUS.PAUSE, GameRun.Status);
+		Assert.Equal(0f, Time.timeScale);
+		GameRun.Tap(IngameUIController.Instance, "ClickResume", "0");
+		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+		Assert.Equal(1f, Time.timeScale);
+		GameRun.Tap(Stage, "ClickPause", "0");
+		int points = GameRun.Play._ageLevelAddedPoint;
+		GameRun.Tap(IngameUIController.Instance, "ClickDone", "0");
+		GameRun.Frames(200);
+		GameRun.Tap(IngameUIController.Instance, "ClickEalryPointOk", "0");
+		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.LOBBY, 600), "" + GameRun.Status);
+		Assert.Equal(points + 10, Saved()._ageLevelAddedPoint);
+		Assert.Equal(0, Saved()._winningStreakPoint);
+		Input.PressKey(KeyCode.Escape);                          // in the lobby the back key asks to quit
+		GameRun.Frames(2);
+		Assert.True(MessagePopupManager.Instance._isMessagePopup);
+		GameRun.NoExceptions();
+	}
 }
