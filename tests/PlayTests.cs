@@ -10,7 +10,7 @@ public class PlayTests
 	/// <summary>Waits until the cards stand still and input is open again.</summary>
 	static void Settle()
 	{
-		Assert.True(EngineLoop.RunUntil(() => !Cards._isCardShuffle && !Cards._isCardProcessing && Cards._appearThreeCardCount == 0 && GameManager.Instance.CAN_CLICK, 3000), "cards still moving");
+		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.PLAY && !Cards._isCardShuffle && !Cards._isCardProcessing && Cards._appearThreeCardCount == 0 && GameManager.Instance.CAN_CLICK, 3000), "cards still moving");
 		GameRun.Frames(30);
 		GameRun.NoExceptions();
 	}
@@ -271,5 +271,24 @@ public class PlayTests
 		GameRun.Frames(2);
 		Assert.True(MessagePopupManager.Instance._isMessagePopup);
 		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void J13_SwitchingToDrawOneAfterAnAdDealsADrawOneGame()
+	{
+		GameRun.ToLobby();
+		Deal();
+		int ads = AdsManager.Instance._rewardedShown;
+		GameRun.Tap(Stage, "ClickGameMode", "0");
+		GameRun.Tap(UINewGameCardChange.Instance, "ClickNewGameCardChange", "0");
+		Settle();
+		Assert.Equal(ads + 1, AdsManager.Instance._rewardedShown);
+		Assert.Equal(GAME_KIND.ONE, Stage._gameKind);
+		Assert.Equal(GAME_KIND.ONE, Saved()._preGameKind);
+		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+		Assert.Equal(24, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.BACK));
+		Click(Stock);                                            // draws one
+		Assert.Equal(1, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.FRONT));
+		Assert.Same(Cards._appear1Card, Cards.AppearCardList.Single(c => c._status == CARD_STATUS.FRONT));
 	}
 }
