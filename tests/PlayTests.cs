@@ -1,0 +1,294 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PlayTests
+{
+	static CardManager Cards { get { return CardManager.Instance; } }
+	static StageManager Stage { get { return StageManager.Instance; } }
+
+	/// <summary>Waits until the cards stand still and input is open again.</summary>
+	static void Settle()
+	{
+		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.PLAY && !Cards._isCardShuffle && !Cards._isCardProcessing && Cards._appearThreeCardCount == 0 && GameManager.Instance.CAN_CLICK, 3000), "cards still moving");
+		GameRun.Frames(30);
+		GameRun.NoExceptions();
+	}
+
+	/// <summary>Lobby -> tap to play -> the deal is laid out. Seed 1 deals the columns' tops C6 D2 H7 D10 H13 C3 S4
+	/// and the stock draws D4 H11 H3, then D7 S1 D1; seed 2 deals the deck file's other deal.</summary>
+	static void Deal(int seed = 1)
+	{
+		Random.InitState(seed);
+		GameObject.Find("TapToPlay").SendMessage("OnClick");
+		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+		Settle();
+	}
+
+	/// <summary>A tap on a card: press and release without a drag.</summary>
+	static void Click(CCard card)
+	{
+		card.gameObject.SendMessage("OnPress", true);
+		card.gameObject.SendMessage("OnPress", false);
+		Settle();
+	}
+
+	/// <summary>A drag: press, move the pointer until the card lies on the target, touch it, release.</summary>
+	static void Drag(CCard card, Component target)
+	{
+		card.gameObject.SendMessage("OnPress", true);
+		Input.mousePosition += (target.transform.position - card.transform.position) * (Screen.height / 2f);
+		card.gameObject.SendMessage("OnDrag", new Vector2(0, 0));
+		card.gameObject.SendMessage("OnTriggerEnter", target.GetComponent<Collider>());
+		card.gameObject.SendMessage("OnPress", false);
+		Settle();
+	}
+
+	static CCard Top(int column) { return Cards.LineCardList[column].Last(); }
+	static string Name(CCard c) { return c._poolName.ToString()[0] + "" + c._cardNum; }
+
+	/// <summary>Draws until the stock is empty, then taps the empty stock to turn the waste over.</summary>
+	static void Recycle()
+	{
+		while (Cards.AppearCardList.Any(c => c._status == CARD_STATUS.BACK))
+			Click(Stock);
+		Cards.gameObject.SendMessage("ResetAppearCard", false);
+		Settle();
+	}
+
+	/// <summary>The profile as saved in the prefs, read the way the game loads it.</summary>
+	static CPlayerData Saved()
+	{
+		return JsonUtility.FromJson<CPlayerData>(ConvertData.LoadData(EncryptedPlayerPrefs.GetString(GameManager.Instance.FILENAME)));
+	}
+
+	static CCard Stock { get { return Cards.AppearCardList.Last(c => c._status == CARD_STATUS.BACK); } }
+
+	static string Layout()
+	{
+		return string.Join(" ", Cards.LineCardList.Concat(new[] { Cards.AppearCardList }).SelectMany(l => l.Select(c => c._poolName + "" + c._cardNum + c._status)));
+	}
+
+	[Fact]
+	public void J5_TapToPlayDealsAndRetryDealsTheSameLayout()
+	{
+		GameRun.ToLobby();
+		Deal();
+		Assert.Equal(52, Cards.WholeCardList.Count);
+		Assert.Equal(52, Cards.WholeCardList.Select(c => c._poolName + "" + c._cardNum).Distinct().Count());
+		Assert.Equal(Enumerable.Range(1, 7), Cards.LineCardList.Select(l => l.Count));
+		Assert.All(Cards.LineCardList, l => Assert.Equal(l.Count - 1, l.FindIndex(c => c._status == CARD_STATUS.FRONT)));
+		Assert.Equal(24, Cards.AppearCardList.Count);
+		Assert.Equal(0, Stage._point);
+		Assert.Equal(0, (int)Stage._gameTime);
+		string layout = Layout();
+		int checks = AdmobManager.Instance._fullBannerChecks;
+		Click(Stock);
+		Assert.NotEqual(layout, Layout());
+
+		GameRun.Tap(IngameUIController.Instance, "ClickRetry");
+		Settle();
+		Assert.Equal(layout, Layout());
+		Assert.Equal(checks + 1, AdmobManager.Instance._fullBannerChecks);
+		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+	}
+
+	[Fact]
+	public void J6_DragsTapsDrawsAndRecycleMoveTheCards()
+	{
+		GameRun.ToLobby();
+		Deal();
+		Drag(Top(0), Top(2));                          // C6 on H7
+		Assert.Empty(Cards.LineCardList[0]);
+		Drag(Top(5), Top(2));                          // C3 on C6: same colour, goes back
+		Assert.Equal("C3", Name(Top(5)));
+		Drag(Top(4), Cards._botBase[0]);               // H13 to the empty column, C1 turns face up
+		Assert.Equal("H13", Name(Top(0)));
+		Click(Top(4));                                 // C1 taps to a foundation, H2 turns face up
+		Assert.Equal("C1", Name(Cards.ResultCardList.Single(l => l.Count > 0)[0]));
+		Click(Stock);                                  // draws three: D4 H11 H3, H3 playable
+		Assert.Equal(3, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.FRONT));
+		Drag(Cards._appear1Card, Top(6));              // H3 on S4
+		Assert.Equal("H3", Name(Top(6)));
+		Assert.Equal(120, Stage._point);               // two cards turned (+10 each), one to a foundation (+100)
+		Recycle();                                     // a card was played from this pass: no penalty
+		Assert.All(Cards.AppearCardList, c => Assert.Equal(CARD_STATUS.BACK, c._status));
+		Assert.Equal(23, Cards.AppearCardList.Count);
+		Assert.Equal(120, Stage._point);
+	}
+
+	[Fact]
+	public void ScoringOfFoundationsFlipsAndRecycles()
+	{
+		GameRun.ToLobby();
+		Deal();
+		Click(Stock);
+		Click(Stock);                                  // D7 S1 D1
+		Click(Cards._appear1Card);                     // D1 to an empty foundation
+		Click(Cards._appear1Card);                     // S1 too
+		Assert.Equal(200, Stage._point);
+		Drag(Top(1), Top(5));                          // D2 on C3, D6 turns face up
+		Drag(Top(5), Cards.ResultCardList.First(l => l.Count > 0 && l[0]._poolName == POOL_NAME.DIAMOND)[0]);
+		Assert.Equal(310, Stage._point);               // D2 on D1
+		Drag(Cards.ResultCardList.First(l => l.Count == 2)[1], Top(5));
+		Assert.Equal("D2", Name(Top(5)));
+		Assert.Equal(210, Stage._point);               // back from a foundation
+		GameRun.Tap(Cards, "ClickUndo", "0");
+		Settle();
+		Assert.Equal(2, Cards.ResultCardList.Max(l => l.Count));
+		Assert.Equal(310, Stage._point);               // undo restores the score, scoring nothing itself
+		Recycle();
+		Assert.Equal(310, Stage._point);
+		Recycle();                                     // a pass without a play
+		Assert.Equal(270, Stage._point);
+	}
+
+	[Fact]
+	public void J7_UndoTakesBackTheMovesAndTheirScoreAndSpendsItems()
+	{
+		GameRun.ToLobby();
+		Deal();
+		int undo = GameRun.Play._undoItemCount;
+		Drag(Top(1), Top(5));                          // D2 on C3, D6 turns face up
+		Assert.Equal(10, Stage._point);
+		Click(Stock);
+		GameRun.Tap(Cards, "ClickUndo", "0");          // the three drawn cards go back
+		Settle();
+		Assert.All(Cards.AppearCardList, c => Assert.Equal(CARD_STATUS.BACK, c._status));
+		GameRun.Tap(Cards, "ClickUndo", "0");
+		Settle();
+		Assert.Equal("D2", Name(Top(1)));
+		Assert.Equal(CARD_STATUS.BACK, Cards.LineCardList[1][0]._status);
+		Assert.Equal("C3", Name(Top(5)));
+		Assert.Equal(0, Stage._point);
+		Assert.Equal(undo - 2, GameRun.Play._undoItemCount);
+		Assert.Equal(undo - 2, Saved()._undoItemCount);
+	}
+
+	static POOL_NAME[] Hints() { return Object.FindObjectsOfType<CHintCard>().Where(h => h.gameObject.activeSelf).Select(h => h._poolName).ToArray(); }
+
+	[Fact]
+	public void J8_HintShowsAMoveOrNoMoreHint()
+	{
+		GameRun.ToLobby();
+		Deal(2);                                       // no move on the table and nothing drawn yet
+		int hint = GameRun.Play._hintItemCount;
+		Assert.Null(GameObject.Find("NoMoreHint/Label"));
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.NotNull(GameObject.Find("NoMoreHint/Label"));
+		Assert.Empty(Hints());
+		Assert.Equal(hint, GameRun.Play._hintItemCount);
+		Click(Stock);                                  // S2 H8 C5: C5 goes on H6
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.True(Cards._isHIntPlay);
+		Assert.Equal(POOL_NAME.CLOVERHINT, Hints().Single());
+		Assert.Equal(hint - 1, Saved()._hintItemCount);
+		Drag(Cards._appear1Card, Top(0));              // a move ends the hint
+		Assert.False(Cards._isHIntPlay);
+	}
+
+	[Fact]
+	public void HintOrderPutsAWasteAceBeforeColumnMoves()
+	{
+		GameRun.ToLobby();
+		Deal();
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.Equal(POOL_NAME.CLOVERHINT, Hints().Single());    // C6 on H7, the first column's move
+		Click(Stock);
+		Click(Stock);                                            // D1 drawn
+		GameRun.Tap(Cards, "ClickHint", "0");
+		Assert.Equal(POOL_NAME.DIAMONDHINT, Hints().Single());
+	}
+
+	[Fact]
+	public void J9_ShuffleKeepsTheCardsAndPutsAPlayableCardNext()
+	{
+		GameRun.ToLobby();
+		Deal();
+		int shuffle = GameRun.Play._shuffleItemCount;
+		Drag(Top(0), Top(2));                                    // C6 on H7: one move to forget
+		var tops = Cards.LineCardList.Skip(1).Select(l => Name(l.Last())).ToArray();
+		string stock = string.Join(" ", Cards.AppearCardList.Select(Name));
+		GameRun.Tap(Cards, "ClickShuffle", "0");
+		Settle();
+		Assert.Equal(52, Cards.WholeCardList.Select(Name).Distinct().Count());
+		Assert.Equal(24, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.BACK));
+		Assert.Equal(tops, Cards.LineCardList.Skip(1).Select(l => Name(l.Last())));
+		Assert.NotEqual(stock, string.Join(" ", Cards.AppearCardList.Select(Name)));
+		Assert.Empty(Cards.MoveInfoStack);
+		Assert.Equal(shuffle - 1, Saved()._shuffleItemCount);
+		Click(Stock);
+		var drawn = Cards._appear1Card;
+		Click(drawn);                                            // the drawn card has somewhere to go
+		Assert.NotEqual(CARD_POSITION.TOP, drawn._position);
+	}
+
+	[Fact]
+	public void WithNoItemLeftUndoHintAndShuffleOfferTheShop()
+	{
+		GameRun.ToLobby();
+		Deal();
+		var play = GameRun.Play;
+		play.SetUndoItem(-play._undoItemCount);
+		play.SetHintItem(-play._hintItemCount);
+		play.SetShuffleItem(-play._shuffleItemCount);
+		Drag(Top(0), Top(2));
+		foreach (var button in new[] { "ClickUndo", "ClickHint", "ClickShuffle" })
+		{
+			GameRun.Tap(Cards, button, "0");
+			Assert.True(MessagePopupManager.Instance._isMessagePopup, button);
+			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
+			Assert.Equal(GAME_STATUS.SHOP, GameRun.Status);
+			GameRun.Tap(UIShop.Instance, "Close", "0");
+			Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+		}
+		Assert.Equal("C6", Name(Top(2)));
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void J12_BackKeyPausesAndGivingUpBanksThePoints()
+	{
+		GameRun.ToLobby();
+		Deal();
+		Drag(Top(1), Top(5));                                    // 10 points
+		Input.PressKey(KeyCode.Escape);
+		GameRun.Frames(2);
+		Assert.Equal(GAME_STATUS.PAUSE, GameRun.Status);
+		Assert.Equal(0f, Time.timeScale);
+		GameRun.Tap(IngameUIController.Instance, "ClickResume", "0");
+		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+		Assert.Equal(1f, Time.timeScale);
+		GameRun.Tap(Stage, "ClickPause", "0");
+		int points = GameRun.Play._ageLevelAddedPoint;
+		GameRun.Tap(IngameUIController.Instance, "ClickDone", "0");
+		GameRun.Frames(200);
+		GameRun.Tap(IngameUIController.Instance, "ClickEalryPointOk", "0");
+		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.LOBBY, 600), "" + GameRun.Status);
+		Assert.Equal(points + 10, Saved()._ageLevelAddedPoint);
+		Assert.Equal(0, Saved()._winningStreakPoint);
+		Input.PressKey(KeyCode.Escape);                          // in the lobby the back key asks to quit
+		GameRun.Frames(2);
+		Assert.True(MessagePopupManager.Instance._isMessagePopup);
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
+	public void J13_SwitchingToDrawOneAfterAnAdDealsADrawOneGame()
+	{
+		GameRun.ToLobby();
+		Deal();
+		int ads = AdsManager.Instance._rewardedShown;
+		GameRun.Tap(Stage, "ClickGameMode", "0");
+		GameRun.Tap(UINewGameCardChange.Instance, "ClickNewGameCardChange", "0");
+		Settle();
+		Assert.Equal(ads + 1, AdsManager.Instance._rewardedShown);
+		Assert.Equal(GAME_KIND.ONE, Stage._gameKind);
+		Assert.Equal(GAME_KIND.ONE, Saved()._preGameKind);
+		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
+		Assert.Equal(24, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.BACK));
+		Click(Stock);                                            // draws one
+		Assert.Equal(1, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.FRONT));
+		Assert.Same(Cards._appear1Card, Cards.AppearCardList.Single(c => c._status == CARD_STATUS.FRONT));
+	}
+}
