@@ -365,4 +365,84 @@ public class LobbyTests
 		}
 		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
 	}
+
+	// Taps the column tops, the waste and the stock in turn (turning the waste over once the stock
+	// is drawn) until a move scores.
+	static void Score()
+	{
+		var cards = CardManager.Instance;
+		for (int i = 0; StageManager.Instance._point == 0; i++)
+		{
+			Assert.True(i < 400, "no scoring move");
+			var card = i % 9 < 7 ? cards.LineCardList[i % 9].LastOrDefault() : i % 9 == 7 ? cards._appear1Card : cards.AppearCardList.LastOrDefault(c => c._status == CARD_STATUS.BACK);
+			if (card != null) PlayTests.Click(card);
+			else if (i % 9 == 8) { cards.gameObject.SendMessage("ResetAppearCard", false); PlayTests.Settle(); }
+		}
+	}
+
+	// Lets the game clock run, ten times faster than real, until it has counted the given seconds.
+	static void PlayFor(float seconds)
+	{
+		Time.timeScale = 10f;
+		Assert.True(EngineLoop.RunUntil(() => StageManager.Instance._gameTime >= seconds, 20000));
+		Time.timeScale = 1f;
+	}
+
+	[Fact]
+	public void J17_InGameAdsDoubleTheThirdGiveUpAndAResultAndTheBalloonGivesAnItem()
+	{
+		GameRun.ToLobby();
+		var ui = IngameUIController.Instance;
+		var play = GameRun.Play;
+		var ads = AdsManager.Instance;
+		var chance = UIDoublePointChance.Instance;
+		int points, added, shown;
+		for (int i = 1; i <= 3; i++)    // three give-ups: the third offers double points for an ad
+		{
+			PlayTests.Deal();
+			Score();
+			(points, added, shown) = (StageManager.Instance._point, play._ageLevelAddedPoint, ads._rewardedShown);
+			GameRun.Tap(StageManager.Instance, "ClickPause", "");
+			GameRun.Tap(ui, "ClickDone", "");
+			Assert.Equal(i == 3, chance._popup.activeSelf);
+			if (i == 3)
+				GameRun.Tap(chance, "ClickDoublePoint", "");
+			GameRun.Frames(200);
+			GameRun.Tap(ui, "ClickEalryPointOk", "");
+			Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.LOBBY, 900));
+			GameRun.Frames(5);
+			Assert.Equal((i == 3 ? 2 : 1) * points, play._ageLevelAddedPoint - added);
+			Assert.Equal(i == 3 ? 1 : 0, ads._rewardedShown - shown);
+		}
+
+		PlayTests.Deal();
+		Score();        // the first move starts the clock
+		PlayFor(90);    // the balloon comes after 90 s of play (BalloonDelay)
+		Assert.True(ui._isBalloonOn);
+		GameRun.Frames(30);
+		(added, shown) = (play._undoItemCount, ads._rewardedShown);
+		GameRun.Tap(ui, "ClickBonusBalloon", "");
+		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");    // watch an ad for the bonus
+		GameRun.Frames(5);
+		Assert.Equal("1 Undo", UIBalloonBonus.Instance._itemLabel.text);    // the seed's draw
+		GameRun.Tap(UIBalloonBonus.Instance, "ClickOk", "");
+		Assert.Equal(added + 1, play._undoItemCount);
+		Assert.Equal(shown + 1, ads._rewardedShown);
+		Assert.Contains(APPSFLYER_EVENT.BALLOON_REWARD, AppsFlyerManager.Instance._events);
+
+		PlayFor(601);    // past ten minutes a win earns no time bonus, so its points stay in the first building
+		(points, added, shown) = (StageManager.Instance._point, play._ageLevelAddedPoint, ads._rewardedShown);
+		CardManager.Instance.CheatComplete();    // the game's own shortcut to a win (the win itself is J10's)
+		GameRun.Frames(600);
+		GameRun.Tap(ui, "ClickResultPointOk", "");
+		GameRun.Frames(600);
+		int result = play._ageLevelAddedPoint - added;
+		Assert.True(result > points, "" + result);
+		GameRun.Tap(ui, "ClickDouble", "");
+		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");    // x2 for an ad: the result's points again
+		GameRun.Frames(600);
+		Assert.Equal(2 * result, play._ageLevelAddedPoint - added);
+		Assert.Equal(shown + 1, ads._rewardedShown);
+		GameRun.NoExceptions();
+	}
 }

@@ -8,7 +8,7 @@ public class PlayTests
 	static StageManager Stage { get { return StageManager.Instance; } }
 
 	/// <summary>Waits until the cards stand still and input is open again.</summary>
-	static void Settle()
+	internal static void Settle()
 	{
 		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.PLAY && !Cards._isCardShuffle && !Cards._isCardProcessing && Cards._appearThreeCardCount == 0 && GameManager.Instance.CAN_CLICK, 3000), "cards still moving");
 		GameRun.Frames(30);
@@ -17,7 +17,7 @@ public class PlayTests
 
 	/// <summary>Lobby -> tap to play -> the deal is laid out. Seed 1 deals the columns' tops C6 D2 H7 D10 H13 C3 S4
 	/// and the stock draws D4 H11 H3, then D7 S1 D1; seed 2 deals the deck file's other deal.</summary>
-	static void Deal(int seed = 1)
+	internal static void Deal(int seed = 1)
 	{
 		Random.InitState(seed);
 		GameObject.Find("TapToPlay").SendMessage("OnClick");
@@ -26,7 +26,7 @@ public class PlayTests
 	}
 
 	/// <summary>A tap on a card: press and release without a drag.</summary>
-	static void Click(CCard card)
+	internal static void Click(CCard card)
 	{
 		card.gameObject.SendMessage("OnPress", true);
 		card.gameObject.SendMessage("OnPress", false);
