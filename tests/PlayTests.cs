@@ -291,4 +291,24 @@ public class PlayTests
 		Assert.Equal(1, Cards.AppearCardList.Count(c => c._status == CARD_STATUS.FRONT));
 		Assert.Same(Cards._appear1Card, Cards.AppearCardList.Single(c => c._status == CARD_STATUS.FRONT));
 	}
+
+	[Fact]
+	public void J4_ADealSavedOnFocusLossIsResumedByTheNextStart()
+	{
+		string data = GameRun.ToLobby();
+		Deal();
+		Drag(Top(1), Top(5));
+		Click(Stock);
+		string layout = Layout();
+		int moves = Cards.MoveInfoStack.Count;
+		EngineLoop.SetFocus(false);
+		GameRun.Start(data);
+		Settle();
+		Assert.Equal(layout, Layout());
+		Assert.Equal(10, Stage._point);
+		Assert.Equal(moves, Cards.MoveInfoStack.Count);
+		GameRun.Tap(Cards, "ClickUndo", "0");
+		Settle();
+		Assert.All(Cards.AppearCardList, c => Assert.Equal(CARD_STATUS.BACK, c._status));
+	}
 }
