@@ -311,4 +311,21 @@ public class PlayTests
 		Settle();
 		Assert.All(Cards.AppearCardList, c => Assert.Equal(CARD_STATUS.BACK, c._status));
 	}
+
+	[Fact]
+	public void J18_BannerAndInterstitialsGoThroughTheAdStandInAndPlayGoesOn()
+	{
+		GameRun.ToLobby();
+		Assert.True(AdmobManager.Instance._bannerShown);
+		int checks = AdmobManager.Instance._fullBannerChecks, shown = AdsManager.Instance._fullBannerRequests;
+		Deal();
+		Assert.Equal(checks + 1, AdmobManager.Instance._fullBannerChecks);
+		EngineLoop.SetFocus(false);
+		EngineLoop.SetFocus(true);                               // back in the game: paused, an interstitial asked for
+		GameRun.Frames(2);
+		Assert.Equal(shown + 1, AdsManager.Instance._fullBannerRequests);
+		GameRun.Tap(IngameUIController.Instance, "ClickResume", "0");
+		Drag(Top(1), Top(5));
+		Assert.Equal("D2", Name(Top(5)));
+	}
 }
