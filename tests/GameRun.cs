@@ -40,7 +40,8 @@ public static class GameRun
 			Frames(150);
 			Tap(UIDaily.Instance, "ClickRecv", "0");
 			Frames(150);
-			Tap(UIDailyMission.Instance, "Close", "0");
+			if (UIDailyMission.Instance._popup.activeSelf)
+				Tap(UIDailyMission.Instance, "Close", "0");
 		}
 		Assert.True(EngineLoop.RunUntil(() => Status == GAME_STATUS.LOBBY, 600), "lobby not reached: " + Status);
 		NoExceptions();
