@@ -328,4 +328,74 @@ public class PlayTests
 		Drag(Top(1), Top(5));
 		Assert.Equal("D2", Name(Top(5)));
 	}
+
+	/// <summary>Moves found by a solver for seed 1's draw-three deal (Deck/ThreeCard/44.txt, its first): a number draws that many times (turning the waste over when the
+	/// stock is out), "fX" taps column X or the waste (w) to a foundation, "wY" drags the waste onto column Y, and
+	/// "XkY" drags column X's card k (a = 0) and those on it onto column Y.</summary>
+	const string Solution = "1b5 2 fw f5 fw 6 w2 2 w6 1 w1 fw 5 w1 5f1 f5 3d5 f3 4 fw 9 w6 6h3 f6 6f0 3b0 4 w6 1 w6 1a3 4e1 f4 f0 f4 f0 f3 f0 f3 " +
+		"6e4 4b1 1 w4 4 w4 f3 f2 f4 0a2 w0 5 w1 2c1 4 w2 4 w0 5d0 4a0 5c4 w5 fw f1 f3 1 w3 w5 w5 2b5 f2 1 w2 5b2 f3 1h2 f1 f0 2g1 f2 f0 1f2 f1 f5 2e1 f2 f6 6c4 f6";
+
+	static void Replay(string moves)
+	{
+		foreach (string m in moves.Split(' '))
+		{
+			int n;
+			if (int.TryParse(m, out n))
+				for (int i = 0; i < n; i++)
+				{
+					if (Cards.AppearCardList.Any(c => c._status == CARD_STATUS.BACK)) Click(Stock);
+					else { Cards.gameObject.SendMessage("ResetAppearCard", false); Settle(); }
+				}
+			else if (m[0] == 'f') Click(m[1] == 'w' ? Cards._appear1Card : Top(m[1] - '0'));
+			else
+			{
+				int to = m[m.Length - 1] - '0';
+				Drag(m[0] == 'w' ? Cards._appear1Card : Cards.LineCardList[m[0] - '0'][m[1] - 'a'], Cards.LineCardList[to].Count > 0 ? Top(to) : (Component)Cards._botBase[to]);
+			}
+		}
+	}
+
+	[Fact]
+	public void J10_J11_J12_AWinByMovesAutoCompletesScoresAndBanksTheResultAndAGiveUpEndsTheStreak()
+	{
+		GameRun.ToLobby();
+		GameRun.Play.SetWinningStreak(2);                        // two games won in a row before this one
+		Deal();
+		Replay(Solution);                                        // no card left face down: auto-complete is offered
+		Assert.Equal(MessageManager.Instance.GetMessage(27), GameManager.Instance.transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
+		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.RESULT, 3000), "" + GameRun.Status);
+		Assert.All(Cards.ResultCardList, l => Assert.Equal(13, l.Count));
+		Assert.InRange(Stage._gameTime, 90.01f, 100f);           // the step up to 100 s pays 5500
+		// + time bonus, + 20 % for draw three, then the streak of 3 adds (bonus 10 + 3 - 2) %
+		int sum = Stage._point + 5500, three = Mathf.CeilToInt(sum * 0.2f), total = Mathf.CeilToInt((sum + three) * (1f + (10 + 3 - 2) * 0.01f));
+		GameRun.Frames(600);
+		var result = GameObject.Find("UI Root").transform.Find("ResultPanel/popup/EndObj/");
+		System.Func<string, string> label = path => result.Find(path).GetComponent<UILabel>().text;
+		Assert.Equal(("5,500", three.ToString("#,##0"), (total - sum - three).ToString("#,##0"), total.ToString("#,##0")),
+			(label("FirstBtns/PointBack/TimeBonus/Title/icon/Label"), label("FirstBtns/PointBack/3CardBonus/Title/icon/Label"),
+			label("FirstBtns/PointBack/WinningStreakBonus/Title/icon/Label"), label("SecontBtns/DoubleCoin/Coin/Label")));
+		// the streak before this win is the new best streak, then the new best score: both reported
+		Assert.Equal(new[] { "ReportScore LEADERBOARD_ID_PLACEHOLDER 2", "ReportScore LEADERBOARD_ID_PLACEHOLDER " + total }, SocialManager.Instance._calls.Skip(SocialManager.Instance._calls.Count - 2));
+		GameRun.Tap(IngameUIController.Instance, "ClickResultPointOk", "0");
+		for (int i = 0; i < 20 && Stage._point > 0; i++)         // each finished building waits for a tap
+		{
+			GameRun.Frames(150);
+			GameRun.Tap(UIVillage.Instance._currentAge._building, "ClickComplete", "");
+		}
+		Assert.Equal(0, Stage._point);
+		GameRun.Frames(100);
+		var saved = Saved();                                     // 2000+2500+3000+3500 built (age table), the rest on the fifth
+		Assert.Equal((3, 2, total, 4, total - 11000), (saved._winningStreakPoint, saved._bestWinningStreak, saved._bestScore, saved._ageLevel, saved._ageLevelAddedPoint));
+		GameRun.Tap(IngameUIController.Instance, "ClickDoneResult", "0");
+		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.LOBBY, 900), "" + GameRun.Status);
+		GameRun.Frames(5);
+		Deal();                                                  // giving up the next game asks first, then ends the streak
+		GameRun.Tap(Stage, "ClickPause", "0");
+		GameRun.Tap(IngameUIController.Instance, "ClickDone", "0");
+		Assert.Equal(3, Saved()._winningStreakPoint);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
+		Assert.Equal(0, Saved()._winningStreakPoint);
+		GameRun.NoExceptions();
+	}
 }
