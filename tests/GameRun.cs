@@ -51,6 +51,9 @@ public static class GameRun
 	public static GAME_STATUS Status { get { return StageManager.Instance._gameStatus; } }
 	public static PlayData Play { get { return GameManager.Instance._playData; } }
 
+	/// <summary>The text the message popup shows.</summary>
+	public static string PopupText { get { return GameManager.Instance.transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text; } }
+
 	public static void Frames(int n) { EngineLoop.RunFrames(n); }
 
 	/// <summary>Runs frames until done, 1 ms apart, so replies of the server stand-in have real time to arrive.</summary>

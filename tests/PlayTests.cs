@@ -362,7 +362,7 @@ public class PlayTests
 		GameRun.Play.SetWinningStreak(2);                        // two games won in a row before this one
 		Deal();
 		Replay(Solution);                                        // no card left face down: auto-complete is offered
-		Assert.Equal(MessageManager.Instance.GetMessage(27), GameManager.Instance.transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+		Assert.Equal(MessageManager.Instance.GetMessage(27), GameRun.PopupText);
 		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
 		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.RESULT, 3000), "" + GameRun.Status);
 		Assert.All(Cards.ResultCardList, l => Assert.Equal(13, l.Count));

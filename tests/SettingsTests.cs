@@ -141,14 +141,13 @@ public class SettingsTests
 	{
 		GameRun.ToLobby();
 		var popups = MessagePopupManager.Instance;
-		var message = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>();
 		var answers = new System.Collections.Generic.List<string>();
 		popups.PopupMessage("t", "first", BUTTON_KIND.OK, okAction: v => answers.Add("ok1"));
 		popups.PopupMessage("t", "second", BUTTON_KIND.YES | BUTTON_KIND.NO, v => answers.Add("yes2"), v => answers.Add("no2"));
 		GameRun.Frames(2);
-		Assert.Equal("first", message.text);
+		Assert.Equal("first", GameRun.PopupText);
 		GameRun.Tap(popups, "ClickOk", "");
-		Assert.Equal("second", message.text);
+		Assert.Equal("second", GameRun.PopupText);
 		Assert.True(popups.IsPop());
 		Escape();    // the back key answers no
 		Assert.Equal(new[] { "ok1", "no2" }, answers);
@@ -302,7 +301,7 @@ public class SettingsTests
 			GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
 			Assert.True(GameRun.Until(() => !GameManager._isOnLoading), "FTP did not answer");
 			GameRun.Frames(2);
-			Assert.Equal("Your data has been synced.", GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+			Assert.Equal("Your data has been synced.", GameRun.PopupText);
 			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
 
 			GameRun.ToLobby();    // another device, the same player
@@ -330,7 +329,7 @@ public class SettingsTests
 		{
 			GameRun.ToLobby();
 			var sync = OpenDataSync("OnClickFacebook");
-			Assert.Equal("Cloud save failed. Please try again.", GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel/Message").GetComponent<UILabel>().text);
+			Assert.Equal("Cloud save failed. Please try again.", GameRun.PopupText);
 			GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
 			Assert.False(sync._popup.activeSelf);
 			Assert.Equal(PLATFORM_KIND.FACEBOOK, GameRun.Play._syncPlatform);
