@@ -356,6 +356,28 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void J5_J11_ACompletedAgeDealsFromItsNoticesOkAndItsResultShowsTheNewBestScore()
+	{
+		string data = GameRun.ToLobby();
+		GameRun.Play.SetAge(AGE_KIND.MIDDLE_AGE);                // the Stone Age completed, browsed back to
+		GameRun.Play.SetSelectedAge(AGE_KIND.STONE_AGE);
+		GameManager.Instance.SavePlayInfo();
+		GameRun.Start(data);
+		Random.InitState(1);
+		GameObject.Find("TapToPlay").SendMessage("OnClick");
+		Assert.Equal(MessageManager.Instance.GetMessage(57), GameRun.PopupText);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickOk", "");
+		Settle();
+		Replay(Solution);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
+		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.RESULT, 3000), "" + GameRun.Status);
+		GameRun.Frames(600);
+		Assert.True(GameRun.Play._bestScore > 0);
+		Assert.Equal(GameRun.Play._bestScore.ToString("#,##0"), GameObject.Find("UI Root").transform.Find("ResultPanel/popup/EndObj/SecontBtns/BestScore").GetComponent<UILabel>().text);
+		GameRun.NoExceptions();
+	}
+
+	[Fact]
 	public void J10_J11_J12_AWinByMovesAutoCompletesScoresAndBanksTheResultAndAGiveUpEndsTheStreak()
 	{
 		GameRun.ToLobby();

@@ -67,6 +67,15 @@ public class ServerTests
 			Assert.Equal("CheckUserType,Migration,Login,CheckUserType,Login", s.Commands);
 			Assert.Equal(42, GameRun.Play._hintItemCount);
 			GameRun.NoExceptions();
+
+			// An app update is due (a newer remote Version): the tap logs in nowhere and the Title still goes on.
+			string file = System.IO.Path.Combine(data, "firebase.json");
+			System.IO.File.WriteAllText(file, "{\"Config\":{\"AOS\":{\"Version\":\"99.0.0\"}}}");
+			Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", file);
+			try { TapOnTitle("ClickFacebookLogin", data); UntilStage(); }
+			finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
+			Assert.True(GameManager.Instance._isUpdate);
+			Assert.Equal("CheckUserType,Migration,Login,CheckUserType,Login", s.Commands);
 		}
 	}
 

@@ -114,7 +114,7 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void BackKeyClosesTheNewestWindowOrAsksToQuitInTheLobby()
+	public void PopupsQueueTheBackKeyClosesTheNewestWindowAndTheLobbyQuitQuestionQuits()
 	{
 		GameRun.ToLobby();
 		var popups = MessagePopupManager.Instance;
@@ -124,34 +124,28 @@ public class SettingsTests
 		Assert.False(UIConfig.Instance._popup.activeSelf);
 		Assert.Equal(GAME_STATUS.LOBBY, GameRun.Status);
 
-		Escape();    // nothing open in the lobby: asks to quit
-		Assert.True(popups.IsPop());
-		Assert.Equal("Do you want to quit the game?", panel.Find("Message").GetComponent<UILabel>().text);
+		var answers = new System.Collections.Generic.List<string>();
+		popups.PopupMessage("t", "first", BUTTON_KIND.OK, okAction: v => answers.Add("ok1"));
+		popups.PopupMessage("t", "second", BUTTON_KIND.YES | BUTTON_KIND.NO, v => answers.Add("yes2"), v => answers.Add("no2"));
+		popups.PopupMessage("t", "third", BUTTON_KIND.OK, okAction: v => answers.Add("ok3"));
+		popups.PopupMessage("t", "fourth", BUTTON_KIND.OK, okAction: v => answers.Add("ok4"));
+		GameRun.Frames(2);
+		Assert.Equal("first", GameRun.PopupText);
+		GameRun.Tap(popups, "ClickOk", "");
+		Assert.Equal("second", GameRun.PopupText);
+		Escape();    // the back key answers no
+		Assert.Equal("third", GameRun.PopupText);
+		GameRun.Tap(popups, "ClickOk", "");
+		Assert.Equal("fourth", GameRun.PopupText);
+		popups.gameObject.SendMessage("ClickOk", "");
+		Escape();    // in the frame after the close, nothing open in the lobby: asks to quit
+		Assert.Equal(new[] { "ok1", "no2", "ok3", "ok4" }, answers);
+		Assert.Equal("Do you want to quit the game?", GameRun.PopupText);
 		Assert.True(panel.Find("Yes").gameObject.activeSelf && panel.Find("No").gameObject.activeSelf);
 		Assert.False(panel.Find("Ok").gameObject.activeSelf);
 		Escape();    // closes the question
 		Assert.False(popups.IsPop());
 		Assert.False(EngineLoop.IsQuit);
-
-		GameRun.NoExceptions();
-	}
-
-	[Fact]
-	public void PopupsQueueAndTheirButtonsAnswerAndTheLobbyQuitQuestionQuits()
-	{
-		GameRun.ToLobby();
-		var popups = MessagePopupManager.Instance;
-		var answers = new System.Collections.Generic.List<string>();
-		popups.PopupMessage("t", "first", BUTTON_KIND.OK, okAction: v => answers.Add("ok1"));
-		popups.PopupMessage("t", "second", BUTTON_KIND.YES | BUTTON_KIND.NO, v => answers.Add("yes2"), v => answers.Add("no2"));
-		GameRun.Frames(2);
-		Assert.Equal("first", GameRun.PopupText);
-		GameRun.Tap(popups, "ClickOk", "");
-		Assert.Equal("second", GameRun.PopupText);
-		Assert.True(popups.IsPop());
-		Escape();    // the back key answers no
-		Assert.Equal(new[] { "ok1", "no2" }, answers);
-		Assert.False(popups.IsPop());
 
 		Escape();
 		GameRun.Tap(popups, "ClickYes", "");

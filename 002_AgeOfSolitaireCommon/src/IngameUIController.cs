@@ -1447,7 +1447,7 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
         if (value)
         {
             _sb.Length = 0;
-            _sb.AppendFormat("{0:#,##0}", 0);
+            _sb.AppendFormat("{0:#,##0}", SingletonMonoBehaviour<GameManager>.Instance._playData._bestScore);
             _resultBestScoreLabel.text = _sb.ToString();
         }
     }
@@ -2114,7 +2114,6 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
         else
         {
             _firstBtns.SetActive(false);
-            SwitchResultBestLabel(isClearAge);
             _shareIconTr.transform.localPosition = _resultShareBtnPoses[0];
 
             _doneBtnObj.transform.localPosition = _resultDoneBtnPoses[0];
@@ -2398,6 +2397,7 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
             {
                 SingletonMonoBehaviour<GameManager>.Instance._playData.SetBestScore(SingletonMonoBehaviour<StageManager>.Instance._point);
             }
+            SwitchResultBestLabel(isClearAge);
 
             yield return null;
         }

@@ -11,6 +11,7 @@ using System.Text;
 public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager>
 {
     public bool _isMessagePopup { get; private set; }
+    private bool _isPopupProc;
 
     private GameObject _gameObject;
 
@@ -98,7 +99,7 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager>
     {
         _messageQueue.Enqueue(new MESSAGE_POPUP_INFO(title, msg, kind, yesAction, noAction, okAction, retryAction, offlineAction));
 
-        if(_messageQueue.Count == 1 && !_isMessagePopup)
+        if(!_isPopupProc)
         {
             // Started by method name, so renaming MessagePopupProc breaks this call and the one in
             // the loop below.
@@ -108,6 +109,7 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager>
 
     private IEnumerator MessagePopupProc()
     {
+        _isPopupProc = true;
         MESSAGE_POPUP_INFO info = _messageQueue.Dequeue();
 
         // BUTTON_KIND is used as bit flags; each bit set in _kind shows its button.
@@ -146,6 +148,7 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager>
             yield return null;
         }
 
+        _isPopupProc = false;
         if(_messageQueue.Count > 0)
         {
             StartCoroutine("MessagePopupProc");

@@ -30,7 +30,7 @@ public class StartCheck : MonoBehaviour {
 				// Status leaves LOBBY here, so further taps are ignored until GameStart runs from
 				// the OK button.
 				StageManager.Instance.SetGameStatus( GAME_STATUS.MESSAGE );
-				MessagePopupManager.Instance.PopupMessage(MessageManager.Instance.GetMessage(42),MessageManager.Instance.GetMessage(57),BUTTON_KIND.OK, StageManager.Instance.GameStart);
+				MessagePopupManager.Instance.PopupMessage(MessageManager.Instance.GetMessage(42),MessageManager.Instance.GetMessage(57),BUTTON_KIND.OK, null, null, StageManager.Instance.GameStart);
 			}
 			else {
 				StageManager.Instance.GameStart( true );

@@ -149,11 +149,14 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 	/// 페이스북으로 진행하기
 	/// </summary>
 	private void FacebookPlay() {
-		// Goes on only if no app update is pending; without a Facebook session it logs in first.
+		// Logs in only if no app update is pending, first to Facebook without a session; with an
+		// update due it goes on to the Stage, as the title's own stage load (stopped by the tap) would.
 		if(!GameManager.Instance._isUpdate && FacebookManager.Instance._isFacebookLogedIn) {
 		    FacebookManager.Instance.GetUserProfile(GetUserProfileCallBack);
 		} else if(!GameManager.Instance._isUpdate) {
 			FacebookManager.Instance.Login(FacebookLoginCallBack);
+		} else {
+			GoStage();
 		}
 	}
 
