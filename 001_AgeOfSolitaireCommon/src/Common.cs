@@ -12,9 +12,6 @@ namespace AgeOfSolitaireCommon
         eUserType_Existing          = 1,
 
         eUserType_Count             = 2,
-        // Client-side aliases (TitleManager): a failed check and a guest to migrate.
-        FAIL                        = eUserType_Invalid,
-        GUEST                       = eUserType_New,
     }
 
     public enum eErrorCode
@@ -65,7 +62,6 @@ namespace AgeOfSolitaireCommon
         /// This takes the value 3 and counts the store types despite its ePlatForm prefix.
         /// </summary>
         ePlatForm_Num,
-        ETC                         = eStoreType_Invalid, // client alias for builds with no store
     }
 
     public enum EITEM_TYPE
@@ -90,8 +86,6 @@ namespace AgeOfSolitaireCommon
         eCardDeck_One               = 1, 
         eCardDeck_Three             = 3,
         eCardDeck_Num               = 4,
-        SOLITAIRE                   = eCardDeck_One, // client aliases for GAME_KIND.ONE / THREE
-        FREECELL                    = eCardDeck_Three,
     }
 
 }

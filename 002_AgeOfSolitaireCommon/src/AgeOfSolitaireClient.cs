@@ -95,7 +95,7 @@ public class AgeOfSolitaireClient : BaseWebClient
         #elif UNITY_IOS
             return ESTORE_TYPE.eStoreType_IOS;
         #else
-            return ESTORE_TYPE.ETC;
+            return ESTORE_TYPE.eStoreType_Invalid;
         #endif
     }
 
@@ -282,7 +282,7 @@ public class AgeOfSolitaireClient : BaseWebClient
         packet.cExtraInfo.bIsNoBanner = SingletonMonoBehaviour<GameManager>.Instance._playData._isNoBanner;
         packet.cExtraInfo.bIsRating = SingletonMonoBehaviour<GameManager>.Instance._playData._isRating;
         packet.cExtraInfo.bIsScoreMessagePopup = SingletonMonoBehaviour<GameManager>.Instance._playData._isScoreMessagePopup;
-        packet.cExtraInfo.eGameKind = SingletonMonoBehaviour<GameManager>.Instance._playData._preGameKind == GAME_KIND.SOLITAIRE ? ECARD_DECK_TYPE.SOLITAIRE : ECARD_DECK_TYPE.FREECELL;
+        packet.cExtraInfo.eGameKind = SingletonMonoBehaviour<GameManager>.Instance._playData._preGameKind == GAME_KIND.ONE ? ECARD_DECK_TYPE.eCardDeck_One : ECARD_DECK_TYPE.eCardDeck_Three;
         packet.cExtraInfo.bIsSoundBGM = SingletonMonoBehaviour<GameManager>.Instance.isBgm;
         packet.cExtraInfo.bIsSoundETF = SingletonMonoBehaviour<GameManager>.Instance.isEffect;
         packet.cExtraInfo.i32Language = FastEnumConvert.ToInt32<LANGUAGE>(SingletonMonoBehaviour<MessageManager>.Instance._language);
@@ -328,7 +328,7 @@ public class AgeOfSolitaireClient : BaseWebClient
         packet.cExtraInfo.bIsNoBanner = SingletonMonoBehaviour<GameManager>.Instance._playData._isNoBanner;
         packet.cExtraInfo.bIsRating = SingletonMonoBehaviour<GameManager>.Instance._playData._isRating;
         packet.cExtraInfo.bIsScoreMessagePopup = SingletonMonoBehaviour<GameManager>.Instance._playData._isScoreMessagePopup;
-        packet.cExtraInfo.eGameKind = SingletonMonoBehaviour<GameManager>.Instance._playData._preGameKind == GAME_KIND.SOLITAIRE ? ECARD_DECK_TYPE.SOLITAIRE : ECARD_DECK_TYPE.FREECELL;
+        packet.cExtraInfo.eGameKind = SingletonMonoBehaviour<GameManager>.Instance._playData._preGameKind == GAME_KIND.ONE ? ECARD_DECK_TYPE.eCardDeck_One : ECARD_DECK_TYPE.eCardDeck_Three;
         packet.cExtraInfo.bIsSoundBGM = SingletonMonoBehaviour<GameManager>.Instance.isBgm;
         packet.cExtraInfo.bIsSoundETF = SingletonMonoBehaviour<GameManager>.Instance.isEffect;
         packet.cExtraInfo.i32Language = FastEnumConvert.ToInt32<LANGUAGE>(SingletonMonoBehaviour<MessageManager>.Instance._language);
@@ -536,7 +536,7 @@ public class AgeOfSolitaireClient : BaseWebClient
         packet.cExtraInfo.bIsNoBanner = SingletonMonoBehaviour<GameManager>.Instance._playData._isNoBanner;
         packet.cExtraInfo.bIsRating = SingletonMonoBehaviour<GameManager>.Instance._playData._isRating;
         packet.cExtraInfo.bIsScoreMessagePopup = SingletonMonoBehaviour<GameManager>.Instance._playData._isScoreMessagePopup;
-        packet.cExtraInfo.eGameKind = SingletonMonoBehaviour<GameManager>.Instance._playData._preGameKind == GAME_KIND.SOLITAIRE ? ECARD_DECK_TYPE.SOLITAIRE : ECARD_DECK_TYPE.FREECELL;
+        packet.cExtraInfo.eGameKind = SingletonMonoBehaviour<GameManager>.Instance._playData._preGameKind == GAME_KIND.ONE ? ECARD_DECK_TYPE.eCardDeck_One : ECARD_DECK_TYPE.eCardDeck_Three;
         packet.cExtraInfo.bIsSoundBGM = SingletonMonoBehaviour<GameManager>.Instance.isBgm;
         packet.cExtraInfo.bIsSoundETF = SingletonMonoBehaviour<GameManager>.Instance.isEffect;
         packet.cExtraInfo.i32Language = FastEnumConvert.ToInt32<LANGUAGE>(SingletonMonoBehaviour<MessageManager>.Instance._language);

@@ -208,8 +208,8 @@ public class CCard : CObject
     }
 
     /// <summary>
-    /// Updates this card and, recursively, every card stacked on it; the manager's lists are moved
-    /// before the fields change, since they are looked up by the old position.
+    /// Updates this card and, recursively, every card stacked on it; with moveList (always for the
+    /// stacked cards) the manager's lists are moved first, since they are looked up by the old position.
     /// </summary>
     public void SetStatus(CARD_STATUS status, CARD_POSITION position, CARD_LINE cardLine, bool moveList = false)
     {

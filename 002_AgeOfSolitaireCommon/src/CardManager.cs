@@ -2058,7 +2058,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
                 }
             }
                 break;
-            // D to J are the seven tableau bases; the card returns to the base it left.
+            // BOT_1 to BOT_7 are the seven tableau bases; the card returns to the base it left.
             case (int)INDEX_KIND.BOT_1:
             {
                 ++_canUndoCount;
@@ -2101,7 +2101,7 @@ public class CardManager : SingletonMonoBehaviour<CardManager>
                 _undoCard.UndoCard(UNDO_KIND.BOTTOM, info, null, _botBase[6]);
             }
             break;
-            // RESULTD to RESULTG are the four foundation bases.
+            // RESULT_1 to RESULT_4 are the four foundation bases.
             case (int)INDEX_KIND.RESULT_1:
             {
                 ++_canUndoCount;

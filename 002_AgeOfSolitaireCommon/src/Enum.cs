@@ -34,7 +34,6 @@ public enum AGE_KIND
     ICE_AGE,
     USA_AGE,
     CHINA_AGE
-    , COPPER = STONE_AGE // alias used by UIDailyMission (default label colour)
 }
 public enum APPSFLYER_EVENT
 {
@@ -265,7 +264,6 @@ public enum GAME_KIND
 {
     ONE,
     THREE,
-    SOLITAIRE = ONE, // alias used by AgeOfSolitaireClient
 }
 public enum GAME_RESULT_STATUS
 {

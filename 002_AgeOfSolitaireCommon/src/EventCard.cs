@@ -9,9 +9,6 @@ using UnityEngine;
 /// </summary>
 public class EventCard : CObject
 {
-	// Own card state; COVER (face down, not yet matched) is what EventCardManager's hints look for.
-	public enum CARD_STATUS { BACK, FRONT, COVER = BACK }
-
 	public UISprite _front;
 
 	public UISprite _back;

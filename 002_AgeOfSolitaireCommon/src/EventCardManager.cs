@@ -1066,7 +1066,7 @@ public class EventCardManager : SingletonMonoBehaviour<EventCardManager>
 
         for (int i = 0; i < _eventCardList.Count; i++)
         {
-            if (EventCard.CARD_STATUS.COVER == _eventCardList[i]._status)
+            if (CARD_STATUS.BACK == _eventCardList[i]._status)
                 _hintList.Add(_eventCardList[i]);
         }
 
@@ -1159,7 +1159,7 @@ public class EventCardManager : SingletonMonoBehaviour<EventCardManager>
 
         for (int i = 0; i < _eventCardList.Count; i++)
         {
-            if (EventCard.CARD_STATUS.COVER == _eventCardList[i]._status)
+            if (CARD_STATUS.BACK == _eventCardList[i]._status)
                 _hintList.Add(_eventCardList[i]);
         }
 

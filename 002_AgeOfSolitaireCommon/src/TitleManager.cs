@@ -192,7 +192,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 			// existing user; each path ends at LoginServer or back at the start buttons.
 			NetworkManager.Instance.CheckUserType(FacebookManager.Instance._userId,(EUSER_TYPE userType, CCheckUserTypeNotify result)=> {
 				switch (userType) {
-					case EUSER_TYPE.FAIL://error
+					case EUSER_TYPE.eUserType_Invalid://error
 
 						MessagePopupManager.Instance.PopupMessage(
 						MessageManager.Instance.GetMessage(44),
@@ -211,7 +211,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager> {
 						null
 					);
 						break;
-					case EUSER_TYPE.GUEST://마이그레이션 가입
+					case EUSER_TYPE.eUserType_New://마이그레이션 가입
 
 						Migration();
 						break;

@@ -98,7 +98,7 @@ public class UIDailyMission : SingletonMonoBehaviour<UIDailyMission>
 		string color = "7A6161";
 		switch(SingletonMonoBehaviour<GameManager>.Instance._playData._selectedAgeKind)
 		{
-			case AGE_KIND.COPPER:
+			case AGE_KIND.STONE_AGE:
 				color = "7A6161";
 			break;
 
