@@ -215,10 +215,21 @@ public class SettingsTests
 	[Fact]
 	public void PrivacyConsentIsSavedAndThePolicyLinksOpen()
 	{
-		System.Environment.SetEnvironmentVariable("AOS_COUNTRY", "DE");
+		System.Environment.SetEnvironmentVariable("AOS_COUNTRY", "FR");
 		try
 		{
-			string data = GameRun.ToLobby();
+			string data = GameRun.Start();
+			var gdpr = UIGdpr.Instance;
+			Assert.True(gdpr._popup.activeSelf);    // a new EU profile is asked at the lobby's start
+			GameRun.Tap(gdpr._confirmClick, "OnClick");
+			Assert.True(gdpr._popup.activeSelf);    // confirm does nothing before the tick
+			GameRun.Tap(gdpr, "OnClickAccept", "0");
+			GameRun.Tap(gdpr, "OnClickLink", "0");
+			Assert.Equal("http://studio.example/privacy-policy/", Application.OpenedUrls[0]);
+			GameRun.Tap(gdpr._confirmClick, "OnClick");
+			Assert.False(gdpr._popup.activeSelf);
+			GameRun.TakeDailyReward();
+
 			GameRun.Tap(UIConfig.Instance, "Open", "0");
 			Assert.True(UIConfig.Instance._dataPrivacyPolicy.activeSelf);    // an EU country shows the policy row
 			GameRun.Tap(UIConfig.Instance, "ClickDataPrivacyPolicy", "0");
@@ -226,22 +237,19 @@ public class SettingsTests
 			Assert.True(privacy._popup.activeSelf);
 			GameRun.Tap(privacy, "ClickStickyPolicy", "0");
 			GameRun.Tap(privacy._popup.transform.Find("UnityDataPrivacy"), "OnClickPrivacy", "0");
-			Assert.Equal(new[] { "http://caltetec.kr/privacy-policy/", "http://127.0.0.1/privacy" }, Application.OpenedUrls);
+			Assert.Equal("http://caltetec.kr/privacy-policy/", Application.OpenedUrls[1]);
+			Assert.Equal(3, Application.OpenedUrls.Count);    // and the fetched privacy URL
 			GameRun.Tap(privacy, "OnClickClose", "0");
 			Assert.False(privacy._popup.activeSelf);
 			Assert.True(UIConfig.Instance._popup.activeSelf);
-
-			var gdpr = UIGdpr.Instance;
-			gdpr.Open();    // nothing in the game opens it: see the report
-			GameRun.Tap(gdpr, "OnClickAccept", "0");
-			Assert.True(gdpr._confirmClick.gameObject.activeSelf);
-			GameRun.Tap(gdpr, "OnClickLink", "0");
-			Assert.Equal("http://studio.example/privacy-policy/", Application.OpenedUrls[2]);
-			GameRun.Tap(gdpr, "OnClickConfirm", "0");
-			Assert.False(gdpr._popup.activeSelf);
 			GameRun.NoExceptions();
+
 			GameRun.Start(data);
-			Assert.True(GameRun.Play._isConfirmPolicy);
+			Assert.False(UIGdpr.Instance._popup.activeSelf);    // confirmed once, not asked again
+			System.Environment.SetEnvironmentVariable("AOS_COUNTRY", "KR");
+			GameRun.Start();
+			Assert.False(UIGdpr.Instance._popup.activeSelf);    // outside the EU it is not asked
+			GameRun.NoExceptions();
 		}
 		finally { System.Environment.SetEnvironmentVariable("AOS_COUNTRY", null); }
 	}

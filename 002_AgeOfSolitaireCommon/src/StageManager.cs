@@ -187,6 +187,8 @@ public class StageManager : SingletonMonoBehaviour< StageManager >
         // This runs on both branches so the free-coin button state is set up after a load as well
         // as after a fresh start.
         CheckFreeCoinCharge();
+        if (SingletonMonoBehaviour<GameManager>.Instance.IsOpenGdpr() && !SingletonMonoBehaviour<GameManager>.Instance._playData._isConfirmPolicy)
+            SingletonMonoBehaviour<UIGdpr>.Instance.Open();
     }
 
     public void SetGameGiveUp(bool value = false)

@@ -143,7 +143,8 @@ public static class Scenes
 		foreach (var f in new[] { "_inTr", "_inSpr", "_inNumberSpr", "_outTr", "_outSpr", "_outNumberSpr" }) Arr(result, f, 12);
 		Arr(Add<FontChangeManager>("FontChangeManager"), "_fontChangeObjects", 1);
 		DataSelect();
-		Sub<UIButtonClick>(Add<UIGdpr>("UIGdpr"), "_confirmClick");
+		var gdpr = Add<UIGdpr>("UIGdpr");
+		Button(Sub<UIButtonClick>(gdpr, "_confirmClick").transform, null, gdpr, "OnClickConfirm");
 		Add<UIRewardItemPopup>("UIRewardItemPopup").transform.Find("popup").gameObject.SetActive(false);
 		Add<LayerManager>("LayerManager");
 		Add<FeedBackUI>("FeedBackUI");
