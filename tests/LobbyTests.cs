@@ -176,6 +176,27 @@ public class LobbyTests
 		Restart(data);
 		Assert.Equal((AGE_KIND.MIDDLE_AGE, -1), (GameRun.Play._ageKind, GameRun.Play._ageLevel));
 		GameRun.NoExceptions();
+
+		play = GameRun.Play;    // the last age's last building (39000), 1000 short
+		play.SetAge(AGE_KIND.CHINA_AGE);
+		play.SetSelectedAge(AGE_KIND.CHINA_AGE);
+		play.SetAgeLevel(8);
+		play.SetAgeLevelAddedPoint(38000);
+		Restart(data);
+		FreePoints();
+		TapBuilding();
+		Assert.True(Gm._isLastAgeCookingTowerBanner);    // no next age: "You have completed every age!"
+		GameRun.Tap(IngameUIController.Instance, "ClickEalryAgeCompleteOk", "");
+		GameRun.Frames(400);
+		Assert.Equal(AGE_KIND.CHINA_AGE, GameRun.Play._ageKind);
+		GameRun.Tap(UIVillage.Instance, "ClickRightArrow", "");    // past the last age: the ad tile
+		GameRun.Frames(100);
+		var tile = UIVillage.Instance._selectedAge;
+		Assert.True(tile._isAdsObj && tile._cookingTower.activeSelf && !tile._object.activeSelf);
+		Assert.Equal(MessageManager.Instance.GetMessage(151), tile._cookingTowerContent.text);
+		GameRun.Tap(tile, "ClickCookingTower", "");
+		Assert.Equal("http://dl.download-link.example/app", Application.OpenedUrls.Last());
+		GameRun.NoExceptions();
 	}
 
 	[Fact]
