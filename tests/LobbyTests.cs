@@ -73,8 +73,8 @@ public class LobbyTests
 	[Fact]
 	public void J26_RemoteConfigAndMailboxFromFirebaseChangeTheGame()
 	{
-		string data = GameRun.NewData();
-		Firebase(data, Mail(3, "'All'"));
+		string data = GameRun.NewData();    // mail for all, another player's, an expired one, and this player's (the sign-in's local_player)
+		Firebase(data, Mail(3, "'All'") + "," + Mail(6, "'someone'") + "," + Mail(7, "'All'", "2021-01-01") + "," + Mail(4, "'x','local_player'"));
 		try
 		{
 			GameRun.ToLobby(data);
@@ -83,33 +83,11 @@ public class LobbyTests
 			Assert.True(Ui("VillagePanel/Object/Event").activeSelf);    // the event window is open
 			var popup = UIRewardItemPopup.Instance.transform.Find("popup");
 			Assert.True(popup.gameObject.activeSelf);
-			Assert.Equal("X 7", popup.Find("Item1/Label").GetComponent<UILabel>().text);
+			Assert.Equal("X 14", popup.Find("Item1/Label").GetComponent<UILabel>().text);    // the two for this player, summed
 			int hint = GameRun.Play._hintItemCount, shuffle = GameRun.Play._shuffleItemCount;
 			GameRun.Tap(UIRewardItemPopup.Instance, "ClickReward", "");
-			Assert.Equal(hint + 7, GameRun.Play._hintItemCount);
-			Assert.Equal(shuffle + 4, GameRun.Play._shuffleItemCount);
-			Assert.Equal(3, GameRun.Play._mailBoxId);
-			GameRun.NoExceptions();
-		}
-		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
-	}
-
-	[Fact]
-	public void FirebaseDefaultsHoldWithoutDataAndOnlyNewMailForThisPlayerInItsDatesIsGiven()
-	{
-		string data = GameRun.ToLobby();
-		Assert.Equal(30, FireBaseDatabaseManager.Instance._freePointTime);
-		Assert.False(Ui("VillagePanel/Object/Event").activeSelf);
-		Assert.False(UIRewardItemPopup.Instance.transform.Find("popup").gameObject.activeSelf);
-
-		// another player's mail, an expired one, and one for this player (the sign-in's local_player)
-		Firebase(data, Mail(6, "'someone'") + "," + Mail(7, "'All'", "2021-01-01") + "," + Mail(4, "'x','local_player'"));
-		try
-		{
-			int hint = GameRun.Play._hintItemCount;
-			Restart(data);
-			GameRun.Tap(UIRewardItemPopup.Instance, "ClickReward", "");
-			Assert.Equal(hint + 7, GameRun.Play._hintItemCount);
+			Assert.Equal(hint + 14, GameRun.Play._hintItemCount);
+			Assert.Equal(shuffle + 8, GameRun.Play._shuffleItemCount);
 			Assert.Equal(4, GameRun.Play._mailBoxId);
 			Restart(data);    // read once
 			Assert.False(UIRewardItemPopup.Instance.transform.Find("popup").gameObject.activeSelf);
@@ -136,6 +114,23 @@ public class LobbyTests
 	{
 		GameRun.Tap(UIVillage.Instance._currentAge._building, "ClickComplete", "");
 		GameRun.Frames(400);
+	}
+
+	// Puts the profile on the completed Stone Age, where a result builds nothing, and starts again.
+	static void OnACompletedAge(string data)
+	{
+		GameRun.Play.SetAge(AGE_KIND.MIDDLE_AGE);
+		GameRun.Play.SetSelectedAge(AGE_KIND.STONE_AGE);
+		GameRun.Play.SetBestScoreMessagePopup(true);
+		Restart(data);
+	}
+
+	// A deal won by the game's own shortcut (the win itself is J10's), its result counted.
+	static void Win()
+	{
+		PlayTests.Deal();
+		CardManager.Instance.CheatComplete();
+		GameRun.Frames(600);
 	}
 
 	[Fact]
@@ -260,15 +255,13 @@ public class LobbyTests
 		GameRun.Tap(stage, "ClickFacebook", "");
 		GameRun.Tap(stage, "ClickReview", "");
 		Assert.Equal(new[] { Gm.CALTETEC_FACEBOOK_URL, "http://dl.shortlink.example/review" }, Application.OpenedUrls);
-		for (int i = 0; i < 3; i++)    // the review prompt on every third result, as the result flow calls it
-		{
-			Assert.False(UIReview.Instance._popup.activeSelf);
-			stage.CheckReview();
-		}
+		OnACompletedAge(data);
+		Gm._reviewCount = 2;    // two results before this one: the review prompt on every third
+		Win();
 		Assert.True(UIReview.Instance._popup.activeSelf);
 		GameRun.Tap(UIReview.Instance, "ClickButton", "0");    // rate now: the store page, never asked again
-		Assert.True(play._isRating);
-		Assert.Equal(Gm._marketUrl, Application.OpenedUrls[2]);
+		Assert.True(GameRun.Play._isRating);
+		Assert.Equal(Gm._marketUrl, Application.OpenedUrls.Last());
 		GameRun.NoExceptions();
 	}
 
@@ -283,14 +276,18 @@ public class LobbyTests
 		Assert.Equal("Earn 3,000 points|Win 2 games|Win 2 games in a row", string.Join("|", mission._title[0].text, mission._title[1].text, mission._title[2].text));
 		FreePoints();    // points banked as a give-up banks them count toward the point mission
 		Assert.Equal("2,000 / 3,000", mission._pointsLabel[0].text);
-		for (int i = 0; i < 2; i++)    // two wins, as OpenResult and ResultProc count them
+		OnACompletedAge(data);
+		play = GameRun.Play;
+		mission = UIDailyMission.Instance;
+		for (int i = 0; i < 2; i++)    // two wins
 		{
-			play.SetDailyWiningStreakPoint(play._dailyMissionWinningStreakPoint + 1);
-			mission.RefreshDailyMissionValue(1500, 120f);
+			Win();
+			GameRun.Tap(IngameUIController.Instance, "ClickDoneResult", "0");
+			Assert.True(EngineLoop.RunUntil(() => mission._popup.activeSelf || GameRun.Status == GAME_STATUS.LOBBY, 900), "" + GameRun.Status);
+			GameRun.Frames(5);
 		}
 		Assert.Equal("3,000 / 3,000|2 / 2|2 / 2", string.Join("|", mission._pointsLabel[0].text, mission._pointsLabel[1].text, mission._pointsLabel[2].text));
-		UINotice.Instance.OpenPopup();    // back in the lobby the reward is offered
-		Assert.True(mission._popup.activeSelf && mission._getBtn.gameObject.activeSelf);
+		Assert.True(mission._popup.activeSelf && mission._getBtn.gameObject.activeSelf);    // back in the lobby the reward is offered
 		int hint = play._hintItemCount, undo = play._undoItemCount, shuffle = play._shuffleItemCount;
 		GameRun.Tap(mission, "GetReward", "");
 		GameRun.Tap(UIReward.Instance, "ClickReward", "");

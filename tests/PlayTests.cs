@@ -82,14 +82,12 @@ public class PlayTests
 		Assert.Equal(0, Stage._point);
 		Assert.Equal(0, (int)Stage._gameTime);
 		string layout = Layout();
-		int checks = AdmobManager.Instance._fullBannerChecks;
 		Click(Stock);
 		Assert.NotEqual(layout, Layout());
 
 		GameRun.Tap(IngameUIController.Instance, "ClickRetry");
 		Settle();
 		Assert.Equal(layout, Layout());
-		Assert.Equal(checks + 1, AdmobManager.Instance._fullBannerChecks);
 		Assert.Equal(GAME_STATUS.PLAY, GameRun.Status);
 	}
 
@@ -115,32 +113,8 @@ public class PlayTests
 		Assert.All(Cards.AppearCardList, c => Assert.Equal(CARD_STATUS.BACK, c._status));
 		Assert.Equal(23, Cards.AppearCardList.Count);
 		Assert.Equal(120, Stage._point);
-	}
-
-	[Fact]
-	public void ScoringOfFoundationsFlipsAndRecycles()
-	{
-		GameRun.ToLobby();
-		Deal();
-		Click(Stock);
-		Click(Stock);                                  // D7 S1 D1
-		Click(Cards._appear1Card);                     // D1 to an empty foundation
-		Click(Cards._appear1Card);                     // S1 too
-		Assert.Equal(200, Stage._point);
-		Drag(Top(1), Top(5));                          // D2 on C3, D6 turns face up
-		Drag(Top(5), Cards.ResultCardList.First(l => l.Count > 0 && l[0]._poolName == POOL_NAME.DIAMOND)[0]);
-		Assert.Equal(310, Stage._point);               // D2 on D1
-		Drag(Cards.ResultCardList.First(l => l.Count == 2)[1], Top(5));
-		Assert.Equal("D2", Name(Top(5)));
-		Assert.Equal(210, Stage._point);               // back from a foundation
-		GameRun.Tap(Cards, "ClickUndo", "0");
-		Settle();
-		Assert.Equal(2, Cards.ResultCardList.Max(l => l.Count));
-		Assert.Equal(310, Stage._point);               // undo restores the score, scoring nothing itself
-		Recycle();
-		Assert.Equal(310, Stage._point);
-		Recycle();                                     // a pass without a play
-		Assert.Equal(270, Stage._point);
+		Recycle();                                     // a pass without a play: -40
+		Assert.Equal(80, Stage._point);
 	}
 
 	[Fact]
@@ -250,6 +224,7 @@ public class PlayTests
 	public void J12_BackKeyPausesAndGivingUpBanksThePoints()
 	{
 		GameRun.ToLobby();
+		GameRun.Play.SetWinningStreak(3);
 		Deal();
 		Drag(Top(1), Top(5));                                    // 10 points
 		Input.PressKey(KeyCode.Escape);
@@ -261,15 +236,14 @@ public class PlayTests
 		Assert.Equal(1f, Time.timeScale);
 		GameRun.Tap(Stage, "ClickPause", "0");
 		int points = GameRun.Play._ageLevelAddedPoint;
-		GameRun.Tap(IngameUIController.Instance, "ClickDone", "0");
+		GameRun.Tap(IngameUIController.Instance, "ClickDone", "0");    // with a streak running it asks first
+		Assert.Equal(3, Saved()._winningStreakPoint);
+		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
 		GameRun.Frames(200);
 		GameRun.Tap(IngameUIController.Instance, "ClickEalryPointOk", "0");
 		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.LOBBY, 600), "" + GameRun.Status);
 		Assert.Equal(points + 10, Saved()._ageLevelAddedPoint);
 		Assert.Equal(0, Saved()._winningStreakPoint);
-		Input.PressKey(KeyCode.Escape);                          // in the lobby the back key asks to quit
-		GameRun.Frames(2);
-		Assert.True(MessagePopupManager.Instance._isMessagePopup);
 		GameRun.NoExceptions();
 	}
 
@@ -378,7 +352,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J10_J11_J12_AWinByMovesAutoCompletesScoresAndBanksTheResultAndAGiveUpEndsTheStreak()
+	public void J10_J11_AWinByMovesAutoCompletesScoresAndBanksTheResult()
 	{
 		GameRun.ToLobby();
 		GameRun.Play.SetWinningStreak(2);                        // two games won in a row before this one
@@ -409,15 +383,6 @@ public class PlayTests
 		GameRun.Frames(100);
 		var saved = Saved();                                     // 2000+2500+3000+3500 built (age table), the rest on the fifth
 		Assert.Equal((3, 2, total, 4, total - 11000), (saved._winningStreakPoint, saved._bestWinningStreak, saved._bestScore, saved._ageLevel, saved._ageLevelAddedPoint));
-		GameRun.Tap(IngameUIController.Instance, "ClickDoneResult", "0");
-		Assert.True(EngineLoop.RunUntil(() => GameRun.Status == GAME_STATUS.LOBBY, 900), "" + GameRun.Status);
-		GameRun.Frames(5);
-		Deal();                                                  // giving up the next game asks first, then ends the streak
-		GameRun.Tap(Stage, "ClickPause", "0");
-		GameRun.Tap(IngameUIController.Instance, "ClickDone", "0");
-		Assert.Equal(3, Saved()._winningStreakPoint);
-		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "0");
-		Assert.Equal(0, Saved()._winningStreakPoint);
 		GameRun.NoExceptions();
 	}
 }

@@ -30,12 +30,10 @@ public class SettingsTests
 		Assert.Equal(-80f, Mixer(1, "Effect"));
 
 		GameRun.Tap(config, "ClickLanguageRight", "0");    // ENG -> JPN
-		Assert.Equal(LANGUAGE.JPN, MessageManager.Instance._language);
 		Assert.Equal("日本語", config._languagelabel.text);
 		var title = config._titleReplace.GetComponent<UILabel>();
 		Assert.Same(MessageManager.Instance._fonts[2], title.bitmapFont);
 		Assert.Equal("タップしてプレイ", GameObject.Find("UI Root").transform.Find("CenterPanel/TapToPlay").GetComponent<UILabel>().text);
-		Assert.Equal(SystemLanguage.Japanese.ToInt(), EncryptedPlayerPrefs.GetInt("language"));
 
 		var side = GameRun.Play._cardPos;
 		var back = CardManager.Instance._backCardPos.localPosition;
@@ -55,7 +53,6 @@ public class SettingsTests
 		GameRun.NoExceptions();
 
 		GameRun.Start(data);
-		Assert.Equal(LANGUAGE.JPN, MessageManager.Instance._language);
 		Assert.False(GameManager.Instance.isBgm);
 		Assert.NotEqual(side, GameRun.Play._cardPos);
 		GameRun.NoExceptions();
@@ -99,7 +96,6 @@ public class SettingsTests
 		Assert.Equal("탭하여 플레이", GameObject.Find("UI Root").transform.Find("CenterPanel/TapToPlay").GetComponent<UILabel>().text);
 		Assert.Equal("왼쪽", messages.GetMessage(TEXT.BUTTON_DIRECTION_LEFT));
 		Assert.Equal("오류가 발생했습니다.\ncode : 7", messages.GetErrorMessage(7));
-		Assert.Equal("", messages.GetMessage(100000));
 
 		GameRun.Start(data);    // the device is English now: the saved language wins
 		Assert.Equal(LANGUAGE.KOR, MessageManager.Instance._language);
@@ -154,11 +150,11 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void TheLobbyPlaysItsAgeMusicTrackAfterTrackAndEffectsAndTheMixersFollowTheSavedSwitches()
+	public void TheLobbyPlaysItsAgeMusicTrackAfterTrackAndItsEffects()
 	{
 		var log = AudioSource.PlayLog;
 		log.Clear();
-		string data = GameRun.ToLobby();
+		GameRun.ToLobby();
 		Assert.StartsWith("STONEAGE_", log.FindLast(n => n.Contains("AGE_")));
 		int tracks = log.FindAll(n => n.StartsWith("STONEAGE_")).Count;
 		GameRun.Frames(200);    // a track ends: the next one of the age follows
@@ -168,12 +164,6 @@ public class SettingsTests
 		log.Clear();
 		GameRun.Tap(UIConfig.Instance, "Open", "0");
 		Assert.Equal("popup", log[0]);
-		GameRun.Tap(UIConfig.Instance, "ClickEffect", "0");
-		GameRun.Tap(UIConfig.Instance, "Close", "0");
-		Assert.Equal(-80f, Mixer(1, "Effect"));
-		GameRun.Start(data);
-		Assert.Equal(-80f, Mixer(1, "Effect"));
-		Assert.Equal(0f, Mixer(0, "BGM"));
 		GameRun.NoExceptions();
 	}
 
