@@ -327,6 +327,21 @@ public class PlayTests
 		GameRun.Tap(IngameUIController.Instance, "ClickResume", "0");
 		Drag(Top(1), Top(5));
 		Assert.Equal("D2", Name(Top(5)));
+		GameRun.Tap(IngameUIController.Instance, "ClickRetry");  // the second deal
+		Settle();
+		string layout = Layout();
+		Click(Stock);
+		string drawn = Layout();
+		GameRun.Tap(IngameUIController.Instance, "ClickRetry");  // the third: an interstitial shows and the deal waits for it
+		Assert.True(AdsManager.Instance._adColonyFullBannerShow);
+		Assert.Equal(drawn, Layout());
+		Assert.True(EngineLoop.RunUntil(() => Cards._isCardShuffle, 300));  // it closes, the deal goes on
+		Settle();
+		Assert.Equal(layout, Layout());
+		GameRun.Play.SetNoBanner(true);                          // a no-ads profile gets none
+		shown = AdsManager.Instance._fullBannerRequests;
+		for (int i = 0; i < 3; i++) { GameRun.Tap(IngameUIController.Instance, "ClickRetry"); Settle(); }
+		Assert.Equal(shown, AdsManager.Instance._fullBannerRequests);
 	}
 
 	/// <summary>Moves found by a solver for seed 1's draw-three deal (Deck/ThreeCard/44.txt, its first): a number draws that many times (turning the waste over when the

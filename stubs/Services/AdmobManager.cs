@@ -1,4 +1,5 @@
-// Stand-in for the game's AdMob wrapper (AdmobManager): the banner is only a flag, no interstitial is ever due.
+// Stand-in for the game's AdMob wrapper (AdmobManager): the banner is only a flag. The game's pacing of interstitials is
+// kept here (CheckFullBanner); the ad itself is AdsManager's.
 using UnityEngine;
 
 public class AdmobManager : SingletonMonoBehaviour<AdmobManager>
@@ -16,9 +17,19 @@ public class AdmobManager : SingletonMonoBehaviour<AdmobManager>
 		Debug.Log("[Admob] banner " + (value ? "shown" : "hidden"));
 	}
 
+	// Every _fullBannerCheckCount-th deal or retry is due; never for a no-ads profile; a deal right after the ad of a
+	// mode change (_preAdsShow) counts as one just after an ad.
 	public bool CheckFullBanner()
 	{
-		++_fullBannerChecks;
-		return false;
+		if (_preAdsShow)
+		{
+			_preAdsShow = false;
+			_fullBannerChecks = 0;
+			return false;
+		}
+		if (SingletonMonoBehaviour<GameManager>.Instance._playData._isNoBanner || ++_fullBannerChecks < SingletonMonoBehaviour<FireBaseDatabaseManager>.Instance._fullBannerCheckCount)
+			return false;
+		_fullBannerChecks = 0;
+		return true;
 	}
 }

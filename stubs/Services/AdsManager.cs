@@ -1,5 +1,5 @@
 // Stand-in for the game's rewarded/interstitial ad wrapper (AdsManager): a rewarded ad "plays" for a few frames and
-// reports watched; interstitials show nothing. Calls are logged and counted for tests.
+// reports watched; an interstitial shows for a few frames, then closes. Calls are logged and counted for tests.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -37,7 +37,16 @@ public class AdsManager : SingletonMonoBehaviour<AdsManager>
 	public bool ShowFullBanner(bool value = false)
 	{
 		++_fullBannerRequests;
-		Debug.Log("[Ads] interstitial requested, none shown");
-		return false;
+		Debug.Log("[Ads] interstitial shown");
+		_adColonyFullBannerShow = true;
+		StartCoroutine(CloseFullBanner());
+		return true;
+	}
+
+	IEnumerator CloseFullBanner()
+	{
+		yield return new WaitForSeconds(1f);
+		_adColonyFullBannerShow = false;
+		Debug.Log("[Ads] interstitial closed");
 	}
 }
