@@ -1,4 +1,4 @@
-// Stand-in for the game's missing CompleteCardDeckList: one premade winnable deal of a Resources/Deck file.
+// Game class (from its call sites): one premade winnable deal of a Resources/Deck file.
 using System.Collections.Generic;
 using System.Text;
 

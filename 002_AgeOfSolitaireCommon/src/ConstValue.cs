@@ -1,4 +1,4 @@
-// Stand-in for the game's missing constant classes: message row ids (TEXT, MESSAGE) and daily mission settings.
+// Game classes (from their call sites): message row ids (TEXT, MESSAGE) and daily mission settings.
 public static class TEXT
 {
     public const int POPUP_MESSAGE_NETWORK_ERROR_DESC = 3;

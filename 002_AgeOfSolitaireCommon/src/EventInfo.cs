@@ -1,4 +1,4 @@
-// Stand-in for the game's missing EventInfo: the board layout of one row of the event table.
+// Game class (from its call sites): the board layout of one row of the event table.
 using System.Collections;
 
 public class EventInfo

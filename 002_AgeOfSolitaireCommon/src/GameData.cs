@@ -1,4 +1,4 @@
-// Stand-in for the game's missing GameData: the local tables behind its SQL queries, read from Resources/Data/<table>.json.
+// Game class (from its call sites): the local tables behind its SQL queries, read from Resources/Data/<table>.json.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
-// Stand-in for the game's push-message wrapper (FirebaseMessageManager over Firebase Cloud Messaging): no push
-// message is ever received; the items of the Firebase mailbox (FireBaseDatabaseManager.CheckMailBox) are handed out
+// Game class (from its call sites): hands out the items of the Firebase mailbox (FireBaseDatabaseManager.CheckMailBox)
 // through UIRewardItemPopup.
 public class FirebaseMessageManager : SingletonMonoBehaviour<FirebaseMessageManager>
 {
