@@ -30,9 +30,7 @@ public class EventCardManager : SingletonMonoBehaviour<EventCardManager>
     public bool _canCardClick   { get; private set; }
     public int _setItemCount { get; private set; }
 
-    [NonSerialized]
     public Transform _center;
-    [NonSerialized]
     public Transform _flyingPos;   
 
     public GameObject _resultObj;

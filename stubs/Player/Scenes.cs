@@ -134,8 +134,6 @@ public static class Scenes
 		Sub<UIButtonClick>(ev, "_playBtn");
 		var eventCards = Add<EventCardManager>("EventCardManager");
 		Sub<UIButtonClick>(eventCards, "_adsOneMoreBtn");
-		Sub<Transform>(eventCards, "_center");    // [NonSerialized] and set by no code: the board's objects
-		Sub<Transform>(eventCards, "_flyingPos");
 		Add<UIBalloonBonus>("UIBalloonBonus");
 		Add<UIDoublePointChance>("UIDoublePointChance");
 		Sub<UIButtonClick>(Add<UINewGameCardChange>("UINewGameCardChange"), "_newGameAdBtn");
