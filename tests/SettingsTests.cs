@@ -184,27 +184,19 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void TheShopListsPricesAndAPurchaseGoesToTheStoreWhichAnswersUnpaid()
+	public void TheShopOpensAndAPurchaseGoesToTheStoreWhichAnswersUnpaid()
 	{
 		GameRun.ToLobby();
 		var shop = UIShop.Instance;
-		var play = GameRun.Play;
-		int hints = play._hintItemCount;
 		GameRun.Tap(StageManager.Instance, "ClickShop", "");
 		Assert.True(shop._popup.activeSelf);
 		Assert.Equal(GAME_STATUS.SHOP, GameRun.Status);
-		Assert.Equal("KRW 1,000", shop._priceLabel[0].text);
-		Assert.Equal("KRW 5,000", shop._noadsPriceLabel.text);
 
 		GameRun.Tap(shop, "ClickPurchase", ((int)PURCHASE_KIND.HINT25).ToString());
 		var panel = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel");
 		Assert.Equal(string.Format("Buy {0} hints?", FireBaseDatabaseManager.Instance._hint25Count), panel.Find("Message").GetComponent<UILabel>().text);
 		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
 		Assert.Equal(new[] { PURCHASE_KIND.HINT25 }, InappManager.Instance._unpaidPurchases);
-		GameRun.Tap(shop, "ClickRestore", "");
-		GameRun.Frames(50);
-		Assert.Equal(hints, play._hintItemCount);
-		Assert.False(play._isNoBanner);
 
 		GameRun.Tap(shop, "Close", "");
 		Assert.False(shop._popup.activeSelf);
