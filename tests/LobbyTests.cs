@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -62,7 +63,7 @@ public class LobbyTests
 		string file = System.IO.Path.Combine(data, "firebase.json");
 		System.IO.File.WriteAllText(file, ("{'Config':{'AOS':{'Version':'1.0.0','CookingTowerBannerCount':'3','FocusAdmobNewDelay':'0.5'," +
 			"'FullBannerCheckCount':'3','MarketUrl':'http://127.0.0.1/market/new','CookingTowerBanner':'1','CookingTowerUrl':'x'," +
-			"'BalloonDelay':'90','BalloonWait':'15','FreePointTime':'5','EventStart':'2020-01-01 00:00:00','EventEnd':'2099-01-01 00:00:00'}," +
+			"'BalloonDelay':'90','BalloonWait':'15','FreePointTime':'5','EventStart':'2020-01-13T00:00:00','EventEnd':'2099-01-13T00:00:00'}," +
 			"'COMMON':{'MailBoxCheck':'True'},'MailBox':[" + mails + "]}}").Replace('\'', '"'));
 		Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", file);
 	}
@@ -75,9 +76,13 @@ public class LobbyTests
 	{
 		string data = GameRun.NewData();
 		Firebase(data, Mail(3, "'All'"));
+		var culture = CultureInfo.CurrentCulture;
 		try
 		{
-			GameRun.ToLobby(data);
+			Program.Start(data);
+			Application.systemLanguage = SystemLanguage.German;      // a German device: the game takes its culture
+			Assert.True(EngineLoop.RunUntil(() => GameRun.SceneName == "Stage" && GameRun.Status != GAME_STATUS.PREPLAY, 3000));
+			GameRun.TakeDailyReward();
 			Assert.Equal(5, FireBaseDatabaseManager.Instance._freePointTime);
 			Assert.Equal("http://127.0.0.1/market/new", Gm._marketUrl);
 			Assert.True(Ui("VillagePanel/Object/Event").activeSelf);    // the event window is open
@@ -91,7 +96,7 @@ public class LobbyTests
 			Assert.Equal(3, GameRun.Play._mailBoxId);
 			GameRun.NoExceptions();
 		}
-		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); }
+		finally { Environment.SetEnvironmentVariable("AOS_FIREBASE_FILE", null); CultureInfo.CurrentCulture = culture; }
 	}
 
 	[Fact]

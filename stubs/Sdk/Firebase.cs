@@ -44,7 +44,7 @@ namespace Firebase.Database
 		public SnapshotTask GetValueAsync()
 		{
 			string file = Environment.GetEnvironmentVariable("AOS_FIREBASE_FILE");
-			JToken root = string.IsNullOrEmpty(file) || !File.Exists(file) ? null : JToken.Parse(File.ReadAllText(file));
+			JToken root = string.IsNullOrEmpty(file) || !File.Exists(file) ? null : JsonConvert.DeserializeObject<JToken>(File.ReadAllText(file), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
 			return new SnapshotTask(new DataSnapshot(root).Child(_path));
 		}
 	}
