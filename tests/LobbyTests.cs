@@ -81,6 +81,7 @@ public class LobbyTests
 		{
 			Program.Start(data);
 			Application.systemLanguage = SystemLanguage.German;      // a German device: the game takes its culture
+			UnityEngine.Random.InitState(7);
 			Assert.True(EngineLoop.RunUntil(() => GameRun.SceneName == "Stage" && GameRun.Status != GAME_STATUS.PREPLAY, 3000));
 			GameRun.TakeDailyReward();
 			Assert.Equal(5, FireBaseDatabaseManager.Instance._freePointTime);
