@@ -36,6 +36,10 @@ public class SettingsTests
 		Assert.Same(MessageManager.Instance._fonts[2], title.bitmapFont);
 		Assert.Equal("タップしてプレイ", GameObject.Find("UI Root").transform.Find("CenterPanel/TapToPlay").GetComponent<UILabel>().text);
 		Assert.Equal(SystemLanguage.Japanese.ToInt(), EncryptedPlayerPrefs.GetInt("language"));
+		Assert.Equal("設定", title.text);
+		GameRun.Tap(config, "ClickLanguageLeft", "0");     // JPN -> ENG: the label's own font and text again
+		Assert.Equal(("Settings", MessageManager.Instance._fonts[0]), (title.text, title.bitmapFont));
+		GameRun.Tap(config, "ClickLanguageRight", "0");
 
 		var side = GameRun.Play._cardPos;
 		var back = CardManager.Instance._backCardPos.localPosition;

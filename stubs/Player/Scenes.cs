@@ -70,6 +70,8 @@ public static class Scenes
 		for (int i = 1; i <= 3; i++) root.Find("TopInfoPanel/EventHeart/" + i + "/In");
 		root.Find("VillagePanel/Object/NoMoreHint/Label").gameObject.SetActive(false);    // shown by a hint that finds no move
 		Add<StartCheck>("TapToPlay", root.Find("CenterPanel")).gameObject.AddComponent<BoxCollider>();
+		root.Find("PausePanel/popup").gameObject.SetActive(false);    // the pause and early-point popups start hidden
+		root.Find("ResultPanel/earlyPopup").gameObject.SetActive(false);
 
 		Add<StageManager>("StageManager");
 		var cards = Add<CardManager>("CardManager");
@@ -94,7 +96,7 @@ public static class Scenes
 		Arr(age, "_clounds", 3);
 		foreach (var c in age._clounds) c._startPoint = new[] { new Vector3(-265f, 135f, 0f), new Vector3(265f, 135f, 0f) };
 		foreach (var f in new[] { "_comingSoonFont", "_comingSoonContentFont", "_lockFont", "_cookingTowerTitleFont", "_cookingTowerContentFont", "_cookingTowerTownLoadFont" })
-			Sub<FontChange>(age, f);
+			Sub<FontChange>(age, f)._label.bitmapFont = MessageManager.Instance._fonts[0];
 
 		var notice = Add<UINotice>("UINotice");
 		Button(Sub<UIButtonClick>(notice, "_click").transform, null, notice, "ClickLink");
@@ -114,10 +116,16 @@ public static class Scenes
 		Sub<UIButtonClick>(shop, "_noadsBtn");
 		Sub<UIButtonClick>(shop, "_onecardBtn");
 		var config = Add<UIConfig>("UIConfig");
-		foreach (var f in new[] { "_titleReplace", "_winningStreakPointReplace", "_facebookInfo", "_dataSyncReplace" })
-			Sub<ReplaceWordForLanguage>(config, f);
+		var texts = new[] { "_titleReplace", "_winningStreakPointReplace", "_facebookInfo", "_dataSyncReplace" };
+		int[] rows = { 39, 81, 163, 164 };    // their rows of the message table
+		for (int i = 0; i < texts.Length; i++)
+		{
+			var text = Sub<ReplaceWordForLanguage>(config, texts[i]);
+			text._index = rows[i];
+			text.GetComponent<UILabel>().bitmapFont = MessageManager.Instance._fonts[0];
+		}
 		Add<UIPlatform>("UIPlatform");
-		Arr(Add<UIDataSync>("UIDataSync"), "_fontChanges", 1);
+		Fonts(Add<UIDataSync>("UIDataSync"), "_fontChanges");
 		var privacy = Add<UIPopupDataPrivacy>("UIPopupDataPrivacy");
 		Add<UnityEngine.Analytics.UnityDataPrivacyCustom>("UnityDataPrivacy", privacy._popup.transform);
 		Add<UIHelp>("UIHelp");
@@ -139,7 +147,7 @@ public static class Scenes
 		Sub<UIButtonClick>(Add<UINewGameCardChange>("UINewGameCardChange"), "_newGameAdBtn");
 		var result = Add<ResultCard>("ResultCard");
 		foreach (var f in new[] { "_inTr", "_inSpr", "_inNumberSpr", "_outTr", "_outSpr", "_outNumberSpr" }) Arr(result, f, 12);
-		Arr(Add<FontChangeManager>("FontChangeManager"), "_fontChangeObjects", 1);
+		Fonts(Add<FontChangeManager>("FontChangeManager"), "_fontChangeObjects");
 		DataSelect();
 		Sub<UIButtonClick>(Add<UIGdpr>("UIGdpr"), "_confirmClick");
 		Add<UIRewardItemPopup>("UIRewardItemPopup").transform.Find("popup").gameObject.SetActive(false);
@@ -185,7 +193,14 @@ public static class Scenes
 
 	static void DataSelect()
 	{
-		Arr(Add<DataSelectManager>("DataSelectManager"), "_fontChangeObjects", 1);
+		Fonts(Add<DataSelectManager>("DataSelectManager"), "_fontChangeObjects");
+	}
+
+	// A list of labels that switch fonts with the language; their own font is the default one (MessageManager._fonts[0]).
+	static void Fonts(Component c, string field)
+	{
+		Arr(c, field, 1);
+		foreach (FontChange f in (FontChange[])c.GetType().GetField(field).GetValue(c)) f._label.bitmapFont = MessageManager.Instance._fonts[0];
 	}
 
 	// A foundation or tableau base: tag and collider the cards test, INDEX_KIND value and line.
