@@ -1,5 +1,6 @@
-// Stand-in for the game's server (HandlingMsg.aspx): answers the client's 16 protocol commands over HTTP on
-// 127.0.0.1, keeping one profile per user id in memory and, when a data file is given, in that JSON file.
+// Stand-in for the game's server (HandlingMsg.aspx): answers the commands the client sends (CheckUserType, Migration,
+// Login, Synchronization) over HTTP on 127.0.0.1, keeping one profile per user id in memory and, when a data file is
+// given, in that JSON file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,8 +28,6 @@ namespace AgeOfSolitaireServerStandIn
 
 		private readonly string _dataFile;
 		private HttpListener _listener;
-		// The requests that carry no user id (UpdateItem, EndGame, ...) apply to the user last identified.
-		private long _sessionPid;
 
 		public GameServer(string dataFile = null)
 		{
@@ -138,14 +137,12 @@ namespace AgeOfSolitaireServerStandIn
 
 		private Dictionary<string, object> Answer(string command, Dictionary<string, object> json)
 		{
-			CLoginNotify session = FindPid(_sessionPid);
 			Dictionary<string, object> reply;
 			switch (command)
 			{
 				case "CheckUserType":
 				{
 					CLoginNotify p = Find(Read<CCheckUserTypeRequest>(json, Json.Deserialize_CCheckUserTypeRequest).strUID);
-					if (p != null) _sessionPid = p.i64PID;
 					reply = Write(new CCheckUserTypeNotify { i64PID = p != null ? p.i64PID : 0,
 						eUserType = p != null ? EUSER_TYPE.eUserType_Existing : EUSER_TYPE.eUserType_New }, Json.Serialize_CCheckUserTypeNotify);
 				} break;
@@ -159,7 +156,6 @@ namespace AgeOfSolitaireServerStandIn
 					p.strNickName = req.strName;
 					Store(p, req.cExtraInfo, req.cAgeInfo, req.cItemInfo, req.cPlayInfo, req.strDailyRewardTime, req.strFreeCoinTime,
 						req.strShareCoinTime, req.cDailyMissionInfo, req.eventStageInfo);
-					_sessionPid = p.i64PID;
 					reply = Write(new CMigrationNotify { i64PID = p.i64PID }, Json.Serialize_CMigrationNotify);
 				} break;
 				case "Login":
@@ -167,7 +163,6 @@ namespace AgeOfSolitaireServerStandIn
 					var req = Read<CLoginRequest>(json, Json.Deserialize_CLoginRequest);
 					CLoginNotify p = Find(req.strUID);
 					if (p == null || p.i64PID != req.i64PID) { reply = Write(Fail(new CLoginNotify(), eErrorCode.eErrorCode_NotExistsUser), Json.Serialize_CLoginNotify); break; }
-					_sessionPid = p.i64PID;
 					reply = Write(p, Json.Serialize_CLoginNotify);
 				} break;
 				case "Synchronization":
@@ -177,76 +172,8 @@ namespace AgeOfSolitaireServerStandIn
 					if (p == null) { reply = Write(Fail(new NoneNotify(), eErrorCode.eErrorCode_NotExistsUser), Json.Serialize_NoneNotify); break; }
 					Store(p, req.cExtraInfo, req.cAgeInfo, req.cItemInfo, req.cPlayInfo, req.strDailyRewardTime, req.strFreeCoinTime,
 						req.strShareCoinTime, req.cDailyMissionInfo, req.eventStageInfo);
-					_sessionPid = p.i64PID;
 					reply = Write(new NoneNotify(), Json.Serialize_NoneNotify);
 				} break;
-				case "UpdateItem":
-				{
-					var req = Read<CUpdateItemRequest>(json, Json.Deserialize_CUpdateItemRequest);
-					if (session != null) Store(session, null, null, req.cItemInfo, null, null, null, null, null, null);
-					reply = Write(new CUpdateItemNotify { cItemInfo = req.cItemInfo }, Json.Serialize_CUpdateItemNotify);
-				} break;
-				case "UpdateAge":
-				{
-					var req = Read<CUpdateAgeRequest>(json, Json.Deserialize_CUpdateAgeRequest);
-					if (session != null) Store(session, null, req.cAgeInfo, null, null, null, null, null, null, null);
-					reply = Write(new CUpdateAgeNotify { cAgeInfo = req.cAgeInfo }, Json.Serialize_CUpdateAgeNotify);
-				} break;
-				case "UpdateExtra":
-				{
-					var req = Read<CUpdateExtraRequest>(json, Json.Deserialize_CUpdateExtraRequest);
-					if (session != null) Store(session, req.cExtraInfo, null, null, null, null, null, null, null, null);
-					reply = Write(new CUpdateExtraNotify { cExtraInfo = req.cExtraInfo }, Json.Serialize_CUpdateExtraNotify);
-				} break;
-				case "DailyMission":
-				{
-					var req = Read<DailyMissionRequest>(json, Json.Deserialize_DailyMissionRequest);
-					if (session != null) Store(session, null, null, null, null, null, null, null, req.cDailyMissionInfo, null);
-					reply = Write(new NoneNotify(), Json.Serialize_NoneNotify);
-				} break;
-				case "UpdateEventStage":
-				{
-					var req = Read<CUpdateEventStageRequest>(json, Json.Deserialize_CUpdateEventStageRequest);
-					if (session != null) Store(session, null, null, null, null, null, null, null, null, req.cEventStageInfo);
-					reply = Write(new CUpdateEventStageNotify { cEventStageInfo = req.cEventStageInfo }, Json.Serialize_CUpdateEventStageNotify);
-				} break;
-				case "EndGame":
-				{
-					var req = Read<CEndGameRequest>(json, Json.Deserialize_CEndGameRequest);
-					if (session != null) Store(session, null, req.cAgeInfo, null, req.cPlayInfo, null, null, null, req.cDailyMissionInfo, null);
-					reply = Write(new CEndGameNotify { cPlayInfo = req.cPlayInfo, cAgeInfo = req.cAgeInfo }, Json.Serialize_CEndGameNotify);
-				} break;
-				case "RecvReward":
-				{
-					// The reward's date becomes now, in the client's own date format.
-					var kind = Read<CRecvRewardRequest>(json, Json.Deserialize_CRecvRewardRequest).eRecvRewardType;
-					string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-					var notify = new CRecvRewardNotify();
-					if (session != null)
-					{
-						Store(session, null, null, null, null, kind == ERECVEREWARD_TYPE.eRecvReward_DailyReward ? now : null,
-							kind == ERECVEREWARD_TYPE.eRecvReward_FreeCoin ? now : null, kind == ERECVEREWARD_TYPE.eRecvReward_ShareCoin ? now : null, null, null);
-						notify.strDailyRewardDate = session.strDailyRewardDate;
-						notify.strFreeCoinTimeDate = session.strFreeCoinTimeDate;
-						notify.strShareCoinTimeDate = session.strShareCoinTimeDate;
-					}
-					reply = Write(notify, Json.Serialize_CRecvRewardNotify);
-				} break;
-				case "DailyMissionLoad":
-					reply = Write(new DailyMissionNotify { cDailyMissionInfo = session != null ? session.cDailyMissionInfo : null }, Json.Serialize_DailyMissionNotify);
-					break;
-				case "OffsetItem":
-					reply = Write(new COffsetItemNotify { dicOffsetItem = new Dictionary<EITEM_TYPE, int>() }, Json.Serialize_COffsetItemNotify);
-					break;
-				case "StartGame":
-					reply = Write(new CStartGameNotify(), Json.Serialize_CStartGameNotify);
-					break;
-				case "PublicInfo":
-					reply = Write(new CPublicInfoNotify(), Json.Serialize_CPublicInfoNotify);
-					break;
-				case "PublicData":
-					reply = Write(new CPublicDataNotify(), Json.Serialize_CPublicDataNotify);
-					break;
 				default:
 					reply = Write(Fail(new NoneNotify(), eErrorCode.eErrorCode_Unknown), Json.Serialize_NoneNotify);
 					break;
