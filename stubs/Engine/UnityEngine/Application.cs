@@ -4,7 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { Android }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
@@ -23,8 +22,6 @@ namespace UnityEngine
         public static readonly List<string> OpenedUrls = new List<string>();
 
         public static string version { get { return "1.0.0"; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         public static string persistentDataPath { get; private set; }
         public static string temporaryCachePath { get; private set; }
         public static int targetFrameRate { get; set; }

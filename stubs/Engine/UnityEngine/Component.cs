@@ -13,17 +13,11 @@ namespace UnityEngine
 
         public string tag { get { return _go.tag; } set { _go.tag = value; } }
 
-        public bool CompareTag(string t) { return _go.tag == t; }
-
         public T GetComponent<T>() { return _go.GetComponent<T>(); }
 
         public Component GetComponent(Type type) { return _go.GetComponent(type); }
 
         public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return _go.GetComponentInChildren<T>(includeInactive); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return _go.GetComponentsInChildren<T>(includeInactive); }
     }
 
     public abstract class Behaviour : Component

@@ -18,8 +18,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             _name = name;
@@ -43,8 +41,6 @@ namespace UnityEngine
                 return p == null ? _scene != EngineLoop.AssetScene : p._go.activeInHierarchy;
             }
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -102,47 +98,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject g, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !g.activeInHierarchy) return;
-            list.AddRange(g.GetComponents<T>());
-            foreach (var child in g._transform._children) Collect(child._go, includeInactive, list);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             if (!Dispatch(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            if (!Broadcast(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-
-        static bool Broadcast(GameObject g, string methodName, object value)
-        {
-            bool found = g.Dispatch(methodName, value);
-            foreach (var child in g._transform._children.ToArray())
-                if (child._go.activeInHierarchy) found |= Broadcast(child._go, methodName, value);
-            return found;
-        }
 
         // Calls the method on every MonoBehaviour of this object, with the value or without a parameter.
         bool Dispatch(string methodName, object value)

@@ -42,8 +42,6 @@ namespace UnityEngine
             foreach (var co in _coroutines.ToArray()) if (co._root == routine) co.Stop();
         }
 
-        public void StopCoroutine(Coroutine routine) { if (routine != null && routine._owner == this) routine.Stop(); }
-
         public void StopCoroutine(string methodName)
         {
             foreach (var co in _coroutines.ToArray()) if (co._methodName == methodName) co.Stop();

@@ -45,8 +45,6 @@ namespace UnityEngine
 
         public static void SetInt(string key, int value) { Set(_store.ints, key, value); }
         public static int GetInt(string key, int defaultValue = 0) { return Get(_store.ints, key, defaultValue); }
-        public static void SetFloat(string key, float value) { Set(_store.floats, key, value); }
-        public static float GetFloat(string key, float defaultValue = 0f) { return Get(_store.floats, key, defaultValue); }
         public static void SetString(string key, string value) { Set(_store.strings, key, value); }
         public static string GetString(string key, string defaultValue = "") { return Get(_store.strings, key, defaultValue); }
 
@@ -60,12 +58,6 @@ namespace UnityEngine
             _store.ints.Remove(key);
             _store.floats.Remove(key);
             _store.strings.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            _store = new Store();
             Save();
         }
     }

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public static float Range(float min, float max) { return min + (float)_rng.NextDouble() * (max - min); }
 
-        public static float value { get { return (float)_rng.NextDouble(); } }
-
         public static Vector3 insideUnitSphere
         {
             get

@@ -77,10 +77,6 @@ namespace UnityEngine
             EngineLoop.Transition(_go, before);
         }
 
-        public int childCount { get { return _children.Count; } }
-
-        public Transform GetChild(int index) { return _children[index]; }
-
         // Scenes are not written: missing children along the path are made as blank active objects.
         public Transform Find(string path)
         {
