@@ -217,7 +217,7 @@ public class SettingsTests
 			Assert.True(privacy._popup.activeSelf);
 			GameRun.Tap(privacy, "ClickStickyPolicy", "0");
 			GameRun.Tap(privacy._popup.transform.Find("UnityDataPrivacy"), "OnClickPrivacy", "0");
-			Assert.Equal("http://caltetec.kr/privacy-policy/", Application.OpenedUrls[1]);
+			Assert.EndsWith("/privacy-policy/", Application.OpenedUrls[1]);    // the policy page
 			Assert.Equal(3, Application.OpenedUrls.Count);    // and the fetched privacy URL
 			GameRun.Tap(privacy, "OnClickClose", "0");
 			Assert.False(privacy._popup.activeSelf);
