@@ -4,7 +4,7 @@ using System.Collections;
 
 namespace ApiProtocol
 {
-	public enum ApiResult { SUCCESS, FAILED }
+	public enum ApiResult { FAILED }
 
 	public class ApiPayOrderRequest { }
 	public class ApiPayOrderNotify { }

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Component, Behaviour): what is attached to a GameObject.
-using System;
 
 namespace UnityEngine
 {
@@ -14,8 +13,6 @@ namespace UnityEngine
         public string tag { get { return _go.tag; } set { _go.tag = value; } }
 
         public T GetComponent<T>() { return _go.GetComponent<T>(); }
-
-        public Component GetComponent(Type type) { return _go.GetComponent(type); }
 
         public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
     }

@@ -14,7 +14,7 @@ namespace UnityEngine
         public const int NeverSleep = -1;
     }
 
-    public enum DeviceType { Unknown, Handheld }
+    public enum DeviceType { Handheld }
 
     public static class SystemInfo
     {

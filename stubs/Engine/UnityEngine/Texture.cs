@@ -138,7 +138,6 @@ namespace UnityEngine
         private readonly Dictionary<int, Color> _colors = new Dictionary<int, Color>();
 
         public void SetFloat(int nameID, float value) { _floats[nameID] = value; }
-        public float GetFloat(int nameID) { float v; _floats.TryGetValue(nameID, out v); return v; }
         public void SetColor(int nameID, Color value) { _colors[nameID] = value; }
     }
 
