@@ -139,11 +139,15 @@ public class SettingsTests
 		Assert.Equal("fourth", GameRun.PopupText);
 		popups.gameObject.SendMessage("ClickOk", "");
 		Escape();    // in the frame after the close, nothing open in the lobby: asks to quit
+		popups.PopupMessage("t", "fifth", BUTTON_KIND.OK, okAction: v => answers.Add("ok5"));    // waits for the question
+		GameRun.Frames(3);
 		Assert.Equal(new[] { "ok1", "no2", "ok3", "ok4" }, answers);
 		Assert.Equal("Do you want to quit the game?", GameRun.PopupText);
 		Assert.True(panel.Find("Yes").gameObject.activeSelf && panel.Find("No").gameObject.activeSelf);
 		Assert.False(panel.Find("Ok").gameObject.activeSelf);
-		Escape();    // closes the question
+		Escape();    // closes the question; the fifth follows
+		Assert.Equal("fifth", GameRun.PopupText);
+		GameRun.Tap(popups, "ClickOk", "");
 		Assert.False(popups.IsPop());
 		Assert.False(EngineLoop.IsQuit);
 

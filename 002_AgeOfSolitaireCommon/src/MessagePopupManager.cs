@@ -143,7 +143,7 @@ public class MessagePopupManager : SingletonMonoBehaviour<MessagePopupManager>
         _isMessagePopup = true;
 
         // Waits until the dialog is closed (hidden) before moving on to the next queued dialog.
-        while (_isMessagePopup == true && _gameObject.activeSelf)
+        while (_gameObject.activeSelf)
         {
             yield return null;
         }
