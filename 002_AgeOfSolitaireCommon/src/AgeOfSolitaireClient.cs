@@ -734,9 +734,10 @@ public class AgeOfSolitaireClient : BaseWebClient
 
     private void AllActionCall(bool result)
     {
-        foreach (var value in _delegateDictionary.Values)
-            value.Invoke(result, null);
-
+        var values = new List<NetworkDelegate>(_delegateDictionary.Values);
         _delegateDictionary.Clear();
+
+        foreach (var value in values)
+            value.Invoke(result, null);
     }
 }
