@@ -359,7 +359,7 @@ public class FireBaseDatabaseManager : SingletonMonoBehaviour<FireBaseDatabaseMa
             _waitLimitTime = WaitForLoad();
             StartCoroutine(_waitLimitTime);
 
-            _reference.Child(_config).GetValueAsync().ContinueWith(OnGameInfo);
+            _reference.Child(_config).GetValueAsync().ContinueWith(OnGameInfo, TaskScheduler.FromCurrentSynchronizationContext());
         }
         catch (Exception e)
         {
@@ -432,6 +432,7 @@ public class FireBaseDatabaseManager : SingletonMonoBehaviour<FireBaseDatabaseMa
                 _freePointTime = ToInt(task.Result.Child(string.Format("{0}/FreePointTime", cate)).Value.ToString());
                 _eventStart = GameManager.CultureNumericDateTime(task.Result.Child(string.Format("{0}/{1}", cate, _strEventStart)).Value.ToString());
                 _eventEnd = GameManager.CultureNumericDateTime(task.Result.Child(string.Format("{0}/{1}", cate, _strEventEnd)).Value.ToString());
+                _eventEndTimeLong = _eventEnd.Ticks;
 
                 string mailBox = string.Empty;
                 // Convert.ToBoolean accepts only "True"/"False" in any case. Other text throws, so
@@ -792,7 +793,7 @@ public class FireBaseDatabaseManager : SingletonMonoBehaviour<FireBaseDatabaseMa
 
     private void NoticeCheck(List<AgeOfSolitaireCommon.CPublicNoticeInfo> noticeData)
     {
-        int count = 0;
+        int count = noticeData != null ? noticeData.Count : 0;
         SingletonMonoBehaviour<GameManager>.Instance._noticeUrl = new string[count];
         SingletonMonoBehaviour<GameManager>.Instance._noticeLink = new string[count];
         SingletonMonoBehaviour<GameManager>.Instance._noticeIndex = new int[count];

@@ -41,21 +41,12 @@ namespace Firebase.Database
 
 		public DatabaseReference Child(string pathString) { return new DatabaseReference(_path + "/" + pathString); }
 
-		public SnapshotTask GetValueAsync()
+		public Task<DataSnapshot> GetValueAsync()
 		{
 			string file = Environment.GetEnvironmentVariable("AOS_FIREBASE_FILE");
 			JToken root = string.IsNullOrEmpty(file) || !File.Exists(file) ? null : JsonConvert.DeserializeObject<JToken>(File.ReadAllText(file), new JsonSerializerSettings { DateParseHandling = DateParseHandling.None });
-			return new SnapshotTask(new DataSnapshot(root).Child(_path));
+			return Task.FromResult(new DataSnapshot(root).Child(_path));
 		}
-	}
-
-	// A completed task whose ContinueWith runs the continuation at once on the caller's thread, so the game's
-	// handler touches engine objects on the main thread.
-	public class SnapshotTask : Task<DataSnapshot>
-	{
-		internal SnapshotTask(DataSnapshot result) : base(() => result) { RunSynchronously(); }
-
-		public new Task ContinueWith(Action<Task<DataSnapshot>> continuation) { continuation(this); return this; }
 	}
 
 	public class DataSnapshot

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -23,6 +24,7 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, double>> _pendingDestroys = new List<KeyValuePair<Object, double>>();
         internal static string _activeScene = "";
         static int _sceneId = 1, _building;
+        static readonly MainThreadContext _mainThread = new MainThreadContext();
         static string _pendingScene;
         static AsyncOperation _pendingOp;
 
@@ -50,6 +52,7 @@ namespace UnityEngine
             Application.Reset(dataFolder);
             PlayerPrefs.Load(Path.Combine(dataFolder, "PlayerPrefs.json"));
             Exceptions.Clear();
+            SynchronizationContext.SetSynchronizationContext(_mainThread);
         }
 
         public static void LoadFirstScene(string name)
@@ -71,6 +74,7 @@ namespace UnityEngine
                 if (Live(b)) Call(b, Msgs(b).Update, null);
             }
             RunRoutines(false);
+            _mainThread.Run();
             foreach (var b in list)
                 if (Live(b) && b._started) Call(b, Msgs(b).LateUpdate, null);
             RunRoutines(true);
@@ -303,6 +307,29 @@ namespace UnityEngine
                 if (co._done) continue;
                 if (co._owner._destroyed || !co._owner._go.activeInHierarchy) co.Stop();
                 else if (Ready(co, endOfFrame)) { co._wait = null; Step(co); }
+            }
+        }
+
+        // Like Unity's main-thread context: work posted to it (task continuations scheduled with
+        // TaskScheduler.FromCurrentSynchronizationContext) runs in the frame loop.
+        sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly Queue<KeyValuePair<SendOrPostCallback, object>> _posted = new Queue<KeyValuePair<SendOrPostCallback, object>>();
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                lock (_posted) _posted.Enqueue(new KeyValuePair<SendOrPostCallback, object>(d, state));
+            }
+
+            internal void Run()
+            {
+                KeyValuePair<SendOrPostCallback, object>[] work;
+                lock (_posted) { work = _posted.ToArray(); _posted.Clear(); }
+                foreach (var w in work)
+                {
+                    try { w.Key(w.Value); }
+                    catch (Exception e) { Report(e); }
+                }
             }
         }
 
