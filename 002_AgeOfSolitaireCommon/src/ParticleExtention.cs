@@ -39,7 +39,8 @@ public class ParticleExtention : MonoBehaviour
 
     public void Play()
     {
-        _gameobject.SetActive(true);
+        gameObject.SetActive(true);
+        if (_playProc != null) StopCoroutine(_playProc);
 
         _playProc = PlayParticle();
         StartCoroutine(_playProc);
@@ -47,7 +48,8 @@ public class ParticleExtention : MonoBehaviour
 
     public void Play(bool withChildren)
     {
-        _gameobject.SetActive(true);
+        gameObject.SetActive(true);
+        if (_playProc != null) StopCoroutine(_playProc);
 
         _withChildren = withChildren;        
         _playProc = PlayParticle();
@@ -55,8 +57,8 @@ public class ParticleExtention : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the looping, unscaled path watches this flag; the other paths end by time or by the
-    /// particle stopping.
+    /// The looping unscaled path and the scaled path watch this flag; the non-looping unscaled
+    /// path ends by time.
     /// </summary>
     public void Stop()
     {        
@@ -103,7 +105,7 @@ public class ParticleExtention : MonoBehaviour
         {
             _particle.Play();
             
-            while(_particle.isPlaying == true)
+            while(_particle.isPlaying == true && _isPlaying == true)
             {
                 yield return null;
             }            
