@@ -82,8 +82,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager> {
 			} else {
 				_audioMixer[0] = mixResource[1];
 				_audioMixer[1] = mixResource[0];
-				mixerGroup[0] = _audioMixer[1].FindMatchingGroups("Master")[0];
-				mixerGroup[1] = _audioMixer[0].FindMatchingGroups("Master")[0];
+				mixerGroup[0] = _audioMixer[0].FindMatchingGroups("Master")[0];
+				mixerGroup[1] = _audioMixer[1].FindMatchingGroups("Master")[0];
 				mixerGroup[2] = _audioMixer[1].FindMatchingGroups("convince")[0];
 				mixerGroup[3] = _audioMixer[1].FindMatchingGroups("fireworks")[0];
 			}
