@@ -122,6 +122,7 @@ public class StageManager : SingletonMonoBehaviour< StageManager >
     {
         SingletonMonoBehaviour<AdmobManager>.Instance.Init();
         _mainCamera = GameObject.Find("MainCamera").GetComponent<Camera>();
+        _originalMainCamPos = _mainCamera.transform.localPosition;
         _particleCamera = GameObject.Find("ParticleCamera").GetComponent<Camera>();
         _shareCamera = GameObject.Find("ShareCam").GetComponent<Camera>();
         _shareCamera2 = GameObject.Find("ShareCam2").GetComponent<Camera>();
@@ -1122,7 +1123,7 @@ void OnApplicationFocus(bool value)
 
     IEnumerator CamShake(float time, float shakeAmount, float decreaseFactor)
     {
-        Transform camTr = null;
+        Transform camTr = _mainCamera.transform;
         while (time > 0)
         {
             camTr.localPosition = _originalMainCamPos + UnityEngine.Random.insideUnitSphere * shakeAmount;
