@@ -45,14 +45,15 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void DailyRewardIsDueOnTheDayItWasSetForOrOnceMoreThanADayHasPassed()
+	public void DailyRewardIsDueOnTheDayItWasSetForOrAnyTimeAfter()
 	{
 		string data = GameRun.ToLobby();
-		foreach (int days in new[] { 1, 0, -3 })    // the saved due time, from now
+		// the saved due time: tomorrow, now, late yesterday (less than a day ago), three days ago
+		foreach (var due in new[] { DateTime.Now.AddDays(1), DateTime.Now, DateTime.Today.AddSeconds(-1), DateTime.Now.AddDays(-3) })
 		{
-			GameRun.Play.SetDailyTime(DateTime.Now.AddDays(days).Ticks);
+			GameRun.Play.SetDailyTime(due.Ticks);
 			Restart(data);
-			Assert.Equal(days < 1, UIDaily.Instance._popup.activeSelf);
+			Assert.Equal(due < DateTime.Now, UIDaily.Instance._popup.activeSelf);
 		}
 		GameRun.NoExceptions();
 	}

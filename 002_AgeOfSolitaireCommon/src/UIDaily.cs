@@ -145,7 +145,7 @@ public class UIDaily : SingletonMonoBehaviour<UIDaily> {
 				bNext = true;
 			} else {
 				TimeSpan 	span = new TimeSpan( SingletonMonoBehaviour<GameManager>.Instance.GetLocalTime().Ticks - dailyTime.Ticks );
-				if( span.TotalDays > 1 ) {
+				if( span.TotalDays > 0 ) {
 					bNext = true;
 				}
 			}
