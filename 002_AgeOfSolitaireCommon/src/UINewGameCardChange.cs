@@ -159,10 +159,6 @@ public class UINewGameCardChange : SingletonMonoBehaviour<UINewGameCardChange>
             SingletonMonoBehaviour<GameManager>.Instance.SavePlayInfo();
         }
 
-		// The current game is given up before the ad plays, so a failed or skipped ad leaves the
-		// game given up without a mode switch.
-		SingletonMonoBehaviour<StageManager>.Instance.SetGameGiveUp(true);
-
         if (SingletonMonoBehaviour<GameManager>.Instance._playData._isCardSwitchItem || SingletonMonoBehaviour<GameManager>.Instance._playData._isNoBanner)
         {
             StartNewGameCardChange();
@@ -192,6 +188,8 @@ public class UINewGameCardChange : SingletonMonoBehaviour<UINewGameCardChange>
     /// </summary>
     void StartNewGameCardChange()
     {
+        // The current game is given up only once the switch goes ahead.
+        SingletonMonoBehaviour<StageManager>.Instance.SetGameGiveUp(true);
         //모드 바꿔줌
         SingletonMonoBehaviour<GameManager>.Instance._doublePointCount++;
         _isNewGameCardChange = true;
