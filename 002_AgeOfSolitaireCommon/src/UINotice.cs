@@ -84,14 +84,13 @@ public class UINotice : SingletonMonoBehaviour<UINotice>
             Texture2D localTex = new Texture2D(1, 1, TextureFormat.RGBA32, false);
             byte[] binaryImageData = System.IO.File.ReadAllBytes(localUrl);
             // LoadImage resizes the 1x1 texture to the image size.
-            while (localTex.LoadImage(binaryImageData) == false)
+            if (localTex.LoadImage(binaryImageData) == true)
             {
-                yield return null;
+                _texture.mainTexture = localTex;
+                _closeButton.SetActive(true);
+                _isLocalLoad = true;
+                _click._param = "http://links.example/XDnxTb";
             }
-            _texture.mainTexture = localTex;
-            _closeButton.SetActive(true);
-            _isLocalLoad = true;
-            _click._param = "http://links.example/XDnxTb";
         }
 
         if (_isLocalLoad == false)
