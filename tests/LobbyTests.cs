@@ -18,7 +18,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J15_DailyRewardGrantsThePickedCardsAndTheNextIsDueADayLater()
+	public void DailyRewardGrantsThePickedCardsAndTheNextIsDueADayLater()
 	{
 		GameRun.Start();
 		var daily = UIDaily.Instance;
@@ -73,7 +73,7 @@ public class LobbyTests
 		"{'DtStart':'2020-01-01','DtEnd':'" + end + "','MailBoxId':" + id + ",'UserIds':[" + users + "],'ItemIds':[1,2],'ItemCnt':[7,4]}";
 
 	[Fact]
-	public void J26_RemoteConfigAndMailboxFromFirebaseChangeTheGame()
+	public void RemoteConfigAndMailboxFromFirebaseChangeTheGame()
 	{
 		string data = GameRun.NewData();    // mail for all, another player's, an expired one, and this player's (the sign-in's local_player)
 		Firebase(data, Mail(3, "'All'") + "," + Mail(6, "'someone'") + "," + Mail(7, "'All'", "2021-01-01") + "," + Mail(4, "'x','local_player'"));
@@ -132,7 +132,7 @@ public class LobbyTests
 		Restart(data);
 	}
 
-	// A deal won by the game's own shortcut (the win itself is J10's), its result counted.
+	// A deal won by the game's own shortcut (a win by moves is PlayTests'), its result counted.
 	static void Win()
 	{
 		PlayTests.Deal();
@@ -141,7 +141,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J14_PointsRaiseTheBuildingAFinishedAgeUnlocksTheNextAndArrowsBrowseAges()
+	public void PointsRaiseTheBuildingAFinishedAgeUnlocksTheNextAndArrowsBrowseAges()
 	{
 		string data = GameRun.ToLobby();
 		var play = GameRun.Play;
@@ -202,7 +202,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J17_LobbyFreePointsForAnAdThenWaitTheirCooldown()
+	public void LobbyFreePointsForAnAdThenWaitTheirCooldown()
 	{
 		string data = GameRun.ToLobby();
 		int ads = AdsManager.Instance._rewardedShown;
@@ -227,15 +227,15 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J20_J21_J27_ShareLeaderboardLinksReviewAndAnalyticsGoThroughTheirStandIns()
+	public void ShareLeaderboardLinksReviewAndAnalyticsGoThroughTheirStandIns()
 	{
 		string data = GameRun.ToLobby();
 		var play = GameRun.Play;
 		var stage = StageManager.Instance;
-		Assert.Contains("event login", global::Firebase.Analytics.FirebaseAnalytics.Logged);    // J27: the Title's analytics
+		Assert.Contains("event login", global::Firebase.Analytics.FirebaseAnalytics.Logged);    // the Title's analytics
 		Assert.Contains("property sign_up_method=Google", global::Firebase.Analytics.FirebaseAnalytics.Logged);
 
-		GameRun.Tap(stage, "ClickShare", "");    // J20: the screenshot goes to the share sheet
+		GameRun.Tap(stage, "ClickShare", "");    // the screenshot goes to the share sheet
 		GameRun.Frames(10);
 		Assert.Single(GeneralShare.Instance._sharedFiles);
 		Assert.True(System.IO.File.Exists(GeneralShare.Instance._sharedFiles[0]));
@@ -254,7 +254,7 @@ public class LobbyTests
 		Assert.Equal(2, GeneralShare.Instance._sharedFiles.Count);
 		Assert.Equal(500, play._ageLevelAddedPoint);
 
-		// J21: leaderboard, achievements, the Facebook page and the review link
+		// leaderboard, achievements, the Facebook page and the review link
 		GameRun.Tap(stage, "ClickRanking", "");
 		GameRun.Tap(stage, "ClickAchieve", "");
 		Assert.Contains("ShowLeaderBoard", SocialManager.Instance._calls);
@@ -273,7 +273,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J16_DailyMissionsComeAtMidnightProgressFromGiveUpsAndResultsAndRewardOnceAllAreMet()
+	public void DailyMissionsComeAtMidnightProgressFromGiveUpsAndResultsAndRewardOnceAllAreMet()
 	{
 		string data = GameRun.ToLobby();
 		var play = GameRun.Play;
@@ -347,7 +347,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J25_HeartEventStagesHeartsRewardsAndAFailedGroupGoingBackToItsStart()
+	public void HeartEventStagesHeartsRewardsAndAFailedGroupGoingBackToItsStart()
 	{
 		string data = GameRun.NewData();
 		Firebase(data, "");    // the event window is open
@@ -414,7 +414,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J17_InGameAdsDoubleTheThirdGiveUpAndAResultAndTheBalloonGivesAnItem()
+	public void InGameAdsDoubleTheThirdGiveUpAndAResultAndTheBalloonGivesAnItem()
 	{
 		GameRun.ToLobby();
 		var ui = IngameUIController.Instance;
@@ -457,7 +457,7 @@ public class LobbyTests
 
 		PlayFor(601);    // past ten minutes a win earns no time bonus, so its points stay in the first building
 		(points, added, shown) = (StageManager.Instance._point, play._ageLevelAddedPoint, ads._rewardedShown);
-		CardManager.Instance.CheatComplete();    // the game's own shortcut to a win (the win itself is J10's)
+		CardManager.Instance.CheatComplete();    // the game's own shortcut to a win (a win by moves is PlayTests')
 		GameRun.Frames(600);
 		GameRun.Tap(ui, "ClickResultPointOk", "");
 		GameRun.Frames(600);

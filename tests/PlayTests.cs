@@ -70,7 +70,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J5_TapToPlayDealsAndRetryDealsTheSameLayout()
+	public void TapToPlayDealsAndRetryDealsTheSameLayout()
 	{
 		GameRun.ToLobby();
 		Deal();
@@ -92,7 +92,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J6_DragsTapsDrawsAndRecycleMoveTheCards()
+	public void DragsTapsDrawsAndRecycleMoveTheCards()
 	{
 		GameRun.ToLobby();
 		Deal();
@@ -118,7 +118,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J7_UndoTakesBackTheMovesAndTheirScoreAndSpendsItems()
+	public void UndoTakesBackTheMovesAndTheirScoreAndSpendsItems()
 	{
 		GameRun.ToLobby();
 		Deal();
@@ -142,7 +142,7 @@ public class PlayTests
 	static POOL_NAME[] Hints() { return Object.FindObjectsOfType<CHintCard>().Where(h => h.gameObject.activeSelf).Select(h => h._poolName).ToArray(); }
 
 	[Fact]
-	public void J8_HintShowsAMoveOrNoMoreHint()
+	public void HintShowsAMoveOrNoMoreHint()
 	{
 		GameRun.ToLobby();
 		Deal(2);                                       // no move on the table and nothing drawn yet
@@ -175,7 +175,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J9_ShuffleKeepsTheCardsAndPutsAPlayableCardNext()
+	public void ShuffleKeepsTheCardsAndPutsAPlayableCardNext()
 	{
 		GameRun.ToLobby();
 		Deal();
@@ -221,7 +221,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J12_BackKeyPausesAndGivingUpBanksThePoints()
+	public void BackKeyPausesAndGivingUpBanksThePoints()
 	{
 		GameRun.ToLobby();
 		GameRun.Play.SetWinningStreak(3);
@@ -248,7 +248,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J13_SwitchingToDrawOneAfterAnAdDealsADrawOneGame()
+	public void SwitchingToDrawOneAfterAnAdDealsADrawOneGame()
 	{
 		GameRun.ToLobby();
 		Deal();
@@ -267,7 +267,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J4_ADealSavedOnFocusLossIsResumedByTheNextStart()
+	public void ADealSavedOnFocusLossIsResumedByTheNextStart()
 	{
 		string data = GameRun.ToLobby();
 		Deal();
@@ -287,7 +287,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J18_BannerAndInterstitialsGoThroughTheAdStandInAndPlayGoesOn()
+	public void BannerAndInterstitialsGoThroughTheAdStandInAndPlayGoesOn()
 	{
 		GameRun.ToLobby();
 		Assert.True(AdmobManager.Instance._bannerShown);
@@ -345,7 +345,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J5_J11_ACompletedAgeDealsFromItsNoticesOkAndItsResultShowsTheNewBestScore()
+	public void ACompletedAgeDealsFromItsNoticesOkAndItsResultShowsTheNewBestScore()
 	{
 		string data = GameRun.ToLobby();
 		GameRun.Play.SetAge(AGE_KIND.MIDDLE_AGE);                // the Stone Age completed, browsed back to
@@ -367,7 +367,7 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void J10_J11_AWinByMovesAutoCompletesScoresAndBanksTheResult()
+	public void AWinByMovesAutoCompletesScoresAndBanksTheResult()
 	{
 		GameRun.ToLobby();
 		GameRun.Play.SetWinningStreak(2);                        // two games won in a row before this one
