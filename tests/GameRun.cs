@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Starts the player in-process, as the README's start command does, and sends a user's taps.</summary>
+/// <summary>Starts the player in-process (Program.Start: the Init scene, without the server stand-in) and sends a user's taps.</summary>
 public static class GameRun
 {
 	public static string NewData()

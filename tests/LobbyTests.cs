@@ -445,13 +445,13 @@ public class LobbyTests
 		PlayFor(90);    // the balloon comes after 90 s of play (BalloonDelay)
 		Assert.True(ui._isBalloonOn);
 		GameRun.Frames(30);
-		(added, shown) = (play._undoItemCount, ads._rewardedShown);
+		(int undo, shown) = (play._undoItemCount, ads._rewardedShown);
 		GameRun.Tap(ui, "ClickBonusBalloon", "");
 		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");    // watch an ad for the bonus
 		GameRun.Frames(5);
 		Assert.Equal("1 Undo", UIBalloonBonus.Instance._itemLabel.text);    // the seed's draw
 		GameRun.Tap(UIBalloonBonus.Instance, "ClickOk", "");
-		Assert.Equal(added + 1, play._undoItemCount);
+		Assert.Equal(undo + 1, play._undoItemCount);
 		Assert.Equal(shown + 1, ads._rewardedShown);
 		Assert.Contains(APPSFLYER_EVENT.BALLOON_REWARD, AppsFlyerManager.Instance._events);
 

@@ -185,8 +185,7 @@ public class SettingsTests
 		Assert.Equal(GAME_STATUS.SHOP, GameRun.Status);
 
 		GameRun.Tap(shop, "ClickPurchase", ((int)PURCHASE_KIND.HINT25).ToString());
-		var panel = GameObject.Find("GameManager").transform.Find("SystemUIRoot/MessagePanel");
-		Assert.Equal(string.Format("Buy {0} hints?", FireBaseDatabaseManager.Instance._hint25Count), panel.Find("Message").GetComponent<UILabel>().text);
+		Assert.Equal(string.Format("Buy {0} hints?", FireBaseDatabaseManager.Instance._hint25Count), GameRun.PopupText);
 		GameRun.Tap(MessagePopupManager.Instance, "ClickYes", "");
 		Assert.Equal(new[] { PURCHASE_KIND.HINT25 }, InappManager.Instance._unpaidPurchases);
 

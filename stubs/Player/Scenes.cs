@@ -140,8 +140,7 @@ public static class Scenes
 		Arr(ev, "_itemTrs", 4);
 		Arr(ev, "_itemLabels", 4);
 		Sub<UIButtonClick>(ev, "_playBtn");
-		var eventCards = Add<EventCardManager>("EventCardManager");
-		Sub<UIButtonClick>(eventCards, "_adsOneMoreBtn");
+		Sub<UIButtonClick>(Add<EventCardManager>("EventCardManager"), "_adsOneMoreBtn");
 		Add<UIBalloonBonus>("UIBalloonBonus");
 		Add<UIDoublePointChance>("UIDoublePointChance");
 		Sub<UIButtonClick>(Add<UINewGameCardChange>("UINewGameCardChange"), "_newGameAdBtn");

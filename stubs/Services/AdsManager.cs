@@ -1,5 +1,5 @@
 // Stand-in for the game's rewarded/interstitial ad wrapper (AdsManager): a rewarded ad "plays" for a few frames and
-// reports watched; an interstitial shows for a few frames, then closes. Calls are logged and counted for tests.
+// reports watched; an interstitial shows for 1 s of game time, then closes. Calls are logged and counted for tests.
 using System;
 using System.Collections;
 using UnityEngine;

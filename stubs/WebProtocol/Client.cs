@@ -14,7 +14,6 @@ namespace WebProtocol.Client
 {
 	public class RequestInfo
 	{
-		public string Command;
 		public string Url;
 		public string JsonData;
 	}
@@ -65,7 +64,7 @@ namespace WebProtocol.Client
 
 		internal void Send(string command, Dictionary<string, object> json)
 		{
-			var info = new RequestInfo { Command = command, Url = _url };
+			var info = new RequestInfo { Url = _url };
 			info.JsonData = new JObject { ["Command"] = command, ["Data"] = JObject.FromObject(json) }.ToString(Newtonsoft.Json.Formatting.None);
 			OnBeforeRequest(command, info.JsonData);
 			OnProtocolLog("request {0} {1}", command, _url);

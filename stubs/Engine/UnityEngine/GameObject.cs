@@ -16,7 +16,6 @@ namespace UnityEngine
         internal int _scene;    // for a root: the scene id, EngineLoop.KeptScene or EngineLoop.AssetScene
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject(string name)
         {
@@ -157,7 +156,7 @@ namespace UnityEngine
 
         static GameObject Copy(GameObject s, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(s._name) { tag = s.tag, layer = s.layer, _activeSelf = false };
+            var g = new GameObject(s._name) { tag = s.tag, _activeSelf = false };
             map[s] = g;
             map[s._transform] = g._transform;
             g._transform._localPosition = s._transform._localPosition;

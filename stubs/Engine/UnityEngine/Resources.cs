@@ -10,7 +10,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text { get; internal set; }
-        public byte[] bytes { get; internal set; }
 
         public override string ToString() { return text; }
     }
@@ -60,7 +59,7 @@ namespace UnityEngine
         static TextAsset Text(string file)
         {
             var bytes = File.ReadAllBytes(file);
-            return new TextAsset { _name = Path.GetFileNameWithoutExtension(file), bytes = bytes, text = new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd() };
+            return new TextAsset { _name = Path.GetFileNameWithoutExtension(file), text = new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd() };
         }
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine.SceneManagement
         public string name { get { return _name; } }
     }
 
-    // A load happens at the end of the current frame: the objects not kept by DontDestroyOnLoad go first.
+    // A load happens at the start of the next frame: the objects not kept by DontDestroyOnLoad go first.
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { EngineLoop.QueueLoad(sceneName, null); }

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.Time): game time advances one fixed 0.02 s step per frame.
+// Stand-in for the Unity engine (UnityEngine.Time): each frame is a fixed 0.02 s step; game time
+// advances by it times timeScale.
 namespace UnityEngine
 {
     public static class Time
