@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static readonly List<KeyValuePair<Object, double>> _pendingDestroys = new List<KeyValuePair<Object, double>>();
         internal static string _activeScene = "";
         static int _sceneId = 1, _building;
-        static readonly MainThreadContext _mainThread = new MainThreadContext();
+        static MainThreadContext _mainThread;
         static string _pendingScene;
         static AsyncOperation _pendingOp;
 
@@ -52,7 +52,7 @@ namespace UnityEngine
             Application.Reset(dataFolder);
             PlayerPrefs.Load(Path.Combine(dataFolder, "PlayerPrefs.json"));
             Exceptions.Clear();
-            SynchronizationContext.SetSynchronizationContext(_mainThread);
+            SynchronizationContext.SetSynchronizationContext(_mainThread = new MainThreadContext());
         }
 
         public static void LoadFirstScene(string name)
@@ -325,11 +325,7 @@ namespace UnityEngine
             {
                 KeyValuePair<SendOrPostCallback, object>[] work;
                 lock (_posted) { work = _posted.ToArray(); _posted.Clear(); }
-                foreach (var w in work)
-                {
-                    try { w.Key(w.Value); }
-                    catch (Exception e) { Report(e); }
-                }
+                foreach (var w in work) w.Key(w.Value);
             }
         }
 

@@ -58,8 +58,7 @@ namespace UnityEngine
 
         static TextAsset Text(string file)
         {
-            var bytes = File.ReadAllBytes(file);
-            return new TextAsset { _name = Path.GetFileNameWithoutExtension(file), text = new StreamReader(new MemoryStream(bytes), Encoding.UTF8).ReadToEnd() };
+            return new TextAsset { _name = Path.GetFileNameWithoutExtension(file), text = File.ReadAllText(file, Encoding.UTF8) };
         }
     }
 }
