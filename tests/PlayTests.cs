@@ -386,8 +386,8 @@ public class PlayTests
 		Assert.Equal(("5,500", three.ToString("#,##0"), (total - sum - three).ToString("#,##0"), total.ToString("#,##0")),
 			(label("FirstBtns/PointBack/TimeBonus/Title/icon/Label"), label("FirstBtns/PointBack/3CardBonus/Title/icon/Label"),
 			label("FirstBtns/PointBack/WinningStreakBonus/Title/icon/Label"), label("SecontBtns/DoubleCoin/Coin/Label")));
-		// the streak before this win is the new best streak, then the new best score: both reported
-		Assert.Equal(new[] { "ReportScore LEADERBOARD_ID_PLACEHOLDER 2", "ReportScore LEADERBOARD_ID_PLACEHOLDER " + total }, SocialManager.Instance._calls.Skip(SocialManager.Instance._calls.Count - 2));
+		// the streak with this win is the new best streak, then the new best score: both reported
+		Assert.Equal(new[] { "ReportScore LEADERBOARD_ID_PLACEHOLDER 3", "ReportScore LEADERBOARD_ID_PLACEHOLDER " + total }, SocialManager.Instance._calls.Skip(SocialManager.Instance._calls.Count - 2));
 		GameRun.Tap(IngameUIController.Instance, "ClickResultPointOk", "0");
 		for (int i = 0; i < 20 && Stage._point > 0; i++)         // each finished building waits for a tap
 		{
@@ -397,7 +397,7 @@ public class PlayTests
 		Assert.Equal(0, Stage._point);
 		GameRun.Frames(100);
 		var saved = Saved();                                     // 2000+2500+3000+3500 built (age table), the rest on the fifth
-		Assert.Equal((3, 2, total, 4, total - 11000), (saved._winningStreakPoint, saved._bestWinningStreak, saved._bestScore, saved._ageLevel, saved._ageLevelAddedPoint));
+		Assert.Equal((3, 3, total, 4, total - 11000), (saved._winningStreakPoint, saved._bestWinningStreak, saved._bestScore, saved._ageLevel, saved._ageLevelAddedPoint));
 		GameRun.NoExceptions();
 	}
 }

@@ -1540,11 +1540,11 @@ public class IngameUIController : SingletonMonoBehaviour<IngameUIController>
         SingletonMonoBehaviour<GameManager>.Instance._playData.SetWinningStreak(1);
         SingletonMonoBehaviour<GameManager>.Instance._playData.SetDailyWiningStreakPoint(SingletonMonoBehaviour<GameManager>.Instance._playData._dailyMissionWinningStreakPoint + 1);
 
-        // SetWinningStreak(1) has just counted this win, so _winningStreakPoint - 1 is the streak
-        // before it. Only that earlier value is compared with the best and reported.
-        if (SingletonMonoBehaviour<GameManager>.Instance._playData._winningStreakPoint - 1 > SingletonMonoBehaviour<GameManager>.Instance._playData._bestWinningStreak)
+        // SetWinningStreak(1) has just counted this win, so the streak compared with the best and
+        // reported includes it.
+        if (SingletonMonoBehaviour<GameManager>.Instance._playData._winningStreakPoint > SingletonMonoBehaviour<GameManager>.Instance._playData._bestWinningStreak)
         {
-            SingletonMonoBehaviour<GameManager>.Instance._playData.SetBestWinningStreak(SingletonMonoBehaviour<GameManager>.Instance._playData._winningStreakPoint - 1);
+            SingletonMonoBehaviour<GameManager>.Instance._playData.SetBestWinningStreak(SingletonMonoBehaviour<GameManager>.Instance._playData._winningStreakPoint);
             SingletonMonoBehaviour<SocialManager>.Instance.ReportScore(SingletonMonoBehaviour<GameManager>.Instance._playData._bestWinningStreak, "LEADERBOARD_ID_PLACEHOLDER");
         }
 
